@@ -1,0 +1,10 @@
+namespace VelmeVel
+{
+	/// <summary>
+	/// Callback interface for async calls.
+	/// </summary>
+	public interface IXPAsyncStatusCallback
+	{
+		void OnAsyncResult (int AsyncObjectID, object Value, bool bSuccess);
+	}
+}
