@@ -575,9 +575,9 @@ namespace SELBERO.DTM.DeviceDescription
 			string filename = "";
 			m_DeviceList = new Hashtable();
 
-			if(devicelistdir.Length > 0 && ! devicelistdir.EndsWith("\\"))
+			if(devicelistdir.Length > 0 && ! devicelistdir.EndsWith(Path.DirectorySeparatorChar.ToString()))
 			{
-				devicelistdir += "\\";
+				devicelistdir += Path.DirectorySeparatorChar;
 			}
 			filename = devicelistdir + CDEVICELISTFILE;
 			if(File.Exists(filename))

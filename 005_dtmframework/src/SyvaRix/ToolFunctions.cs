@@ -654,6 +654,19 @@ namespace SELBERO.DTM.General
 		}
 
 		/// <summary>
+		/// 通过指定范围及词条名得到资源文件对应值
+		/// </summary>
+		/// <param name="resource">资源基类</param>
+		/// <param name="scope">范围名称</param>
+		/// <param name="entryname">词条名</param>
+		/// <param name="defvalue">如无相关资源或为空时返回默认值</param>
+		/// <returns>返回相应词条内容</returns>
+		public static string GetLabel(CWGenericBase.PacResource resource, string scope, string entryname, string defvalue)
+		{
+			return GetLabel(resource, scope, entryname, defvalue, "", false);
+		}
+
+		/// <summary>
 		/// 通过词条名得到资源文件对应值
 		/// </summary>
 		/// <param name="resource">资源基类</param>

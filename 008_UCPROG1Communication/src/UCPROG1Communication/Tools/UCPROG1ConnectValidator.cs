@@ -7,8 +7,6 @@ using SELBERO.DTM.BusinessObject;
 
 namespace SELBERO.DTM.UCPROG1
 {
-  public delegate void DelegateUCPROG1ValidateFinished(bool result);
-
   [ComVisible(false)]
   public class UCPROG1ConnectValidator : BaseClass, ITransactionCallback
   {

@@ -129,7 +129,7 @@ namespace SELBERO.DTM.Cmds
 			bool bCallback = false;
 			bool bIsVariableValueChanged = false;
 			
-			if (info.CommError == UCPROG1COMMERR.NONE)
+			if (info.CommError == enCommError.COMM_ERR_NO_ERROR)
 			{
 				if (info.CmdRequestData == null)
 				{

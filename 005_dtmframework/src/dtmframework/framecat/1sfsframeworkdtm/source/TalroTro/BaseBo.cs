@@ -6,6 +6,7 @@ using System.Collections;
 using SELBERO.DTM.DeviceDescription;
 using SELBERO.DTM.Validation;
 using SELBERO.DTM.Printing;
+using SELBERO.DTM.General;
 using System.Runtime.InteropServices;
 
 namespace SELBERO.DTM.BusinessObject
