@@ -6,7 +6,9 @@ using Jigfdt.Fdt100;
 using SELBERO.DTM.BusinessObject;
 using SELBERO.DTM.DeviceDescription;
 using SELBERO.DTM.UCPROG1;
+using XPComponent.CustomSDK1Manager;
 using Xunit;
+using ZenbeFen.SDKModule.LabelModule;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -69,13 +71,25 @@ namespace RenvaTia.Tests
 		{
 		}
 
-		public TestDtm(TestBo bo, string device)
+		public TestDtm(TestBo bo, string device) : this(bo, device, Paths.TestData)
 		{
-			CWBaseDTM.DataPath = Paths.TestData;
+		}
+
+		public TestDtm(TestBo bo, string device, string dataPath)
+		{
+			CWBaseDTM.DataPath = dataPath;
 			Bo = bo;
 			InitializeComponents(new TestComm(), Bo);
 			((IDtm)this).Environment("TEST", this);
 			Bo.InitializeDataSet(device);
+		}
+
+		/// <summary>Adds and starts the SDK manager and its label module the way DtmMain does.</summary>
+		public XPCustomManager StartSdkManager()
+		{
+			Components.AddComponent("SDKManager", new XPCustomManager());
+			((ICompModuleProvider2)Components.GetComponent("SDKManager")).StartModule("LabelModule", typeof(LabelModuleBase), "", 0);
+			return (XPCustomManager)Components.GetComponent("SDKManager");
 		}
 
 		public CWGenericDataType this[int id] { get { return Bo.GetObject(DATASET.COMPLETE, id); } }

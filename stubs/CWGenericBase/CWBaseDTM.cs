@@ -85,6 +85,7 @@ namespace CWGenericBase
 		private CWEvents m_Events;
 		private CWDialog m_Dialog;
 		private CWDelegates m_Delegates = new CWDelegates();
+		private CWComponents m_Components;
 		private ParameterInfo m_Parameter = new ParameterInfo();
 		private FDT_STATE m_State = FDT_STATE.LOGGED_OFF;
 		private string m_DeviceName = "";
@@ -95,6 +96,7 @@ namespace CWGenericBase
 		{
 			m_Events = new CWEvents(this);
 			m_Dialog = new CWDialog(this);
+			m_Components = new CWComponents(this);
 		}
 
 		public CWTracer Tracer { get { return m_Tracer; } }
@@ -103,6 +105,7 @@ namespace CWGenericBase
 		public CWEvents Events { get { return m_Events; } }
 		public CWDialog Dialog { get { return m_Dialog; } }
 		public CWDelegates Delegates { get { return m_Delegates; } }
+		public CWComponents Components { get { return m_Components; } }
 		public ParameterInfo Parameter { get { return m_Parameter; } }
 		public string DtmDeviceName { get { return m_DeviceName; } }
 		public string SystemTag { get { return m_SystemTag; } }

@@ -21,6 +21,9 @@ namespace CWGenericBase
 		private int m_ID;
 		internal ObjectChanged m_Changed;
 
+		/// <summary>Raised when the value, validity, status or handling changes.</summary>
+		public event ObjectChanged AttributeChanged;
+
 		/// <summary>The data type follows the type of the default value.</summary>
 		public CWGenericDataType(string name, object defvalue, string unit, PERSISTENT persistent)
 		{
@@ -45,6 +48,7 @@ namespace CWGenericBase
 				{
 					m_Value = val;
 					if (m_Changed != null) m_Changed(this);
+					OnAttributeChanged();
 				}
 			}
 		}
@@ -86,19 +90,34 @@ namespace CWGenericBase
 		public bool Validity
 		{
 			get { return m_Validity; }
-			set { m_Validity = value; }
+			set
+			{
+				if (m_Validity == value) return;
+				m_Validity = value;
+				OnAttributeChanged();
+			}
 		}
 
 		public OBJECT_STATUS Status
 		{
 			get { return m_Status; }
-			set { m_Status = value; }
+			set
+			{
+				if (m_Status == value) return;
+				m_Status = value;
+				OnAttributeChanged();
+			}
 		}
 
 		public HANDLING Handling
 		{
 			get { return m_Handling; }
-			set { m_Handling = value; }
+			set
+			{
+				if (m_Handling == value) return;
+				m_Handling = value;
+				OnAttributeChanged();
+			}
 		}
 
 		public DATATYPES DataType { get { return m_DataType; } }
@@ -110,6 +129,12 @@ namespace CWGenericBase
 		{
 			get { return m_ID; }
 			internal set { m_ID = value; }
+		}
+
+		private void OnAttributeChanged()
+		{
+			ObjectChanged changed = AttributeChanged;
+			if (changed != null) changed(this);
 		}
 
 		private object ToDataType(object value)

@@ -181,7 +181,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 			bool				bLoaded = false;
 			XmlDocument			docXml;
    			
-			if ( ReadAndValidateXML(_strDataPath + @"\" + strFileName, _strDataPath+@"\"+_cstrDianavLocSchemaName,  out docXml))
+			if ( ReadAndValidateXML(Path.Combine(_strDataPath, strFileName), Path.Combine(_strDataPath, _cstrDianavLocSchemaName),  out docXml))
 			{
 				XmlNamespaceManager nsMgr = new XmlNamespaceManager(docXml.NameTable);
     

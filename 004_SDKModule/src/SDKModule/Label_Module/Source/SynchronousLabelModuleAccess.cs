@@ -1,5 +1,5 @@
 using System;
-using ZenbeFen.BaseSDKModule;
+using VelmeVel;
 using SDKTYPELIBLib;
 
 namespace ZenbeFen.SDKModule
