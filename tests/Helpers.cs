@@ -102,5 +102,17 @@ namespace RenvaTia.Tests
 		void IDtmEvents.OnParameterChanged(string systemTag, string parameterPath)
 		{
 		}
+
+		void IDtmEvents.OnInvokedFunctionFinished(string invokeId, bool success)
+		{
+		}
+
+		void IDtmEvents.OnUploadFinished(string invokeId, bool success)
+		{
+		}
+
+		void IDtmEvents.OnDownloadFinished(string invokeId, bool success)
+		{
+		}
 	}
 }

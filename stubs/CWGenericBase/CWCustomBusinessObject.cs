@@ -19,6 +19,7 @@ namespace CWGenericBase
 
 		public CWTracer Tracer { get { return m_Tracer; } }
 		public CWBaseDTM DTMModule { get { return m_Dtm; } }
+		public CWBaseComm CommModule { get { return m_Dtm.CommModule; } }
 
 		/// <summary>Sets the set that holds the objects; the DTM keeps all its data sets in one.</summary>
 		protected void SetDataSet(CWBaseDataSet parameterSet, CWBaseDataSet dataSet)

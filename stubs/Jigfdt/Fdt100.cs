@@ -1,4 +1,5 @@
-// Stand-in for the FDT 1.x interface declarations (Jigfdt.Fdt100), as the DTM and its frame call them.
+// Stand-in for the FDT 1.x interface declarations (Jigfdt.Fdt100), as the DTM, its frame and its
+// communication channel call them. The documents they pass are the FDT XML documents of the stand-ins.
 namespace Jigfdt.Fdt100
 {
 	/// <summary>The answers of a communication channel to the DTM that uses it.</summary>
@@ -8,6 +9,14 @@ namespace Jigfdt.Fdt100
 		void OnDisconnectResponse(string invokeId, string response);
 		void OnTransactionResponse(string invokeId, string response);
 		void OnAbort(string communicationReference);
+	}
+
+	/// <summary>A communication channel of a parent DTM; it answers through IFdtCommunicationEvents.</summary>
+	public interface IFdtCommunication
+	{
+		bool ConnectRequest(IFdtCommunicationEvents callBack, string invokeId, string protocolId, string fieldbusFrame);
+		bool DisconnectRequest(string invokeId, string fieldbusFrame);
+		bool TransactionRequest(string invokeId, string fieldbusFrame);
 	}
 
 	/// <summary>The frame application, as a DTM knows it after IDtm.Environment.</summary>
@@ -20,6 +29,9 @@ namespace Jigfdt.Fdt100
 	{
 		void OnErrorMessage(string systemTag, string errorMessage);
 		void OnParameterChanged(string systemTag, string parameterPath);
+		void OnInvokedFunctionFinished(string invokeId, bool success);
+		void OnUploadFinished(string invokeId, bool success);
+		void OnDownloadFinished(string invokeId, bool success);
 	}
 
 	/// <summary>The frame shows a question to the user and returns true for yes.</summary>
@@ -28,9 +40,53 @@ namespace Jigfdt.Fdt100
 		bool UserDialog(string systemTag, string question);
 	}
 
+	/// <summary>The frame's project tree.</summary>
+	public interface IFdtTopology
+	{
+		/// <summary>The system tags of the DTM's parents, the nearest first.</summary>
+		string[] GetParentNodes(string systemTag);
+		object GetDtmForSystemTag(string systemTag);
+		void ReleaseDtmForSystemTag(string systemTag);
+	}
+
 	public interface IDtm
 	{
 		bool Environment(string systemTag, IFdtContainer container);
 		bool InitNew(string deviceType);
+		bool SetCommunication(IFdtCommunication communication);
+		bool SetLanguage(int languageId);
+		string GetFunctions(string operationState);
+		bool InvokeFunctionRequest(string invokeId, string functionCall);
+		bool ReleaseDtm();
+	}
+
+	public interface IDtmInformation
+	{
+		string GetInformation(string parameterPath);
+	}
+
+	public interface IDtmParameter
+	{
+		string GetParameters(string parameterPath);
+		bool SetParameters(string parameterPath, string xmlDocument);
+	}
+
+	public interface IDtmDocumentation
+	{
+		string GetDocumentation(string functionCall);
+	}
+
+	/// <summary>Reading the device's values into the DTM and writing them to the device.</summary>
+	public interface IDtmOnlineParameter
+	{
+		bool UploadRequest(string invokeId, string parameterPath);
+		bool DownloadRequest(string invokeId, string parameterPath);
+	}
+
+	/// <summary>The DTM's instance data.</summary>
+	public interface IPersistXML
+	{
+		string Save();
+		bool Load(string xmlDocument);
 	}
 }

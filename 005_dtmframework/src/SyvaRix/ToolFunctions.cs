@@ -733,6 +733,12 @@ namespace SELBERO.DTM.General
 			proc.StartInfo.ErrorDialog = true;
 			proc.StartInfo.FileName = file;
 			proc.StartInfo.UseShellExecute = true;
+			if(Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				// Mono打开文档时使用桌面的打开程序
+				proc.StartInfo.FileName = "xdg-open";
+				proc.StartInfo.Arguments = "\"" + file + "\"";
+			}
 			try
 			{
 				proc.Start();

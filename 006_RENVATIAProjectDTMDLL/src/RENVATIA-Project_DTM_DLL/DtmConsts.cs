@@ -137,7 +137,7 @@ namespace SELBERO.DTM.UDC
                                COMMTYPE.RS232 );
             di.AddLanguage( LANGUAGE_ID.ENGLISH );
             di.AddLanguage( LANGUAGE_ID.DEUTSCH_DEUTSCHLAND );
-            di.SetIcon( datapath + @"\" + CDEV_ICON );
+            di.SetIcon( System.IO.Path.Combine( datapath, CDEV_ICON ) );
 
             return di;
         }

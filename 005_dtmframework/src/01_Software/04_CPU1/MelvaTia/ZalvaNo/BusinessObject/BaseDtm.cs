@@ -15,7 +15,10 @@ namespace SELBERO.DTM.BusinessObject
 		ReadOnly=0,
 		ReadWrite=1,
 		ReadOnlyOffline=2,
-		ReadOnlyOnline=3
+		ReadOnlyOnline=3,
+		rohTURNEDON=ReadOnly,
+		rohTURNEDOFF=ReadWrite,
+		rohTURNEDOFF_BUTWRITE=ReadOnlyOffline
 	}
 
 }

@@ -321,6 +321,22 @@ namespace SELBERO.DTM.BusinessObject
             obj.Status = OBJECT_STATUS.VALUE_ACCEPTED;
         }
 
+        public CWGenericDataType AddObjectInt(int var, object defvalue, string unit)
+        {
+            return this.AddObjectInt(var, defvalue, unit, PERSISTENT.PERSISTENT_ALWAYS, true);
+        }
+
+        public CWGenericDataType AddObjectInt(int var, object defvalue, string unit, PERSISTENT persistent, bool validity)
+        {
+            return this.AddObjectInt(var, defvalue, unit, persistent, validity, null, false);
+        }
+
+        public CWGenericDataType AddObjectInt(int var, object defvalue, string unit,
+            PERSISTENT persistent, bool validity, ObjectChanged changedcallback, enumReadOnlyHandling readonlyhandling)
+        {
+            return this.AddObjectInt(var, defvalue, unit, persistent, validity, changedcallback, readonlyhandling, false);
+        }
+
         public CWGenericDataType AddObjectInt(int var, object defvalue, string unit,
             PERSISTENT persistent, bool validity, ObjectChanged changedcallback, bool savedefvalue)
         {
