@@ -1,33 +1,66 @@
 // The frame stand-in: it does the host's part for the RenvaTia DTM. It creates DtmMain the way an FDT
-// frame does (there is no COM here, so the class is created directly), calls its FDT interfaces for the
-// typed commands, one a line, prints what the DTM returns and its events, and answers its questions.
+// frame does (there is no COM here, so the class is created directly) on its own GUI thread, calls the
+// DTM's FDT interfaces for the typed commands, one a line, prints what the DTM returns and its events,
+// and answers its questions. It hands the DTM the channel of a stand-in communication DTM with a
+// stand-in UC-PROG1 sensor.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security;
+using System.Threading;
+using System.Windows.Forms;
+using CWBaseDefinitions;
 using CWGenericBase;
 using Jigfdt.Fdt100;
+using SDKTYPELIBLib;
 using SELBERO.DTM.UDC;
+using UCPROG1Device;
 
 namespace RenvaTia.Frame
 {
-	public class Frame : IFdtContainer, IDtmEvents, IFdtDialog
+	public class Frame : IFdtContainer, IDtmEvents, IFdtDialog, IFdtTopology
 	{
 		private const string CSYSTEMTAG = "RenvaTia1";
+		private const string CPARENTTAG = "UCPROG1Comm1";
+		private const int CWAIT = 10000;
 
 		private readonly TextReader m_Input;
 		private readonly TextWriter m_Output;
+		private readonly Form m_Host;
 		private DtmMain m_Dtm;
+		private UCPROG1CommDtm m_Parent = new UCPROG1CommDtm();
+		private bool m_ParentSet;
+		private readonly AutoResetEvent m_Finished = new AutoResetEvent(false);
+		private string m_Waiting;
 
+		/// <summary>Starts the frame's GUI thread, where the DTM lives and the frame's calls run.</summary>
 		public Frame(TextReader input, TextWriter output)
 		{
 			m_Input = input;
-			m_Output = output;
+			m_Output = TextWriter.Synchronized(output);
+			ManualResetEvent ready = new ManualResetEvent(false);
+			Form host = null;
+			Thread gui = new Thread(delegate()
+			{
+				host = new Form();
+				host.CreateControl();
+				IntPtr handle = host.Handle;
+				ready.Set();
+				Application.Run();
+			});
+			gui.SetApartmentState(ApartmentState.STA);
+			gui.IsBackground = true;
+			gui.Start();
+			ready.WaitOne();
+			m_Host = host;
 		}
 
 		public DtmMain Dtm { get { return m_Dtm; } }
+
+		/// <summary>The stand-in communication DTM and its sensor.</summary>
+		public UCPROG1CommDtm Parent { get { return m_Parent; } }
 
 		public static void Main(string[] args)
 		{
@@ -39,7 +72,23 @@ namespace RenvaTia.Frame
 			{
 				frame.Execute(line);
 			}
-			frame.Release();
+			frame.Close();
+		}
+
+		/// <summary>Runs code on the frame's GUI thread.</summary>
+		public void Invoke(MethodInvoker code)
+		{
+			m_Host.Invoke(code);
+		}
+
+		/// <summary>Releases the DTM and ends the GUI thread.</summary>
+		public void Close()
+		{
+			Invoke(delegate
+			{
+				Release();
+				Application.ExitThread();
+			});
 		}
 
 		/// <summary>Carries out one typed command and prints its result.</summary>
@@ -53,23 +102,15 @@ namespace RenvaTia.Frame
 				{
 					case "": break;
 					case "help": Print(Help); break;
-					case "info": Print(((IDtmInformation)(m_Dtm != null ? m_Dtm : Start())).GetInformation("")); break;
-					case "new": Print(Create(argument) ? "created " + m_Dtm.DtmDeviceName : "not created"); break;
-					case "functions": Print(Loaded.GetFunctions("")); break;
-					case "parameters": Print(((IDtmParameter)Loaded).GetParameters("")); break;
-					case "tag": Print(SetTag(argument)); break;
-					case "doc": Print(((IDtmDocumentation)Loaded).GetDocumentation(FunctionCall(argument))); break;
-					case "invoke": Print("invoked: " + Loaded.InvokeFunctionRequest(Guid.NewGuid().ToString(), FunctionCall(argument))); break;
-					case "save": File.WriteAllText(argument, ((IPersistXML)Loaded).Save()); Print("saved " + argument); break;
-					case "load": Print(Load(argument) ? "loaded " + m_Dtm.DtmDeviceName : "not loaded"); break;
-					case "register": Print(Register(typeof(ComRegisterFunctionAttribute))); break;
-					case "unregister": Print(Register(typeof(ComUnregisterFunctionAttribute))); break;
-					default: Print("unknown command: " + words[0]); break;
+					case "connect": Wait("connect", delegate { return m_Dtm.CommModule.ConnectRequest(); }); break;
+					case "upload": Wait("upload", delegate { return ((IDtmOnlineParameter)Loaded).UploadRequest(Guid.NewGuid().ToString(), ""); }); break;
+					case "download": Wait("download", delegate { return ((IDtmOnlineParameter)Loaded).DownloadRequest(Guid.NewGuid().ToString(), ""); }); break;
+					default: Invoke(delegate { Call(words[0], argument); }); break;
 				}
 			}
 			catch (Exception e)
 			{
-				Print("error: " + e.Message);
+				Print("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
 			}
 		}
 
@@ -85,7 +126,42 @@ namespace RenvaTia.Frame
 			"load <file>          loads a new instance from saved data\n" +
 			"register             runs the DTM's COM registration functions\n" +
 			"unregister           runs the DTM's COM unregistration functions\n" +
+			"comm [version]       sets the communication under a communication DTM of that version (1.1.0)\n" +
+			"uncomm               releases the communication\n" +
+			"connect              connects to the sensor and waits until it is online or refused\n" +
+			"disconnect           disconnects from the sensor\n" +
+			"upload               reads the sensor's values into the DTM\n" +
+			"download             writes the DTM's values to the sensor\n" +
+			"write <var> <value>  writes a DTM variable as a GUI does\n" +
+			"value <var>          the value of a DTM variable\n" +
+			"sensor <setting> <v> sets the sensor stand-in: id, delay (ms), locked (true/false), plugged (true/false)\n" +
+			"sensor               the sensor stand-in's values\n" +
 			"quit";
+
+		private void Call(string command, string argument)
+		{
+			switch (command)
+			{
+				case "info": Print(((IDtmInformation)(m_Dtm != null ? m_Dtm : Start())).GetInformation("")); break;
+				case "new": Print(Create(argument) ? "created " + m_Dtm.DtmDeviceName : "not created"); break;
+				case "functions": Print(Loaded.GetFunctions("")); break;
+				case "parameters": Print(((IDtmParameter)Loaded).GetParameters("")); break;
+				case "tag": Print(SetTag(argument)); break;
+				case "doc": Print(((IDtmDocumentation)Loaded).GetDocumentation(FunctionCall(argument))); break;
+				case "invoke": Print("invoked: " + Loaded.InvokeFunctionRequest(Guid.NewGuid().ToString(), FunctionCall(argument))); break;
+				case "save": File.WriteAllText(argument, ((IPersistXML)Loaded).Save()); Print("saved " + argument); break;
+				case "load": Print(Load(argument) ? "loaded " + m_Dtm.DtmDeviceName : "not loaded"); break;
+				case "register": Print(Register(typeof(ComRegisterFunctionAttribute))); break;
+				case "unregister": Print(Register(typeof(ComUnregisterFunctionAttribute))); break;
+				case "comm": Print("communication set: " + SetCommunication(argument)); break;
+				case "uncomm": Print("communication released: " + Loaded.SetCommunication(null)); m_ParentSet = false; break;
+				case "disconnect": Print("disconnected: " + m_Dtm.CommModule.DisconnectRequest()); break;
+				case "write": Print("written: " + Write(argument)); break;
+				case "value": Print(argument + " = " + Variable(argument).String); break;
+				case "sensor": Print(SetSensor(argument)); break;
+				default: Print("unknown command: " + command); break;
+			}
+		}
 
 		private IDtm Loaded
 		{
@@ -99,6 +175,17 @@ namespace RenvaTia.Frame
 		private void Print(string text)
 		{
 			m_Output.WriteLine(text);
+		}
+
+		/// <summary>Starts a request on the GUI thread and waits for its end, told by the DTM's event of that name.</summary>
+		private void Wait(string name, Func<bool> request)
+		{
+			bool started = false;
+			m_Waiting = name;
+			m_Finished.Reset();
+			Invoke(delegate { started = request(); });
+			if (!started) Print(name + " not started");
+			else if (!m_Finished.WaitOne(CWAIT)) Print(name + " did not finish");
 		}
 
 		/// <summary>Creates the DTM as a frame does: the class, its environment, then its data.</summary>
@@ -159,6 +246,54 @@ namespace RenvaTia.Frame
 			return (attribute == typeof(ComRegisterFunctionAttribute) ? "registered: " : "unregistered: ") + string.Join(", ", done.ToArray());
 		}
 
+		/// <summary>Puts the DTM under the communication DTM in the project and hands it the channel.</summary>
+		private bool SetCommunication(string version)
+		{
+			if (version != "") m_Parent.Version = version;
+			m_ParentSet = true;
+			bool set = Loaded.SetCommunication(m_Parent.Channel);
+			m_ParentSet = set;
+			return set;
+		}
+
+		/// <summary>A variable of the DTM by its name, as the DTM's business object keeps it.</summary>
+		private CWGenericDataType Variable(string name)
+		{
+			CWCustomBusinessObject bo = ((CWBaseDTM)Loaded).BOModule;
+			CWGenericDataType variable = bo.GetObject(DATASET.COMPLETE, bo.GetIdByName(DATASET.COMPLETE, name));
+			if (variable == null) throw new ArgumentException("no variable " + name);
+			return variable;
+		}
+
+		/// <summary>Writes a value through the DTM's SDK manager, as a GUI control does.</summary>
+		private bool Write(string argument)
+		{
+			string[] words = argument.Split(new[] { ' ' }, 2);
+			ISDKManager manager = (ISDKManager)((CWBaseDTM)Loaded).Components.GetComponent("SDKManager");
+			VelmeVel.CWBaseAsyncStatus status = new VelmeVel.CWBaseAsyncStatus(0, null);
+			manager.DDProcessing.ExecuteMenuObject(null, manager.GetObjectID(enumSDKAccessType.Read, words[0]), words.Length > 1 ? words[1] : "", status);
+			return status.Status == enumSDKAsyncStatus.COMPLETED;
+		}
+
+		private string SetSensor(string argument)
+		{
+			UCPROG1Sensor sensor = m_Parent.Sensor;
+			string[] words = argument.Split(new[] { ' ' }, 2);
+			string value = words.Length > 1 ? words[1] : "";
+			switch (words[0])
+			{
+				case "": break;
+				case "id": sensor.DeviceId = value; break;
+				case "delay": sensor.ResponseDelay = int.Parse(value); break;
+				case "locked": sensor.Locked = bool.Parse(value); break;
+				case "plugged": m_Parent.Channel.Plugged = bool.Parse(value); break;
+				default: throw new ArgumentException("no sensor setting " + words[0]);
+			}
+			return "sensor: id " + sensor.DeviceId + ", program " + sensor.Program + ", teach on " + sensor.TeachOnPoint
+				+ ", hysteresis " + sensor.Hysteresis + ", mode " + sensor.OperatingMode + ", delay " + sensor.ResponseDelay
+				+ ", locked " + sensor.Locked + ", plugged " + m_Parent.Channel.Plugged;
+		}
+
 		private void Release()
 		{
 			if (m_Dtm != null) ((IDtm)m_Dtm).ReleaseDtm();
@@ -185,11 +320,24 @@ namespace RenvaTia.Frame
 		void IDtmEvents.OnUploadFinished(string invokeId, bool success)
 		{
 			Print("upload finished: " + success);
+			Finished("upload");
 		}
 
 		void IDtmEvents.OnDownloadFinished(string invokeId, bool success)
 		{
 			Print("download finished: " + success);
+			Finished("download");
+		}
+
+		void IDtmEvents.OnOnlineStateChanged(string systemTag, bool online)
+		{
+			Print("online: " + online);
+			Finished("connect");
+		}
+
+		private void Finished(string name)
+		{
+			if (m_Waiting == name) m_Finished.Set();
 		}
 
 		/// <summary>Asks the user: the next input line, y for yes.</summary>
@@ -198,6 +346,21 @@ namespace RenvaTia.Frame
 			Print(question + " (y/n)");
 			string answer = m_Input.ReadLine();
 			return answer != null && answer.Trim().StartsWith("y", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>The DTM's parent is the communication DTM once the communication is set.</summary>
+		string[] IFdtTopology.GetParentNodes(string systemTag)
+		{
+			return systemTag == CSYSTEMTAG && m_ParentSet ? new[] { CPARENTTAG } : new string[0];
+		}
+
+		object IFdtTopology.GetDtmForSystemTag(string systemTag)
+		{
+			return systemTag == CPARENTTAG ? m_Parent : null;
+		}
+
+		void IFdtTopology.ReleaseDtmForSystemTag(string systemTag)
+		{
 		}
 
 		#endregion

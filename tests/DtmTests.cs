@@ -13,8 +13,15 @@ using Xunit;
 namespace RenvaTia.Tests
 {
 	/// <summary>The DTM's offline jobs, from the frame stand-in's typed commands.</summary>
-	public class DtmTests
+	public class DtmTests : IDisposable
 	{
+		private readonly FrameRun m_Frame = new FrameRun();
+
+		public void Dispose()
+		{
+			m_Frame.Dispose();
+		}
+
 		private static XmlNamespaceManager Namespaces(XmlDocument doc)
 		{
 			XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
@@ -27,7 +34,7 @@ namespace RenvaTia.Tests
 		public void InformationListsTheDeviceTypesOfTheDeviceList()
 		{
 			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(new FrameRun().Exec("info"));
+			doc.LoadXml(m_Frame.Exec("info"));
 			XmlNodeList types = doc.SelectNodes("//fdt:DtmDeviceType/fdt:VersionInformation", Namespaces(doc));
 			Assert.Equal(1, types.Count);
 			Assert.Equal("RenvaTia UC-PROG1 Sensor", types[0].Attributes["name"].Value);
@@ -37,7 +44,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void NewInstanceHoldsTheDefaultsOfTheDefaultValuesFile()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			Assert.Equal("created RenvaTia UC-PROG1 Sensor" + Environment.NewLine, frame.Exec("new"));
 			Assert.Equal(1, frame[VAR.VarProgram].Value);
 			Assert.Equal(20, frame[VAR.VarThresholdOff].Value);
@@ -47,7 +54,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void FunctionListHasConfigurationMeasurementHelpAndAboutWithTheirLabels()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(frame.Exec("functions"));
@@ -66,7 +73,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void TagIsReadAndSetAndTagAndSettingsSurviveSaveAndLoad()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			Assert.Contains("fdt:tag=\"\"", frame.Exec("parameters"));
 			Assert.Contains("fdt:tag=\"TANK &amp; 1\"", frame.Exec("tag TANK & 1"));
@@ -83,7 +90,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void DocumentationOfConfigurationIsTheParameterMenuWithLabelsAndValues()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(frame.Exec("doc 100"));
@@ -98,7 +105,7 @@ namespace RenvaTia.Tests
 		public void HelpOpensTheDevicesHelpFileOrTheDefaultOne()
 		{
 			string opened = FrameRun.FakeOpener();
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			Assert.Contains("function finished: True", frame.Exec("invoke 190"));
 			System.Threading.Thread.Sleep(500);
@@ -114,21 +121,17 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void ExportWritesTheParametersToTheFileChosenInTheDialog()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
-			FrameRun.OnWindow(delegate(Form dialog)
+			frame.OnWindow(delegate(Form dialog)
 			{
 				foreach (Control control in FrameRun.Controls(dialog))
 				{
 					ComboBox name = control as ComboBox;
 					if (name != null && name.DropDownStyle != ComboBoxStyle.DropDownList) name.Text = file;
 				}
-				foreach (Control control in FrameRun.Controls(dialog))
-				{
-					if (control is Button && control.Text == "Save") ((Button)control).PerformClick();
-				}
-				return true;
+				return FrameRun.Click(dialog, "Save");
 			});
 
 			Assert.Contains("function finished: True", frame.Exec("invoke 200"));
@@ -141,7 +144,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void RegisteringWritesTheDtmsKeys()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			string key = @"Software\Classes\CLSID\{7DC6FA4F-9F30-4F2D-824F-9AA428E5FF85}";
 			Assert.Contains("SELBERO.DTM.UDC.DtmMain", frame.Exec("register"));
 			using (RegistryKey dtm = Registry.CurrentUser.OpenSubKey(key))
@@ -166,7 +169,7 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void SdkObserverOfADtmVariableFollowsItsValueAndAWriteReachesTheBusinessObject()
 		{
-			FrameRun frame = new FrameRun();
+			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			ISDKManager manager = (ISDKManager)frame.Dtm.Components.GetComponent("SDKManager");
 			ISDKDDObjectID program = manager.GetObjectID(enumSDKAccessType.Read, "VarProgram");

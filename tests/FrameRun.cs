@@ -7,13 +7,15 @@ using CWBaseDefinitions;
 using CWGenericBase;
 using FrameStandIn = RenvaTia.Frame.Frame;
 using SELBERO.DTM.UDC;
+using Xunit;
 
 namespace RenvaTia.Tests
 {
 	/// <summary>The frame stand-in with typed commands, the user's answers and its printed output.</summary>
-	public class FrameRun
+	public class FrameRun : IDisposable
 	{
 		private readonly StringWriter m_Output = new StringWriter();
+		private int m_Mark;
 		private readonly Queue<string> m_Answers = new Queue<string>();
 		public readonly FrameStandIn Frame;
 
@@ -50,30 +52,67 @@ namespace RenvaTia.Tests
 		/// <summary>Types a command and returns what the frame printed for it.</summary>
 		public string Exec(string command)
 		{
-			m_Output.GetStringBuilder().Clear();
+			lock (m_Output) m_Mark = m_Output.GetStringBuilder().Length;
 			Frame.Execute(command);
-			return m_Output.ToString();
+			return Since();
+		}
+
+		/// <summary>What the frame printed since the last command.</summary>
+		public string Since()
+		{
+			lock (m_Output) return m_Output.ToString().Substring(m_Mark);
+		}
+
+		/// <summary>Waits until the frame printed a text after the last command; what it printed since then.</summary>
+		public string WaitFor(string text)
+		{
+			for (int i = 0; i < 100 && !Since().Contains(text); i++) System.Threading.Thread.Sleep(100);
+			Assert.Contains(text, Since());
+			return Since();
+		}
+
+		public void Dispose()
+		{
+			Frame.Close();
 		}
 
 		public CWGenericDataType this[VAR var] { get { return Dtm.BOModule.GetObject(DATASET.COMPLETE, (int)var); } }
 
-		/// <summary>While a window opens, acts on it once (a dialog's modal loop runs the timer).</summary>
-		public static void OnWindow(Func<Form, bool> act)
+		/// <summary>When a window of the frame opens, acts on it once; true from the action when it acted.</summary>
+		public void OnWindow(Func<Form, bool> act)
 		{
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
+			Frame.Invoke(delegate
 			{
-				foreach (Form form in Application.OpenForms)
+				Timer timer = new Timer();
+				timer.Interval = 100;
+				timer.Tick += delegate
 				{
-					if (act(form))
+					foreach (Form form in Application.OpenForms)
 					{
-						timer.Dispose();
-						return;
+						if (form.Visible && act(form))
+						{
+							timer.Dispose();
+							return;
+						}
 					}
+				};
+				timer.Start();
+			});
+		}
+
+		/// <summary>Clicks the button of that text in a window.</summary>
+		public static bool Click(Form form, string text)
+		{
+			foreach (Control control in Controls(form))
+			{
+				Button button = control as Button;
+				if (button != null && button.Text == text)
+				{
+					button.PerformClick();
+					return true;
 				}
-			};
-			timer.Start();
+			}
+			return false;
 		}
 
 		/// <summary>All controls inside a control.</summary>

@@ -114,5 +114,9 @@ namespace RenvaTia.Tests
 		void IDtmEvents.OnDownloadFinished(string invokeId, bool success)
 		{
 		}
+
+		void IDtmEvents.OnOnlineStateChanged(string systemTag, bool online)
+		{
+		}
 	}
 }

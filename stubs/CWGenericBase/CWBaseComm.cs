@@ -1,7 +1,7 @@
 // Stand-in for the CodeWrights framework's communication module: the DTM's connection to its device
 // through the channel the frame hands it, with the protocol's XML converter. Requests go out one at a
-// time; answers, timeouts and the listeners' calls run in order on the frame's synchronization context
-// (the GUI thread, as COM would do) or, without one, on the module's own worker thread.
+// time; answers, timeouts and the listeners' calls run in order on the frame's GUI thread (as COM would
+// do) or, without one, on the module's own worker thread.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -29,8 +29,9 @@ namespace CWGenericBase
 		private CWBaseDTM m_Dtm;
 		private CWBaseXMLConverter m_Converter;
 		private IFdtCommunication m_Channel;
-		private SynchronizationContext m_Context;
+		private System.Windows.Forms.Control m_Marshal;
 		private volatile string m_CommRef = "";
+		private bool m_Online;
 		private string m_ConnectInvokeId;
 		private List<Action<bool>> m_ConnectWaiters = new List<Action<bool>>();
 		private Queue<Job> m_Jobs = new Queue<Job>();
@@ -137,6 +138,11 @@ namespace CWGenericBase
 			Run(CancelAll);
 			if (channel != null) channel.DisconnectRequest(Guid.NewGuid().ToString(), request);
 			m_Dtm.ChangeState(FDT_STATE.DISCONNECTED);
+			if (m_Online)
+			{
+				m_Online = false;
+				m_Dtm.Events.OnOnlineStateChanged(false);
+			}
 			return true;
 		}
 
@@ -209,6 +215,11 @@ namespace CWGenericBase
 			m_CommRef = "";
 			Run(CancelAll);
 			m_Dtm.ChangeState(FDT_STATE.DISCONNECTED);
+			if (m_Online)
+			{
+				m_Online = false;
+				m_Dtm.Events.OnOnlineStateChanged(false);
+			}
 		}
 
 		#endregion
@@ -231,12 +242,17 @@ namespace CWGenericBase
 			}
 		}
 
-		/// <summary>Sets or, with null, releases the channel; answers then come on the caller's synchronization context.</summary>
+		/// <summary>Sets or, with null, releases the channel; answers then come on the caller's GUI thread, if it has one.</summary>
 		internal void SetChannel(IFdtCommunication channel)
 		{
 			if (channel == null && m_Channel != null) DisconnectRequest();
 			m_Channel = channel;
-			m_Context = SynchronizationContext.Current;
+			m_Marshal = null;
+			if (channel != null && System.Windows.Forms.Application.MessageLoop)
+			{
+				m_Marshal = new System.Windows.Forms.Control();
+				m_Marshal.CreateControl();
+			}
 		}
 
 		internal bool UploadRequest(string invokeId, string parameterPath)
@@ -273,8 +289,11 @@ namespace CWGenericBase
 			return true;
 		}
 
+		/// <summary>Tells the frame and the waiting requests whether the connection is up and valid.</summary>
 		private void ConnectFinished(bool success)
 		{
+			m_Online = success;
+			m_Dtm.Events.OnOnlineStateChanged(success);
 			List<Action<bool>> waiters = new List<Action<bool>>(m_ConnectWaiters);
 			m_ConnectWaiters.Clear();
 			foreach (Action<bool> waiter in waiters) waiter(success);
@@ -388,13 +407,17 @@ namespace CWGenericBase
 		private void Deliver(BaseTransactionInfo info)
 		{
 			if (info.CommError != enCommError.COMM_ERR_NO_ERROR && m_Job != null) m_Job.Failed = true;
-			if (m_Job != null && m_Job.Callback != null) m_Job.Callback.OnTransactionResponse(info);
+			if (m_Job != null && m_Job.Callback != null)
+			{
+				ITransactionCallback callback = m_Job.Callback;
+				Execute(delegate { callback.OnTransactionResponse(info); });
+			}
 		}
 
 		private void Finish(Job job, TBLOCK_STATE state)
 		{
-			if (job.Block != null && job.Callback != null) job.Callback.OnTransactionBlockStateChange(job.Block, state);
-			if (job.Finished != null) job.Finished(state == TBLOCK_STATE.SUCCESS);
+			if (job.Block != null && job.Callback != null) Execute(delegate { job.Callback.OnTransactionBlockStateChange(job.Block, state); });
+			if (job.Finished != null) Execute(delegate { job.Finished(state == TBLOCK_STATE.SUCCESS); });
 		}
 
 		/// <summary>Ends the waiting transaction and all blocks after the connection is gone.</summary>
@@ -413,13 +436,13 @@ namespace CWGenericBase
 			foreach (Job job in jobs) Finish(job, TBLOCK_STATE.CANCELLED);
 		}
 
-		/// <summary>Runs an action after the ones before it, on the synchronization context or the worker thread.</summary>
+		/// <summary>Runs an action after the ones before it, on the GUI thread or the worker thread.</summary>
 		private void Run(Action action)
 		{
-			SynchronizationContext context = m_Context;
-			if (context != null)
+			System.Windows.Forms.Control marshal = m_Marshal;
+			if (marshal != null)
 			{
-				context.Post(delegate { Execute(action); }, null);
+				marshal.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate { Execute(action); }));
 				return;
 			}
 			lock (m_Actions)

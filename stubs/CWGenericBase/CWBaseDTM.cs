@@ -80,6 +80,11 @@ namespace CWGenericBase
 		{
 			if (Frame != null) Frame.OnDownloadFinished(invokeId, success);
 		}
+
+		internal void OnOnlineStateChanged(bool online)
+		{
+			if (Frame != null) Frame.OnOnlineStateChanged(m_Dtm.SystemTag, online);
+		}
 	}
 
 	/// <summary>The frame's dialogs; without a frame dialog, a message box.</summary>

@@ -37,7 +37,8 @@ namespace CWGenericBase
 			m_Value = m_InitValue = ToDataType(defvalue);
 		}
 
-		/// <summary>Setting a different value calls the object's changed callback.</summary>
+		/// <summary>Setting a different value calls the object's changed callback. A value is kept in the object's
+		/// data type when it converts to it, else as it is given.</summary>
 		public object Value
 		{
 			get { return m_Value; }
@@ -138,6 +139,18 @@ namespace CWGenericBase
 		}
 
 		private object ToDataType(object value)
+		{
+			try
+			{
+				return ToType(value);
+			}
+			catch (Exception)
+			{
+				return value;
+			}
+		}
+
+		private object ToType(object value)
 		{
 			if (value == null) return m_DataType == DATATYPES.STRING ? null : m_Value;
 			IFormatProvider inv = CultureInfo.InvariantCulture;

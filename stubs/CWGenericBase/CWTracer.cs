@@ -1,4 +1,4 @@
-// Stand-in for the CodeWrights framework's tracer: it writes the exceptions the DTM catches to the trace.
+// Stand-in for the CodeWrights framework's tracer: it writes the exceptions the DTM catches to the trace and to standard error.
 using System;
 using System.Diagnostics;
 
@@ -24,6 +24,7 @@ namespace CWGenericBase
 		public void Exception(TRACE_MODULE module, Exception e)
 		{
 			Trace.WriteLine(module + ": " + e);
+			Console.Error.WriteLine(module + ": " + e);
 		}
 	}
 }

@@ -32,6 +32,8 @@ namespace Jigfdt.Fdt100
 		void OnInvokedFunctionFinished(string invokeId, bool success);
 		void OnUploadFinished(string invokeId, bool success);
 		void OnDownloadFinished(string invokeId, bool success);
+		/// <summary>The DTM went online (connected to a valid device) or offline.</summary>
+		void OnOnlineStateChanged(string systemTag, bool online);
 	}
 
 	/// <summary>The frame shows a question to the user and returns true for yes.</summary>

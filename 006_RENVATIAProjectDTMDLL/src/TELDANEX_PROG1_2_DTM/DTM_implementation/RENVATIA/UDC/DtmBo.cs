@@ -142,7 +142,7 @@ namespace SELBERO.DTM.UDC
 			AddObjectInt((int) VAR.VarProgram, 0, "", PERSISTENT.PERSISTENT_ALWAYS, true, null, true);
 			AddObjectInt((int) VAR.VarThresholdOffUI, "-/-", "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON, false, false, "-/-");
 			AddObjectInt((int) VAR.VarThresholdOnPlusHysUI, "-/-", "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON, false, false, "-/-");
-			AddObjectInt((int) VAR.VarThresholdOn, (int) 0, "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON);
+			AddObjectInt((int) VAR.VarThresholdOn, (int) 0, "", PERSISTENT.PERSISTENT_NEVER, true, new ObjectChanged(this.OnThresholdChanged), enumReadOnlyHandling.rohTURNEDON);
 			AddObjectInt((int) VAR.VarThresholdHys, (int) 0, "", PERSISTENT.PERSISTENT_NEVER, true, new ObjectChanged(this.OnThresholdChanged), enumReadOnlyHandling.rohTURNEDON);
 			AddObjectInt((int) VAR.VarThresholdOff, (int) 0, "", PERSISTENT.PERSISTENT_ALWAYS, true, null, true);
 			AddObjectInt((int) VAR.VarThresholdOnPlusHys, (int) 0, "", PERSISTENT.PERSISTENT_ALWAYS, true, null, true);
@@ -156,6 +156,7 @@ namespace SELBERO.DTM.UDC
 			AddObjectInt((int) VAR.VarOnOffProcData, (int) 0, "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDOFF_BUTWRITE, false, false, null);
 			AddObjectInt((int) VAR.VarProcessData, "", "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDOFF_BUTWRITE, false, false, "");
 			AddObjectInt((int) VAR.VarOutputFunctionUI, (int) 0, "", PERSISTENT.PERSISTENT_ALWAYS, true, null, enumReadOnlyHandling.rohTURNEDOFF);
+			AddObjectInt((int) VAR.VarResetDtmToDefaults, 0, "", PERSISTENT.PERSISTENT_NEVER, true);
 
 			PrintRootMenu PRM;
 			PrintMenu PM1, PM2, PM3;
