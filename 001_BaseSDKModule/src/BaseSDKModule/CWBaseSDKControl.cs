@@ -8,7 +8,7 @@ namespace VelmeVel
 	/// <summary>
 	/// Base class for SDK based components written in .NET
 	/// </summary>
-	public class CWBaseSDKControl : ISDKModule
+	public class CWBaseSDKControl : System.Windows.Forms.UserControl, ISDKModule
   {
     public enum enUserLevel
     {
@@ -283,7 +283,7 @@ namespace VelmeVel
         OnRelease ();
       }
       _ComponentManager.Release (); 
-      return enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED;
+      return OnQueryDisconnect();
     }
 
     public void Disconnect()
@@ -381,6 +381,11 @@ namespace VelmeVel
 
     protected virtual void OnRelease()
     {
+    }
+
+    protected virtual enumSDKQueryDisconnectResult OnQueryDisconnect()
+    {
+      return enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED;
     }
 
     protected virtual void OnLangIDChange(string strNewLangId)

@@ -184,7 +184,8 @@ namespace LanmeVik
 
 		internal static void DoBeep()
 		{
-			Beep(1000,300);
+			if (Environment.OSVersion.Platform != PlatformID.Unix)	// no Kernel32 under Mono
+				Beep(1000,300);
 		}
 		
 		internal static bool ValidateControlText(Control ctrl, string validtext)

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SDKTYPELIBLib;
 using VelmeVel;
-using LanmeVik.Interfaces;
 using LanmeVik.Classes;
 
 namespace LanmeVik.GenericControl

@@ -332,6 +332,12 @@ namespace LanmeVik.GenericControl
 					break;
 									
 				case 0x85: //WM_NCPAINT :
+					if (Environment.OSVersion.Platform == PlatformID.Unix)	// no window DC under Mono: paint in the window
+					{
+						using (System.Drawing.Graphics window = System.Drawing.Graphics.FromHwnd(m.HWnd))
+							this.PaintNonClientArea(window);
+						break;
+					}
 					IntPtr hDc = GetWindowDC(m.HWnd);
 					System.Drawing.Graphics graphic = System.Drawing.Graphics.FromHdc(hDc);
 					this.PaintNonClientArea(graphic);
@@ -416,8 +422,6 @@ namespace LanmeVik.GenericControl
 			// add label observer components
 			foreach (SDKComponentObserverDesc CompDesc in this.m_SDKComponentObserverList)
 				this.m_ComponentManager.AddComponent(CompDesc.VariableName, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "GLOBAL", CompDesc.VariableName, this.m_ObserverCallbackHelper, CompDesc.Id, enumLabelModuleObserverType.LMO_LABEL));
-
-			this.InitControls(this, variablewriter);
 
 			this.OnInitialised();
 		}

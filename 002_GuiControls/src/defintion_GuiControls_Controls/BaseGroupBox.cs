@@ -9,7 +9,7 @@ using LanmeVik.Classes;
 namespace LanmeVik.GenericControl
 {
     [System.Runtime.InteropServices.ComVisibleAttribute(false)]
-    public class BaseGroupBox : GroupBox, LanmeVik.GenericControl.IBaseVariableManager, IBaseVariable
+    public class BaseGroupBox : GroupBox, LanmeVik.IBaseVariableManager, IBaseVariable
 	{
 		#region IBaseVariable Members
 
@@ -308,7 +308,7 @@ namespace LanmeVik.GenericControl
 				}			
 
 				// second, if we need to use a labelmodule observer
-				if (this.m_SDKLabelType == EnumBaseLabelType.ValueEnum || this.m_SDKLabelType == EnumBaseLabelType.Unit)
+				if (this.m_SDKLabelType != EnumBaseLabelType.Value)
 				{	
 					observerId = SDKComponentObserverDesc.GetNextId();
 

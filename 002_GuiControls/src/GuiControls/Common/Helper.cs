@@ -183,7 +183,8 @@ namespace LanmeVik
 	#region base classes details
 
 	public enum enumSDKLabelUsage
-		{Text,Tooltip,TextAndTooltip,None=-1}
+		{Text,Tooltip,TextAndTooltip,None=-1,
+		ALL_MEASUREMENT_UNITS=Text,SDK_LUSAGE_TEXT=Text,Lbl_Usage_Text=Text,SDKLabelUserControl=Text,enumLabelUsageDefault=Text}
 
 	#endregion
 	#region Write and Hold details
@@ -193,7 +194,14 @@ namespace LanmeVik
 		UseContainerSetting=-1,
 		AutoWrite=0,
 		ExplicitTrigger,
-		EnterKeyTrigger
+		EnterKeyTrigger,
+		INTERNAL=UseContainerSetting,
+		WM_INVALID=UseContainerSetting,
+		SDK_WRITE_TEXT=AutoWrite,
+		Value=AutoWrite,
+		WriteValueImmediately=AutoWrite,
+		WM_WRITE_ON_DISPLAY_CHANGE=AutoWrite,
+		WriteAllFromCache=ExplicitTrigger
 	}
 	#endregion
 
@@ -202,7 +210,9 @@ namespace LanmeVik.GenericControl
 {
 	#region GenericBaseLabel details
 
-	public enum EnumBaseLabelType {Label,Value,Unit,ValueEnum}
+	public enum EnumBaseLabelType {Label,Value,Unit,ValueEnum,
+		STANDARD=Label,Normal=Label,Caption=Label,Labels=Label,LABELTYPECAPTION=Label,ENUM_LABELTYPE_HEADING1=Label,ENUM_LABELTYPE_NORMAL=Label,
+		LABELTYPEVALUE=Value,VARUNIT=ValueEnum}
 	#endregion
 	#region GenericEnumerationControl details
 

@@ -69,7 +69,7 @@ namespace LanmeVik.GenericControl
 			this.lblVarLabel.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
 			this.lblVarLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.lblVarLabel.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
-			this.lblVarLabel.LabelUsage = LanmeVik.GenericControl.enumSDKLabelUsage.Text;
+			this.lblVarLabel.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblVarLabel.Location = new System.Drawing.Point(8, 0);
 			this.lblVarLabel.Name = "lblVarLabel";
 			this.lblVarLabel.Size = new System.Drawing.Size(192, 24);
@@ -84,7 +84,7 @@ namespace LanmeVik.GenericControl
 			// 
 			this.lblVarValue.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
 			this.lblVarValue.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
-			this.lblVarValue.LabelUsage = LanmeVik.GenericControl.enumSDKLabelUsage.Text;
+			this.lblVarValue.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblVarValue.Location = new System.Drawing.Point(260, 0);
 			this.lblVarValue.Name = "lblVarValue";
 			this.lblVarValue.Size = new System.Drawing.Size(136, 24);
@@ -97,7 +97,7 @@ namespace LanmeVik.GenericControl
 			// stateInfo
 			// 
 			this.stateInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
-			this.stateInfo.LabelUsage = LanmeVik.GenericControl.enumSDKLabelUsage.Text;
+			this.stateInfo.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.stateInfo.Location = new System.Drawing.Point(216, 0);
 			this.stateInfo.Name = "stateInfo";
 			this.stateInfo.Size = new System.Drawing.Size(24, 24);

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using SDKTYPELIBLib;
 using VelmeVel;
-using CWBaseSDKControl;
 
 namespace LanmeVik.GenericControl
 {

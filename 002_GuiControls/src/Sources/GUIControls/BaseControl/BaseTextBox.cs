@@ -16,7 +16,7 @@ namespace LanmeVik.GenericControl
 		private Color m_DefBackColor;
 		private bool m_DefTabStop;
 		private Color m_DefForeColor;
-		public event LanmeVik.GenericControl.DelegateOnChanged OnChanged;
+		public event LanmeVik.DelegateOnChanged OnChanged;
 		private System.ComponentModel.Container components = null;
 
 		//---------------------------------------------------------------------

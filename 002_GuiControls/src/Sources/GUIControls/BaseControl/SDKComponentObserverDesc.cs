@@ -6,7 +6,7 @@ namespace LanmeVik.GenericControl
 	[ComVisible(false)]
 		public class SDKComponentObserverDesc
 	{
-		static int IdCount = 0;
+		static int IdCount = 1;
 		public static int GetNextId()
 		{
 			return IdCount++;

@@ -11,8 +11,6 @@ using LanmeVik;
 
 namespace LanmeVik.GenericControl
 {
-	public delegate void DelegateOnChanged(object sender, bool changed);
-
     [ComVisible(false)]
 	public class BaseComboBox : System.Windows.Forms.ComboBox, IBaseVariableManager, IBaseVariable
 	{
