@@ -81,11 +81,14 @@ namespace RenvaTia.Frame
 			m_Host.Invoke(code);
 		}
 
-		/// <summary>Releases the DTM and ends the GUI thread.</summary>
+		/// <summary>Closes the DTM's windows, releases the DTM and ends the GUI thread.</summary>
 		public void Close()
 		{
 			Invoke(delegate
 			{
+				Form[] windows = new Form[Application.OpenForms.Count];
+				((System.Collections.ICollection)Application.OpenForms).CopyTo(windows, 0);
+				foreach (Form window in windows) if (window != m_Host) window.Close();
 				Release();
 				Application.ExitThread();
 			});
@@ -122,6 +125,7 @@ namespace RenvaTia.Frame
 			"tag <text>           sets the tag\n" +
 			"doc <function id>    the documentation of a function\n" +
 			"invoke <function id> invokes a function (190 help, 200 export)\n" +
+			"open <function id>   opens the GUI of a function in a window (100 configuration, 120 measurement, 300 about)\n" +
 			"save <file>          saves the instance data\n" +
 			"load <file>          loads a new instance from saved data\n" +
 			"register             runs the DTM's COM registration functions\n" +
@@ -149,6 +153,7 @@ namespace RenvaTia.Frame
 				case "tag": Print(SetTag(argument)); break;
 				case "doc": Print(((IDtmDocumentation)Loaded).GetDocumentation(FunctionCall(argument))); break;
 				case "invoke": Print("invoked: " + Loaded.InvokeFunctionRequest(Guid.NewGuid().ToString(), FunctionCall(argument))); break;
+				case "open": Print(Open(argument)); break;
 				case "save": File.WriteAllText(argument, ((IPersistXML)Loaded).Save()); Print("saved " + argument); break;
 				case "load": Print(Load(argument) ? "loaded " + m_Dtm.DtmDeviceName : "not loaded"); break;
 				case "register": Print(Register(typeof(ComRegisterFunctionAttribute))); break;
@@ -227,7 +232,46 @@ namespace RenvaTia.Frame
 			return "<FDT xmlns=\"x-schema:DTMFunctionCallSchema.xml\"><FunctionCall functionId=\"" + int.Parse(functionId) + "\"/></FDT>";
 		}
 
-		/// <summary>Runs the registration functions of the DTM's assembly, as the COM registration tool does.</summary>
+		/// <summary>
+		/// Opens the GUI of a function as a frame does: it creates the class that carries the function's ProgId,
+		/// shows it in a window and initialises it with the DTM. Closing the window releases the GUI.
+		/// </summary>
+		private string Open(string functionId)
+		{
+			System.Xml.XmlNode progId = new XmlSeeker(Loaded.GetFunctions(""))
+				.SelectSingleNode("//x:Function[@functionId='" + int.Parse(functionId) + "']/@progId");
+			Type type = progId == null ? null : Array.Find(typeof(DtmMain).Assembly.GetTypes(), delegate(Type t)
+			{
+				ProgIdAttribute attribute = (ProgIdAttribute)Attribute.GetCustomAttribute(t, typeof(ProgIdAttribute));
+				return attribute != null && attribute.Value == progId.Value;
+			});
+			if (type == null) return "no GUI for function " + functionId;
+			Control gui = (Control)Activator.CreateInstance(type);
+			IDtmActiveXControl activeX = (IDtmActiveXControl)gui;
+			Form window = new Form();
+			window.Text = progId.Value;
+			window.ClientSize = gui.Size;
+			gui.Dock = DockStyle.Fill;
+			window.Controls.Add(gui);
+			window.FormClosed += delegate
+			{
+				activeX.PrepareToRelease();
+				gui.Dispose();
+				Print("closed " + progId.Value);
+			};
+			window.Show();
+			if (!activeX.Init(Guid.NewGuid().ToString(), FunctionCall(functionId), m_Dtm))
+			{
+				window.Close();
+				return "not opened: " + progId.Value;
+			}
+			return "opened " + progId.Value;
+		}
+
+		/// <summary>
+		/// Runs the registration functions of the DTM's assembly, as the COM registration tool does: it writes
+		/// the class's key first, then calls the function with the key's name or the class.
+		/// </summary>
 		private static string Register(Type attribute)
 		{
 			List<string> done = new List<string>();
@@ -238,7 +282,15 @@ namespace RenvaTia.Frame
 				{
 					if (guid != null && method.IsDefined(attribute, false))
 					{
-						method.Invoke(null, new object[] { @"HKEY_CLASSES_ROOT\CLSID\{" + guid.Value + "}" });
+						if (attribute == typeof(ComRegisterFunctionAttribute))
+						{
+							using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + guid.Value + "}"))
+							{
+								key.SetValue("", type.FullName);
+							}
+						}
+						method.Invoke(null, new object[] { method.GetParameters()[0].ParameterType == typeof(Type)
+							? (object)type : @"HKEY_CLASSES_ROOT\CLSID\{" + guid.Value + "}" });
 						done.Add(type.FullName);
 					}
 				}

@@ -142,18 +142,28 @@ namespace RenvaTia.Tests
 		}
 
 		[Fact]
-		public void RegisteringWritesTheDtmsKeys()
+		public void RegisteringWritesTheKeysOfTheDtmAndItsGuis()
 		{
 			FrameRun frame = m_Frame;
-			string key = @"Software\Classes\CLSID\{7DC6FA4F-9F30-4F2D-824F-9AA428E5FF85}";
-			Assert.Contains("SELBERO.DTM.UDC.DtmMain", frame.Exec("register"));
-			using (RegistryKey dtm = Registry.CurrentUser.OpenSubKey(key))
+			string key = @"CLSID\{7DC6FA4F-9F30-4F2D-824F-9AA428E5FF85}";
+			string gui = @"CLSID\{ECDAA8C9-7A5F-46E6-8D55-785925EDB806}";
+			string registered = frame.Exec("register");
+			Assert.Contains("SELBERO.DTM.UDC.DtmMain", registered);
+			Assert.Contains("SELBERO.DTM.UI.Container.ctrlAbout", registered);
+			using (RegistryKey dtm = Registry.ClassesRoot.OpenSubKey(key))
 			{
 				Assert.NotNull(dtm);
 				Assert.Single(dtm.OpenSubKey("Implemented Categories").GetSubKeyNames());
 			}
+			using (RegistryKey about = Registry.ClassesRoot.OpenSubKey(gui))
+			{
+				Assert.NotNull(about.OpenSubKey("Control"));
+				Assert.Equal("131457", about.OpenSubKey("MiscStatus").GetValue(""));
+				Assert.NotNull(about.OpenSubKey("TypeLib").GetValue(""));
+			}
 			frame.Exec("unregister");
-			Assert.Null(Registry.CurrentUser.OpenSubKey(key));
+			Assert.Null(Registry.ClassesRoot.OpenSubKey(key));
+			Assert.Null(Registry.ClassesRoot.OpenSubKey(gui));
 		}
 
 		private class Callback : ISDKObserverCallback

@@ -100,6 +100,31 @@ namespace RenvaTia.Tests
 			});
 		}
 
+		/// <summary>Reads on the frame's GUI thread.</summary>
+		public T Get<T>(Func<T> read)
+		{
+			T value = default(T);
+			Frame.Invoke(delegate { value = read(); });
+			return value;
+		}
+
+		/// <summary>Waits until a condition, read on the frame's GUI thread, holds.</summary>
+		public void Eventually(Func<bool> condition)
+		{
+			for (int i = 0; i < 100 && !Get(condition); i++) System.Threading.Thread.Sleep(50);
+			Assert.True(Get(condition));
+		}
+
+		/// <summary>The open window of that title, or null; on the GUI thread.</summary>
+		public static Form Window(string title)
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form.Text == title) return form;
+			}
+			return null;
+		}
+
 		/// <summary>Clicks the button of that text in a window.</summary>
 		public static bool Click(Form form, string text)
 		{

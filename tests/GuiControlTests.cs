@@ -206,7 +206,7 @@ namespace RenvaTia.Tests
 				picture.VariableName = "VarDeviceType";
 				return new Control[] { picture };
 			});
-			Assert.Null(m_Gui.Get(() => picture.Image));
+			Assert.Equal(84, m_Gui.Get(() => picture.Image.Height));
 			m_Gui.Set(VAR.VarDeviceType, file);
 			Assert.Equal(8, m_Gui.Get(() => picture.Image.Width));
 		}

@@ -108,11 +108,6 @@ namespace RenvaTia.Tests
 			Assert.Equal(3, m_Frame[VAR.VarProgram].Value);
 		}
 
-		private void Gui(bool open)
-		{
-			m_Frame.Frame.Invoke(delegate { m_Frame.Dtm.ActiveX.OnActiveXChanged(open, 120, "gui1"); });
-		}
-
 		private bool Follows()
 		{
 			int amplitude = Sensor.Amplitude(DateTime.Now);
@@ -123,18 +118,21 @@ namespace RenvaTia.Tests
 		}
 
 		[Fact]
-		public void WhileOnlineWithAGuiOpenTheMeasurementIsPolledUntilTheGuiCloses()
+		public void WhileOnlineWithAScreenOpenTheMeasurementIsPolledUntilTheWindowClosesAndReleasesIt()
 		{
 			Online();
 			Thread.Sleep(900);
 			Assert.Equal(0, m_Frame[VAR.VarMeasurementAmplitude].Int);
 
-			Gui(true);
+			m_Frame.Exec("open 120");
+			LanmeVik.Container.CWFDTSDKGuiConainer screen = m_Frame.Get(() => (LanmeVik.Container.CWFDTSDKGuiConainer)FrameRun.Window("RenvaTia.MeasurementControl").Controls[0]);
 			Thread.Sleep(1500);
 			Eventually(Follows);
 			Assert.Equal(Sensor.Result(m_Frame[VAR.VarMeasurementAmplitude].Int), m_Frame[VAR.VarMeasurementResult].Int);
 
-			Gui(false);
+			m_Frame.Frame.Invoke(delegate { FrameRun.Window("RenvaTia.MeasurementControl").Close(); });
+			m_Frame.WaitFor("closed RenvaTia.MeasurementControl");
+			Assert.Null(screen.ComponentManager);
 			Thread.Sleep(500);
 			object last = m_Frame[VAR.VarMeasurementAmplitude].Value;
 			Thread.Sleep(1500);

@@ -245,7 +245,7 @@ namespace CWGenericBase
 		/// <summary>Writes the registry keys of a DTM class: its FDT category, so a frame finds it.</summary>
 		public static void RegisterAll(string key, string classId)
 		{
-			using (RegistryKey clsid = Registry.CurrentUser.CreateSubKey(@"Software\Classes\CLSID\{" + classId + "}"))
+			using (RegistryKey clsid = Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + classId + "}"))
 			{
 				clsid.SetValue("", key);
 				clsid.CreateSubKey(@"Implemented Categories\" + CCATID_DTM).Close();
@@ -254,7 +254,7 @@ namespace CWGenericBase
 
 		public static void UnregisterAll(string key, string classId)
 		{
-			Registry.CurrentUser.DeleteSubKeyTree(@"Software\Classes\CLSID\{" + classId + "}", false);
+			Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\{" + classId + "}", false);
 		}
 
 		/// <summary>Tells the frame that the DTM's parameters changed.</summary>
@@ -491,7 +491,7 @@ namespace CWGenericBase
 		}
 
 		/// <summary>The functionId of a function call document, or 0.</summary>
-		private static int FunctionId(string functionCall)
+		internal static int FunctionId(string functionCall)
 		{
 			try
 			{
@@ -507,8 +507,12 @@ namespace CWGenericBase
 		#endregion
 	}
 
-	/// <summary>The base of a device DTM.</summary>
-	public abstract class CWDeviceDTM : CWBaseDTM
+	/// <summary>The base of a device DTM: it hands each of its GUIs a GUI connector.</summary>
+	public abstract class CWDeviceDTM : CWBaseDTM, CWBASEINTERFACESLib.ICWGUIConnProvider
 	{
+		CWBASEINTERFACESLib.ICWGUIConnector CWBASEINTERFACESLib.ICWGUIConnProvider.GetGuiConnector()
+		{
+			return new CWGuiConnector(this);
+		}
 	}
 }

@@ -14,10 +14,16 @@ namespace CWGenericBase
 		void Release();
 	}
 
-	/// <summary>A component that starts modules of a type.</summary>
+	/// <summary>A component that starts modules of a type, and takes on the modules of the DTM's GUIs.</summary>
 	public interface ICompModuleProvider2
 	{
 		bool StartModule(string moduleName, Type moduleType, string initialization, int functionId);
+
+		/// <summary>Initialises the module of a GUI's inner control under its id.</summary>
+		bool InitModule(string moduleId, object control, int functionId);
+
+		/// <summary>Releases the module of a GUI that closes.</summary>
+		void ReleaseModule(string moduleId);
 	}
 
 	public class CWComponents
@@ -44,6 +50,19 @@ namespace CWGenericBase
 			IComponent component;
 			m_Components.TryGetValue(name, out component);
 			return component;
+		}
+
+		/// <summary>The first component that takes on modules, or null.</summary>
+		internal ICompModuleProvider2 ModuleProvider
+		{
+			get
+			{
+				foreach (IComponent component in m_Components.Values)
+				{
+					if (component is ICompModuleProvider2) return (ICompModuleProvider2)component;
+				}
+				return null;
+			}
 		}
 
 		internal void Release()

@@ -62,6 +62,13 @@ namespace Jigfdt.Fdt100
 		bool ReleaseDtm();
 	}
 
+	/// <summary>A DTM's GUI as the frame shows it: the frame creates it by its ProgId and initialises it with the DTM.</summary>
+	public interface IDtmActiveXControl
+	{
+		bool Init(string invokeId, string functionCall, IDtm dtm);
+		bool PrepareToRelease();
+	}
+
 	public interface IDtmInformation
 	{
 		string GetInformation(string parameterPath);

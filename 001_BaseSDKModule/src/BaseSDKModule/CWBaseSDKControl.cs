@@ -17,6 +17,7 @@ namespace VelmeVel
       MAINTENENCE = 2, 
       PLANNING_ENGINEER = 3, 
       ADMINISTRATOR = 4, 
+      enuserlevel_view = OBSERVER, 
     }
 
     // 
@@ -49,6 +50,8 @@ namespace VelmeVel
       WAIT_FOR_LABELMODULE, 
       READY, 
       STOPPED, 
+      MODULE_STATE_CONNECTING = WAIT_FOR_LABELMODULE, 
+      MODULE_STATE_CONNECTED = READY, 
     };
     MODULE_STATE _CurrentState; 
     bool _bOnInitializedCalled = false;

@@ -55,6 +55,27 @@ namespace XPComponent.CustomSDK1Manager
 			return true;
 		}
 
+		/// <summary>
+		/// Initialises the SDK module of a GUI's control under the GUI's id.
+		/// </summary>
+		public bool InitModule(string moduleId, object control, int functionId)
+		{
+			ISDKModuleProvider provider = control as ISDKModuleProvider;
+			ISDKModule module = provider != null ? provider.GetSDKModuleInterface() as ISDKModule : null;
+			if (module == null || m_Modules.Contains(moduleId))
+			{
+				return false;
+			}
+			m_Modules.Add(moduleId, module);
+			module.Initialize(moduleId, functionId, "", this);
+			return true;
+		}
+
+		public void ReleaseModule(string moduleId)
+		{
+			DestroyModule(moduleId);
+		}
+
 		#endregion
 
 		#region ISDKManager

@@ -211,7 +211,7 @@ namespace LanmeVik.GenericControl
 	#region GenericBaseLabel details
 
 	public enum EnumBaseLabelType {Label,Value,Unit,ValueEnum,
-		STANDARD=Label,Normal=Label,Caption=Label,Labels=Label,LABELTYPECAPTION=Label,ENUM_LABELTYPE_HEADING1=Label,ENUM_LABELTYPE_NORMAL=Label,
+		STANDARD=Label,Normal=Label,Caption=Label,Labels=Label,LABELTYPECAPTION=Label,ENUM_LABELTYPE_HEADING1=Value,ENUM_LABELTYPE_NORMAL=Label,
 		LABELTYPEVALUE=Value,VARUNIT=ValueEnum}
 	#endregion
 	#region GenericEnumerationControl details

@@ -10,9 +10,8 @@ using SDKTYPELIBLib;
 using SELBERO.DTM.UI.Display;
 using SELBERO.DTM.UI.Controls;
 
-using SELBERO.PFU.DtmComm.Recipes;
 
-using Jigfdt.fdt100;
+using Jigfdt.Fdt100;
 
 namespace SELBERO.DTM.UI.Container
 {
@@ -88,7 +87,7 @@ namespace SELBERO.DTM.UI.Container
 			ctrlDisplayAbout.VariableBuildDate = DTM.UDC.VAR.VarDtmBuildDate.ToString();
 			
 			//link the header
-			SetHeaderVariables( DTM.UDC.VAR.VarDeviceName.ToString(), DTM.UDC.VAR.LabelDeviceDescription.ToString(), DTM.UDC.VAR.VarDevicePicture.ToString() );
+			SetHeaderVariables( DTM.UDC.VAR.VarDeviceName.ToString(), DTM.UDC.VAR.LabelDeviceDescription.ToString(), DTM.UDC.VAR.VarDeviceType.ToString() );
 
 			//link the buttons
 			SetButttonVariables( DTM.UDC.VAR.ButtonClose.ToString(), DTM.UDC.VAR.ButtonApply.ToString(), DTM.UDC.VAR.ButtonDiscard.ToString(), DTM.UDC.VAR.ButtonDefault.ToString() );

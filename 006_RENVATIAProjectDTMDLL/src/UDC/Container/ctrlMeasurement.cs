@@ -10,7 +10,7 @@ using LanmeVik.Container;
 using SELBERO.DTM.UI.Controls;
 using SELBERO.DTM.UI.Display;
 
-using Jigfdt.fdt100;
+using Jigfdt.Fdt100;
 
 namespace SELBERO.DTM.UI.Container
 {
@@ -71,7 +71,7 @@ namespace SELBERO.DTM.UI.Container
 			// Link Header control
 			ctrlHeaderControl.VariableDeviceDescription = DTM.UDC.VAR.LabelDeviceDescription.ToString();
 			ctrlHeaderControl.VariableDeviceName = DTM.UDC.VAR.VarDeviceName.ToString();
-			ctrlHeaderControl.VariableDeviceLogo = DTM.UDC.VAR.VarDevicePicture.ToString();
+			ctrlHeaderControl.VariableDeviceLogo = DTM.UDC.VAR.VarDeviceType.ToString();
 		}
 
 		/// <summary> 

@@ -215,7 +215,8 @@ namespace LanmeVik.Container
 
 				using (RegistryKey sk = rk.CreateSubKey("TypeLib"))
 				{
-					Guid libId = Marshal.GetTypeLibGuidForAssembly(t.Assembly);
+					Guid libId = Environment.OSVersion.Platform == PlatformID.Unix	// no type library under Mono: the assembly's build id
+						? t.Assembly.ManifestModule.ModuleVersionId : Marshal.GetTypeLibGuidForAssembly(t.Assembly);
 					sk.SetValue("", libId.ToString("B"));
 				}
 

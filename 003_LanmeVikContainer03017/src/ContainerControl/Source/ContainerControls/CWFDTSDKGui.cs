@@ -4,8 +4,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using VelmeVel;
 using VelmeVel.Wrappers;
-using VelmeVel.Helpers;
-using VelmeVel.CWBaseSDKControl;
+using static VelmeVel.CWBaseSDKControl;
 using LanmeVik.Jobs;
 using SDKTYPELIBLib;
 using CWBASEINTERFACESLib;
@@ -14,6 +13,7 @@ using CWBASEINTERFACESLib;
 namespace LanmeVik.Container
 {
 	using CSDKObserverCallback = LanmeVik.Container.CWXPObserverCallback;
+	using CWAsyncConnectLabelModule = LanmeVik.Jobs.CWAsyncConnectLabelModule;
     using System.Runtime.InteropServices;
 
 	[Guid("AE377D47-7CFA-43FB-B12C-D8F184B1785C")]

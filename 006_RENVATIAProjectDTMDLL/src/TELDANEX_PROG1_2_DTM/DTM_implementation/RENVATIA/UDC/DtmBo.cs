@@ -131,6 +131,7 @@ namespace SELBERO.DTM.UDC
 			AddObjectInt((int) VAR.VarMeasurementAmplitude, 0, "");
 			AddObjectInt((int) VAR.VarDeviceSoftwareVersion, "1.0.0.1", "");
 			AddObjectInt((int) VAR.VarDtmBuildDate, DtmConsts.CDEV_DATE.ToShortDateString(), "");
+			AddObjectInt((int) VAR.VarDtmVersion, DtmConsts.CDEV_VERSION, "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON);
 			AddObjectInt((int) VAR.VarTag, "", "");
 			AddObjectInt((int) VAR.VarDeviceManufacturerUI, "Example Sensors GmbH", "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON);
 			AddObjectInt((int) VAR.VarDeviceName, devdesc.DeviceName, "", PERSISTENT.PERSISTENT_NEVER, true, null, enumReadOnlyHandling.rohTURNEDON);

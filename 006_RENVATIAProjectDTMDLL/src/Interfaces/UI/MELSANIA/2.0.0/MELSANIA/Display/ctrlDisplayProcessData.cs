@@ -5,13 +5,10 @@ using C1.Win.C1Chart;
 using LanmeVik;
 using LanmeVik.GenericControl;
 using VelmeVel;
-using CWStdBase.Manager;
 using SDKTYPELIBLib;
-using XPMultiLanguage;
 using SELBERO.DTM;
 using SELBERO.DTM.General;
 using SELBERO.DTM.UDC;
-using SELBERO.DTM.Plugins.ModelPolizeischwinger;
 using SELBERO.DTM.UI.Controls;
 
 namespace SELBERO.DTM.UI.Display
@@ -62,12 +59,12 @@ namespace SELBERO.DTM.UI.Display
 			
 			lblHeadline.VariableName = VAR.MenuProcessData.ToString();
 
-			frameAmplitude.VariableName = VAR.VarAmplitude.ToString();
-			rdAmplitude1.VariableName = VAR.VarAmplitude.ToString();
+			frameAmplitude.VariableName = VAR.VarOnOffProcData.ToString();
+			rdAmplitude1.VariableName = VAR.VarOnOffProcData.ToString();
 			rdAmplitude1.CheckValue = 0;
-			rdAmplitude2.VariableName = VAR.VarAmplitude.ToString();
+			rdAmplitude2.VariableName = VAR.VarOnOffProcData.ToString();
 			rdAmplitude2.CheckValue = 1;
-			btExecute.VariableName = VAR.ButtonExecute.ToString();
+			btExecute.VariableName = VAR.VarOutputFunctionUI.ToString();
 		}
 		
 		#endregion
