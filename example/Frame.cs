@@ -20,7 +20,7 @@ using UCPROG1Device;
 
 namespace RenvaTia.Frame
 {
-	public class Frame : IFdtContainer, IDtmEvents, IFdtDialog, IFdtTopology
+	public class Frame : IFdtContainer, IDtmEvents, IFdtDialog, IFdtTopology, IFdtActiveX
 	{
 		private const string CSYSTEMTAG = "RenvaTia1";
 		private const string CPARENTTAG = "UCPROG1Comm1";
@@ -259,8 +259,9 @@ namespace RenvaTia.Frame
 				gui.Dispose();
 				Print("closed " + progId.Value);
 			};
+			window.Name = Guid.NewGuid().ToString();
 			window.Show();
-			if (!activeX.Init(Guid.NewGuid().ToString(), FunctionCall(functionId), m_Dtm))
+			if (!activeX.Init(window.Name, FunctionCall(functionId), m_Dtm))
 			{
 				window.Close();
 				return "not opened: " + progId.Value;
@@ -413,6 +414,20 @@ namespace RenvaTia.Frame
 
 		void IFdtTopology.ReleaseDtmForSystemTag(string systemTag)
 		{
+		}
+
+		/// <summary>Closes the window of the GUI of that invoke id, after the DTM's current call.</summary>
+		bool IFdtActiveX.CloseActiveXControlRequest(string invokeId)
+		{
+			foreach (Form window in Application.OpenForms)
+			{
+				if (window.Name == invokeId)
+				{
+					window.BeginInvoke(new MethodInvoker(window.Close));
+					return true;
+				}
+			}
+			return false;
 		}
 
 		#endregion

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using CWBaseDefinitions;
 using CWGenericBase;
@@ -123,6 +124,18 @@ namespace RenvaTia.Tests
 				if (form.Text == title) return form;
 			}
 			return null;
+		}
+
+		/// <summary>The texts of a window's controls, read on the GUI thread.</summary>
+		public List<string> Texts(string window)
+		{
+			return Get(() => Controls(Window(window)).Select(c => c.Text).ToList());
+		}
+
+		/// <summary>The first control of a kind in a window that the condition picks.</summary>
+		public T Find<T>(string window, Func<T, bool> which) where T : Control
+		{
+			return Get(() => Controls(Window(window)).OfType<T>().First(which));
 		}
 
 		/// <summary>Clicks the button of that text in a window.</summary>

@@ -25,21 +25,10 @@ namespace RenvaTia.Tests
 			m_Frame.Dispose();
 		}
 
-		/// <summary>The texts of a window's controls, read on the GUI thread.</summary>
-		private List<string> Texts(string window)
-		{
-			return m_Frame.Get(() => FrameRun.Controls(FrameRun.Window(window)).Select(c => c.Text).ToList());
-		}
-
-		private T Find<T>(string window, Func<T, bool> which) where T : Control
-		{
-			return m_Frame.Get(() => FrameRun.Controls(FrameRun.Window(window)).OfType<T>().First(which));
-		}
-
 		/// <summary>The label and the value that the about page shows for a variable.</summary>
 		private string LabelAndValue(VAR var)
 		{
-			Func<EnumBaseLabelType, string> text = type => Find<BaseLabel>("RenvaTia.AboutControl",
+			Func<EnumBaseLabelType, string> text = type => m_Frame.Find<BaseLabel>("RenvaTia.AboutControl",
 				l => l.VariableName == var.ToString() && l.LabelType == type && l.Parent is SELBERO.DTM.UI.Display.ctrlDisplayAbout).Text;
 			return text(EnumBaseLabelType.Label) + ": " + text(EnumBaseLabelType.Value);
 		}
@@ -48,9 +37,9 @@ namespace RenvaTia.Tests
 		public void AboutShowsTheHeaderAndTheDtmInformationWithTheirLabels()
 		{
 			Assert.Contains("opened RenvaTia.AboutControl", m_Frame.Exec("open 300"));
-			m_Frame.Eventually(() => Texts("RenvaTia.AboutControl").Contains("DTM version"));
+			m_Frame.Eventually(() => m_Frame.Texts("RenvaTia.AboutControl").Contains("DTM version"));
 
-			List<string> texts = Texts("RenvaTia.AboutControl");
+			List<string> texts = m_Frame.Texts("RenvaTia.AboutControl");
 			Assert.Contains("Ultrasonic double-sheet sensor", texts);
 			Assert.Contains("DTM information", texts);
 			Assert.Equal("Device: RenvaTia UC-PROG1 Sensor", LabelAndValue(VAR.VarDeviceName));
@@ -58,7 +47,7 @@ namespace RenvaTia.Tests
 			Assert.Equal("Build date: " + new DateTime(2008, 8, 24).ToShortDateString(), LabelAndValue(VAR.VarDtmBuildDate));
 			Assert.Equal(2, texts.Count(t => t == "RenvaTia UC-PROG1 Sensor"));
 			Assert.DoesNotContain(texts, t => Regex.IsMatch(t, "#.*#"));
-			Assert.NotNull(m_Frame.Get(() => Find<BasePictureBox>("RenvaTia.AboutControl", p => true).Image));
+			Assert.NotNull(m_Frame.Get(() => m_Frame.Find<BasePictureBox>("RenvaTia.AboutControl", p => true).Image));
 		}
 
 		[Fact]
@@ -67,12 +56,12 @@ namespace RenvaTia.Tests
 			m_Frame.Exec("comm");
 			Assert.Contains("opened RenvaTia.MeasurementControl", m_Frame.Exec("open 120"));
 			m_Frame.WaitFor("online: True");
-			m_Frame.Eventually(() => Texts("RenvaTia.MeasurementControl").Contains("Execute"));
-			Assert.Contains("Process data", Texts("RenvaTia.MeasurementControl"));
-			Assert.Contains("RenvaTia UC-PROG1 Sensor", Texts("RenvaTia.MeasurementControl"));
+			m_Frame.Eventually(() => m_Frame.Texts("RenvaTia.MeasurementControl").Contains("Execute"));
+			Assert.Contains("Process data", m_Frame.Texts("RenvaTia.MeasurementControl"));
+			Assert.Contains("RenvaTia UC-PROG1 Sensor", m_Frame.Texts("RenvaTia.MeasurementControl"));
 
-			C1Chart chart = Find<C1Chart>("RenvaTia.MeasurementControl", c => true);
-			m_Frame.Frame.Invoke(delegate { Find<Button>("RenvaTia.MeasurementControl", b => b.Text == "Execute").PerformClick(); });
+			C1Chart chart = m_Frame.Find<C1Chart>("RenvaTia.MeasurementControl", c => true);
+			m_Frame.Frame.Invoke(delegate { m_Frame.Find<Button>("RenvaTia.MeasurementControl", b => b.Text == "Execute").PerformClick(); });
 			m_Frame.Eventually(() => chart.ChartGroups[0].ChartData.SeriesList[2].Y.Count == 50);
 
 			string[] first = m_Frame.Dtm.BOModule.GetObject(CWBaseDefinitions.DATASET.COMPLETE, (int)VAR.VarProcessData).String.Split('\r')[1].Split('\t');

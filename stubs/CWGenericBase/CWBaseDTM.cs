@@ -85,6 +85,13 @@ namespace CWGenericBase
 		{
 			if (Frame != null) Frame.OnOnlineStateChanged(m_Dtm.SystemTag, online);
 		}
+
+		/// <summary>Asks the frame to close the GUI of that invoke id.</summary>
+		public void CloseActiveXControl(string invokeId)
+		{
+			IFdtActiveX frame = m_Dtm.Frame as IFdtActiveX;
+			if (frame != null) frame.CloseActiveXControlRequest(invokeId);
+		}
 	}
 
 	/// <summary>The frame's dialogs; without a frame dialog, a message box.</summary>

@@ -62,6 +62,12 @@ namespace Jigfdt.Fdt100
 		bool ReleaseDtm();
 	}
 
+	/// <summary>The frame's side of the DTM's GUIs.</summary>
+	public interface IFdtActiveX
+	{
+		bool CloseActiveXControlRequest(string invokeId);
+	}
+
 	/// <summary>A DTM's GUI as the frame shows it: the frame creates it by its ProgId and initialises it with the DTM.</summary>
 	public interface IDtmActiveXControl
 	{

@@ -18,6 +18,7 @@ namespace XPComponent.CustomSDK1Manager
 		private CWBaseDTM m_Dtm = null;
 		private Hashtable m_Modules = new Hashtable();
 		private Hashtable m_Variables = new Hashtable();
+		private ArrayList m_Guis = new ArrayList();
 
 		#region IComponent
 
@@ -67,12 +68,17 @@ namespace XPComponent.CustomSDK1Manager
 				return false;
 			}
 			m_Modules.Add(moduleId, module);
+			m_Guis.Add(moduleId);
 			module.Initialize(moduleId, functionId, "", this);
 			return true;
 		}
 
+		/// <summary>
+		/// Destroys the module of a GUI that the frame closes.
+		/// </summary>
 		public void ReleaseModule(string moduleId)
 		{
+			m_Guis.Remove(moduleId);
 			DestroyModule(moduleId);
 		}
 
@@ -109,7 +115,7 @@ namespace XPComponent.CustomSDK1Manager
 		}
 
 		/// <summary>
-		/// Disconnects and forgets a module when it agrees to go.
+		/// Disconnects and forgets a module when it agrees to go; the GUI of a GUI's module is closed.
 		/// </summary>
 		public void DestroyModule(string bstrModuleID)
 		{
@@ -120,6 +126,11 @@ namespace XPComponent.CustomSDK1Manager
 			{
 				m_Modules.Remove(bstrModuleID);
 				module.Disconnect();
+				if (m_Guis.Contains(bstrModuleID))
+				{
+					m_Guis.Remove(bstrModuleID);
+					m_Dtm.Events.CloseActiveXControl(bstrModuleID);
+				}
 			}
 		}
 
@@ -258,7 +269,9 @@ namespace XPComponent.CustomSDK1Manager
 					default:
 						return null;
 				}
-				if (m_Object == null)
+				if (m_Object == null
+					&& enObserver != enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY
+					&& enObserver != enumSDKStdAttributeObserver.eSDK_Observe_HandlingState)
 				{
 					return null;
 				}
@@ -271,8 +284,16 @@ namespace XPComponent.CustomSDK1Manager
 				return observer;
 			}
 
+			/// <summary>
+			/// The attribute now; a menu, display or button without an object is valid and can be executed.
+			/// </summary>
 			internal object Read(enumSDKStdAttributeObserver attribute)
 			{
+				if (m_Object == null)
+				{
+					return attribute == enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY
+						? (object) true : (int) enumSDKVariableHandling.SDKReadWrite;
+				}
 				switch (attribute)
 				{
 					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY:

@@ -434,6 +434,20 @@ namespace LanmeVik.GenericControl
 						Checked = m_Value;
 						m_ChangeBlocked = false;
 					}
+					else if(this.Parent != null)
+					{
+						// the radio button of the group that shows the variable's value takes the check back
+						foreach(Control sibling in this.Parent.Controls)
+						{
+							BaseRadioButton radio = sibling as BaseRadioButton;
+							if(radio != null && radio.m_Value && radio.m_SDKVariable == m_SDKVariable)
+							{
+								m_ChangeBlocked = radio.m_ChangeBlocked = true;
+								radio.Checked = true;
+								m_ChangeBlocked = radio.m_ChangeBlocked = false;
+							}
+						}
+					}
 
 					this.Font = new Font(this.Font, FontStyle.Regular);
 					SetChanged(false, true);

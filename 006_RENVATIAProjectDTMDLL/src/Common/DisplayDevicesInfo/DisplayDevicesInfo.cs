@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using FDT;
 using SELBERO.DTM.UDC;
 using LanmeVik;
 using LanmeVik.GenericControl;

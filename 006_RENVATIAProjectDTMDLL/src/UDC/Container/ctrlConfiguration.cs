@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 
 using LanmeVik;
+using LanmeVik.Container;
 
 using SDKTYPELIBLib;
 
@@ -90,7 +91,7 @@ namespace SELBERO.DTM.UI.Container
 			SetHeaderVariables( DTM.UDC.VAR.VarDeviceName.ToString(), DTM.UDC.VAR.LabelDeviceDescription.ToString(), DTM.UDC.VAR.VarDeviceType.ToString() );
 
 			//link the buttons
-			SetButttonVariables( DTM.UDC.VAR.ButtonClose.ToString(), DTM.UDC.VAR.ButtonApply.ToString(), DTM.UDC.VAR.ButtonDiscard.ToString(), DTM.UDC.VAR.ButtonDefault.ToString() );
+			SetButttonVariables( DTM.UDC.VAR.ButtonClose.ToString(), DTM.UDC.VAR.ButtonApply.ToString(), DTM.UDC.VAR.ButtonDiscard.ToString(), DTM.UDC.VAR.VarResetDtmToDefaults.ToString() );
 
 			ctrlDisplayDeviceInfo.OnChanged += new DelegateOnChanged(OnDisplayChanged);
 			ctrlDisplayProcessData.OnChanged += new DelegateOnChanged(OnDisplayChanged);

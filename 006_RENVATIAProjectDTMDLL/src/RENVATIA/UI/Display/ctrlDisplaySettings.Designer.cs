@@ -81,13 +81,13 @@ namespace SELBERO.DTM.UI.Display
 
 			frameThreshold.VariableName = DTM.UDC.VAR.LabelThreshold.ToString();
 
-			lblCThresholdOn.VariableName = DTM.UDC.VAR.VarThresholdOnText.ToString();
-			txtThresholdOn.VariableName = DTM.UDC.VAR.VarThresholdOnText.ToString();
+			lblCThresholdOn.VariableName = DTM.UDC.VAR.VarThresholdOnPlusHysUI.ToString();
+			txtThresholdOn.VariableName = DTM.UDC.VAR.VarThresholdOnPlusHysUI.ToString();
 			txtThresholdOn.ValidCharacters = GeneralConsts.CVALIDINTCHARS;
 			txtThresholdOn.OnChanged += new DelegateOnChanged(OnVarChanged);
 
-			lblCThresholdOff.VariableName = DTM.UDC.VAR.VarThresholdOffText.ToString();
-			txtThresholdOff.VariableName = DTM.UDC.VAR.VarThresholdOffText.ToString();
+			lblCThresholdOff.VariableName = DTM.UDC.VAR.VarThresholdOffUI.ToString();
+			txtThresholdOff.VariableName = DTM.UDC.VAR.VarThresholdOffUI.ToString();
 			txtThresholdOff.ValidCharacters = GeneralConsts.CVALIDINTCHARS;
 			txtThresholdOff.OnChanged += new DelegateOnChanged(OnVarChanged);
 
@@ -108,17 +108,17 @@ namespace SELBERO.DTM.UI.Display
 				DTM.UDC.VAR.VarMeasurementResult.ToString();
 			txtResult.VariableName =
 				DTM.UDC.VAR.VarMeasurementResult.ToString();
-			ledSignalAir.VariableName = DTM.UDC.VAR.VarSignalAir.ToString();
-			lblCSignalAir.VariableName = DTM.UDC.VAR.VarSignalAir.ToString();
+			ledSignalAir.VariableName = DTM.UDC.VAR.VarDeviceFunctionAccepted.ToString();
+			lblCSignalAir.VariableName = DTM.UDC.VAR.VarDeviceFunctionAccepted.ToString();
 			ledSignalSingleBow.VariableName =
-				DTM.UDC.VAR.VarSignalSingleBow.ToString();
+				DTM.UDC.VAR.VarDeviceFunctionSingle.ToString();
 			lblCSignalSingleBow.VariableName =
-				DTM.UDC.VAR.VarSignalSingleBow.ToString();
+				DTM.UDC.VAR.VarDeviceFunctionSingle.ToString();
 			ledSignalDoubleBow.VariableName =
-				DTM.UDC.VAR.VarSignalDoubleBow.ToString();
+				DTM.UDC.VAR.VarDeviceFunctionDouble.ToString();
 			lblCSignalDoubleBow.VariableName =
-				DTM.UDC.VAR.VarSignalDoubleBow.ToString();
-			btFactorySettings.VariableName = DTM.UDC.VAR.ButtonFactorySettings.ToString();
+				DTM.UDC.VAR.VarDeviceFunctionDouble.ToString();
+			btFactorySettings.VariableName = DTM.UDC.VAR.VarResetFactory.ToString();
 
 			#endregion // Init Controls
 
@@ -147,7 +147,7 @@ namespace SELBERO.DTM.UI.Display
 		/// <summary>
 		/// Required designer variable.
 		/// </summary>
-		private Container components = null;
+		private System.ComponentModel.Container components = null;
 
 		/// <summary>
 		/// Required method for Designer support - do not modify
