@@ -25,13 +25,6 @@ namespace RenvaTia.Tests
 
 		private UCPROG1Sensor Sensor { get { return m_Frame.Frame.Parent.Sensor; } }
 
-		/// <summary>Waits until a condition holds, as the DTM's answers come later.</summary>
-		private static void Eventually(Func<bool> condition)
-		{
-			for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
-			Assert.True(condition());
-		}
-
 		private void Online()
 		{
 			Assert.Contains("communication set: True", m_Frame.Exec("comm"));
@@ -59,7 +52,7 @@ namespace RenvaTia.Tests
 		public void ConnectValidatesTheDeviceIdAndDisconnectsAWrongDevice()
 		{
 			Online();
-			Eventually(delegate { return "ECP10SG13CI4IOL32".Equals(m_Frame[VAR.VarDevicePartNumber].Value); });
+			m_Frame.Eventually(delegate { return "ECP10SG13CI4IOL32".Equals(m_Frame[VAR.VarDevicePartNumber].Value); });
 			Assert.Contains("disconnected: True", m_Frame.Exec("disconnect"));
 
 			m_Frame.Exec("sensor id ECP99");
@@ -85,7 +78,7 @@ namespace RenvaTia.Tests
 			Assert.Equal(7, m_Frame[VAR.VarThresholdHys].Value);
 			Assert.Equal("50", m_Frame[VAR.VarThresholdOffUI].Value);
 			Assert.Equal("57", m_Frame[VAR.VarThresholdOnPlusHysUI].Value);
-			Eventually(delegate { return "1.2.0".Equals(m_Frame[VAR.VarDeviceSoftwareVersion].Value); });
+			m_Frame.Eventually(delegate { return "1.2.0".Equals(m_Frame[VAR.VarDeviceSoftwareVersion].Value); });
 			Assert.Equal("ECP10SG13CI4IOL32", m_Frame[VAR.VarDevicePartNumber].Value);
 
 			Sensor.TeachOnPoint = 60;
@@ -127,7 +120,7 @@ namespace RenvaTia.Tests
 			m_Frame.Exec("open 120");
 			LanmeVik.Container.CWFDTSDKGuiConainer screen = m_Frame.Get(() => (LanmeVik.Container.CWFDTSDKGuiConainer)FrameRun.Window("RenvaTia.MeasurementControl").Controls[0]);
 			Thread.Sleep(1500);
-			Eventually(Follows);
+			m_Frame.Eventually(Follows);
 			Assert.Equal(Sensor.Result(m_Frame[VAR.VarMeasurementAmplitude].Int), m_Frame[VAR.VarMeasurementResult].Int);
 
 			m_Frame.Frame.Invoke(delegate { FrameRun.Window("RenvaTia.MeasurementControl").Close(); });
@@ -165,7 +158,7 @@ namespace RenvaTia.Tests
 			Assert.Contains("Reset the device to its factory settings? (y/n)", done);
 			m_Frame.WaitFor("message: The device is reset to its factory settings.");
 			Assert.Equal(40, Sensor.TeachOnPoint);
-			Eventually(delegate { return 40.Equals(m_Frame[VAR.VarThresholdOn].Value); });
+			m_Frame.Eventually(delegate { return 40.Equals(m_Frame[VAR.VarThresholdOn].Value); });
 		}
 
 		[Fact]
@@ -173,14 +166,14 @@ namespace RenvaTia.Tests
 		{
 			Online();
 			m_Frame.Exec("write VarOutputFunctionUI 1");
-			Eventually(delegate { return m_Frame[VAR.VarProcessData].String.StartsWith("AMP1\tAMP2\tTEM\tAMP\r"); });
+			m_Frame.Eventually(delegate { return m_Frame[VAR.VarProcessData].String.StartsWith("AMP1\tAMP2\tTEM\tAMP\r"); });
 			Assert.Equal(51, m_Frame[VAR.VarProcessData].String.Split('\r').Length - 1);
 			Assert.True(Sensor.ProcessDataOn);
 
 			m_Frame.Exec("write VarOnOffProcData 1");
 			m_Frame.Exec("write VarOutputFunctionUI 2");
-			Eventually(delegate { return !Sensor.ProcessDataOn; });
-			Eventually(delegate { return m_Frame[VAR.VarProcessData].String == ""; });
+			m_Frame.Eventually(delegate { return !Sensor.ProcessDataOn; });
+			m_Frame.Eventually(delegate { return m_Frame[VAR.VarProcessData].String == ""; });
 		}
 
 		[Fact]

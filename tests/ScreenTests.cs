@@ -64,7 +64,7 @@ namespace RenvaTia.Tests
 			m_Frame.Frame.Invoke(delegate { m_Frame.Find<Button>("RenvaTia.MeasurementControl", b => b.Text == "Execute").PerformClick(); });
 			m_Frame.Eventually(() => chart.ChartGroups[0].ChartData.SeriesList[2].Y.Count == 50);
 
-			string[] first = m_Frame.Dtm.BOModule.GetObject(CWBaseDefinitions.DATASET.COMPLETE, (int)VAR.VarProcessData).String.Split('\r')[1].Split('\t');
+			string[] first = m_Frame[VAR.VarProcessData].String.Split('\r')[1].Split('\t');
 			IList<ChartDataSeries> series = chart.ChartGroups[0].ChartData.SeriesList;
 			Assert.Equal(3, series.Count);
 			Assert.Equal(new double[] { 1, 1, 1 }, series.Select(s => s.X[0]));

@@ -46,14 +46,7 @@ namespace XPComponent.CustomSDK1Manager
 		/// </summary>
 		public bool StartModule(string moduleName, Type moduleType, string initialization, int functionId)
 		{
-			ISDKModule module = Activator.CreateInstance(moduleType) as ISDKModule;
-			if (module == null || m_Modules.Contains(moduleName))
-			{
-				return false;
-			}
-			m_Modules.Add(moduleName, module);
-			module.Initialize(moduleName, functionId, initialization, this);
-			return true;
+			return AddModule(moduleName, Activator.CreateInstance(moduleType) as ISDKModule, initialization, functionId);
 		}
 
 		/// <summary>
@@ -63,13 +56,25 @@ namespace XPComponent.CustomSDK1Manager
 		{
 			ISDKModuleProvider provider = control as ISDKModuleProvider;
 			ISDKModule module = provider != null ? provider.GetSDKModuleInterface() as ISDKModule : null;
+			if (!AddModule(moduleId, module, "", functionId))
+			{
+				return false;
+			}
+			m_Guis.Add(moduleId);
+			return true;
+		}
+
+		/// <summary>
+		/// Keeps a module under its id and initialises it; false for no module or an id in use.
+		/// </summary>
+		private bool AddModule(string moduleId, ISDKModule module, string initialization, int functionId)
+		{
 			if (module == null || m_Modules.Contains(moduleId))
 			{
 				return false;
 			}
 			m_Modules.Add(moduleId, module);
-			m_Guis.Add(moduleId);
-			module.Initialize(moduleId, functionId, "", this);
+			module.Initialize(moduleId, functionId, initialization, this);
 			return true;
 		}
 
