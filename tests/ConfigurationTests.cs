@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using LanmeVik.GenericControl;
@@ -89,6 +90,28 @@ namespace RenvaTia.Tests
 			Select("About");
 			Assert.True(Shows<ctrlDisplayAbout>());
 			Assert.False(Shows<ctrlDisplayDeviceInfo>());
+			Select("Settings");
+			m_Frame.Eventually(() => Drawn(m_Frame.Find<ctrlDisplaySettings>(CWINDOW, c => true)));
+			Select("Process data");
+			m_Frame.Eventually(() => Drawn(m_Frame.Find<ctrlDisplayProcessData>(CWINDOW, c => true)));
+		}
+
+		/// <summary>Whether the screen where a page stands in its panel shows more than one colour, not the bare panel.</summary>
+		private static bool Drawn(Control page)
+		{
+			Rectangle area = page.Parent.RectangleToScreen(page.Bounds);
+			using (Bitmap shot = new Bitmap(area.Width, area.Height))
+			{
+				using (Graphics graphics = Graphics.FromImage(shot)) graphics.CopyFromScreen(area.Location, Point.Empty, area.Size);
+				for (int x = 0; x < area.Width; x += 2)
+				{
+					for (int y = 0; y < area.Height; y += 2)
+					{
+						if (shot.GetPixel(x, y) != shot.GetPixel(0, 0)) return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		[Fact]

@@ -353,9 +353,10 @@ namespace LanmeVik.GenericControl
 
 		protected override void OnResize(EventArgs e)
 		{
-			SetWindowPos (this.Handle, System.IntPtr.Zero,
-				0, 0, 0, 0,
-				(uint) (WinAPI_SWP.SWP_NOSIZE | WinAPI_SWP.SWP_NOMOVE | WinAPI_SWP.SWP_NOZORDER | WinAPI_SWP.SWP_NOACTIVATE | WinAPI_SWP.SWP_FRAMECHANGED));
+			if (this.IsHandleCreated)
+				SetWindowPos (this.Handle, System.IntPtr.Zero,
+					0, 0, 0, 0,
+					(uint) (WinAPI_SWP.SWP_NOSIZE | WinAPI_SWP.SWP_NOMOVE | WinAPI_SWP.SWP_NOZORDER | WinAPI_SWP.SWP_NOACTIVATE | WinAPI_SWP.SWP_FRAMECHANGED));
 		
 			base.OnResize (e);
 		}

@@ -196,6 +196,7 @@ namespace SELBERO.DTM.UI.Display
 
     private void invalidateNC()
     {
+      if (!IsHandleCreated) return;
       // update the layout
       SetWindowPos(Handle, (IntPtr)0, 0, 0, 0, 0,
         WinAPI_SWP.SWP_NOACTIVATE | WinAPI_SWP.SWP_NOMOVE |
