@@ -34,6 +34,11 @@ namespace RenvaTia.Frame
 		private bool m_ParentSet;
 		private readonly AutoResetEvent m_Finished = new AutoResetEvent(false);
 		private string m_Waiting;
+		private readonly object m_Lock = new object();
+		private bool m_Reading;
+		private bool m_Asking;
+		private string m_Answer;
+		private readonly AutoResetEvent m_Answered = new AutoResetEvent(false);
 
 		/// <summary>Starts the frame's GUI thread, where the DTM lives and the frame's calls run.</summary>
 		public Frame(TextReader input, TextWriter output)
@@ -67,12 +72,31 @@ namespace RenvaTia.Frame
 			if (args.Length > 1 && args[0] == "--data") CWBaseDTM.DataPath = args[1];
 			Frame frame = new Frame(Console.In, Console.Out);
 			frame.m_Output.WriteLine("RenvaTia frame stand-in; type help for the commands.");
-			string line;
-			while ((line = frame.m_Input.ReadLine()) != null && line.Trim() != "quit")
-			{
-				frame.Execute(line);
-			}
+			frame.Run();
 			frame.Close();
+		}
+
+		/// <summary>Carries out the typed commands until quit; a line typed while a question of a screen is open answers it.</summary>
+		public void Run()
+		{
+			while (true)
+			{
+				lock (m_Lock) m_Reading = true;
+				string line = m_Input.ReadLine();
+				lock (m_Lock)
+				{
+					m_Reading = false;
+					if (m_Asking)
+					{
+						m_Answer = line;
+						m_Asking = false;
+						m_Answered.Set();
+						continue;
+					}
+				}
+				if (line == null || line.Trim() == "quit") return;
+				Execute(line);
+			}
 		}
 
 		/// <summary>Runs code on the frame's GUI thread.</summary>
@@ -217,7 +241,8 @@ namespace RenvaTia.Frame
 
 		private bool Load(string file)
 		{
-			return ((IPersistXML)Start()).Load(File.ReadAllText(file));
+			string data = File.ReadAllText(file);
+			return ((IPersistXML)Start()).Load(data);
 		}
 
 		private string SetTag(string tag)
@@ -302,7 +327,7 @@ namespace RenvaTia.Frame
 		/// <summary>Puts the DTM under the communication DTM in the project and hands it the channel.</summary>
 		private bool SetCommunication(string version)
 		{
-			if (version != "") m_Parent.Version = version;
+			m_Parent.Version = version != "" ? version : "1.1.0";
 			m_ParentSet = true;
 			bool set = Loaded.SetCommunication(m_Parent.Channel);
 			m_ParentSet = set;
@@ -393,11 +418,13 @@ namespace RenvaTia.Frame
 			if (m_Waiting == name) m_Finished.Set();
 		}
 
-		/// <summary>Asks the user: the next input line, y for yes.</summary>
+		/// <summary>Asks the user: the next input line, y for yes; the input loop hands it on when it is already waiting for a line.</summary>
 		bool IFdtDialog.UserDialog(string systemTag, string question)
 		{
 			Print(question + " (y/n)");
-			string answer = m_Input.ReadLine();
+			bool asking;
+			lock (m_Lock) asking = m_Asking = m_Reading;
+			string answer = asking && m_Answered.WaitOne() ? m_Answer : m_Input.ReadLine();
 			return answer != null && answer.Trim().StartsWith("y", StringComparison.OrdinalIgnoreCase);
 		}
 

@@ -177,9 +177,12 @@ namespace RenvaTia.Tests
 			Assert.Equal(40, Sensor.TeachOnPoint);
 
 			m_Frame.Exec("write VarProgram 3");
-			m_Frame.Answer("y");
-			Click("Default");
-			Assert.Equal(1, m_Frame[VAR.VarProgram].Int);
+			m_Frame.Loop();
+			m_Frame.OnWindow(form => FrameRun.Click(form, "Default"));
+			m_Frame.WaitFor("(y/n)");
+			m_Frame.Type("y");
+			m_Frame.Type("value VarProgram");
+			Assert.DoesNotContain("unknown command", m_Frame.WaitFor("VarProgram = 1"));
 		}
 
 		[Fact]

@@ -85,6 +85,8 @@ namespace RenvaTia.Tests
 			Assert.Contains("fdt:tag=\"TANK &amp; 1\"", frame.Exec("parameters"));
 			Assert.Equal(3, frame[VAR.VarProgram].Value);
 			Assert.Equal("TANK & 1", frame[VAR.VarTag].Value);
+			Assert.Contains("error: ", frame.Exec("load " + file + ".missing"));
+			Assert.Contains("fdt:tag=\"TANK &amp; 1\"", frame.Exec("parameters"));
 		}
 
 		[Fact]

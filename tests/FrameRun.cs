@@ -18,27 +18,38 @@ namespace RenvaTia.Tests
 		private readonly StringWriter m_Output = new StringWriter();
 		private int m_Mark;
 		private readonly Queue<string> m_Answers = new Queue<string>();
+		private readonly Answers m_Input;
 		public readonly FrameStandIn Frame;
 
 		private class Answers : TextReader
 		{
 			private readonly Queue<string> m_Queue;
+			public bool Typed;
 
 			public Answers(Queue<string> queue)
 			{
 				m_Queue = queue;
 			}
 
+			/// <summary>The next answer; once lines are typed, it waits for one. One reader at a time, as on the console.</summary>
 			public override string ReadLine()
 			{
-				return m_Queue.Count > 0 ? m_Queue.Dequeue() : null;
+				lock (this)
+				{
+					lock (m_Queue)
+					{
+						while (Typed && m_Queue.Count == 0) System.Threading.Monitor.Wait(m_Queue);
+						return m_Queue.Count > 0 ? m_Queue.Dequeue() : null;
+					}
+				}
 			}
 		}
 
 		public FrameRun()
 		{
 			CWBaseDTM.DataPath = null;
-			Frame = new FrameStandIn(new Answers(m_Answers), m_Output);
+			m_Input = new Answers(m_Answers);
+			Frame = new FrameStandIn(m_Input, m_Output);
 		}
 
 		public DtmMain Dtm { get { return Frame.Dtm; } }
@@ -46,8 +57,25 @@ namespace RenvaTia.Tests
 		/// <summary>The user's answers to the next questions.</summary>
 		public FrameRun Answer(params string[] answers)
 		{
-			foreach (string answer in answers) m_Answers.Enqueue(answer);
+			foreach (string answer in answers) Type(answer);
 			return this;
+		}
+
+		/// <summary>Runs the frame's own input loop on a thread of its own; its lines are then typed with Type.</summary>
+		public void Loop()
+		{
+			m_Input.Typed = true;
+			new System.Threading.Thread(Frame.Run) { IsBackground = true }.Start();
+		}
+
+		/// <summary>Types a line on the frame's input.</summary>
+		public void Type(string line)
+		{
+			lock (m_Answers)
+			{
+				m_Answers.Enqueue(line);
+				System.Threading.Monitor.PulseAll(m_Answers);
+			}
 		}
 
 		/// <summary>Types a command and returns what the frame printed for it.</summary>

@@ -39,7 +39,7 @@ namespace RenvaTia.Tests
 			Assert.Contains("communication set: False", refused);
 			Assert.Contains("connect not started", m_Frame.Exec("connect"));
 
-			Assert.Contains("communication set: True", m_Frame.Exec("comm 1.1"));
+			Assert.Contains("communication set: True", m_Frame.Exec("comm"));
 			Assert.Equal(HANDLING.READ_WRITE, HandlingOf(VAR.VarResetFactory));
 		}
 
