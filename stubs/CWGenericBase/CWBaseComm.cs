@@ -209,19 +209,6 @@ namespace CWGenericBase
 			});
 		}
 
-		void IFdtCommunicationEvents.OnAbort(string communicationReference)
-		{
-			if (communicationReference != m_CommRef || m_CommRef == "") return;
-			m_CommRef = "";
-			Run(CancelAll);
-			m_Dtm.ChangeState(FDT_STATE.DISCONNECTED);
-			if (m_Online)
-			{
-				m_Online = false;
-				m_Dtm.Events.OnOnlineStateChanged(false);
-			}
-		}
-
 		#endregion
 
 		#region the module's work

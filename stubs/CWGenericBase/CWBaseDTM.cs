@@ -218,7 +218,6 @@ namespace CWGenericBase
 		public ParameterInfo Parameter { get { return m_Parameter; } }
 		/// <summary>The functions as the DTM last calculated them.</summary>
 		public FunctionInfo Functions { get { return m_Functions; } }
-		public FDT_STATE State { get { return m_State; } }
 		public string DtmDeviceName { get { return m_DeviceName; } }
 		public string SystemTag { get { return m_SystemTag; } }
 		public int LanguageId { get { return m_LanguageId; } }

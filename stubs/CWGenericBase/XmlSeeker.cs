@@ -28,10 +28,5 @@ namespace CWGenericBase
 		{
 			return m_Doc.SelectSingleNode(xpath, m_Namespaces);
 		}
-
-		public XmlNodeList SelectNodes(string xpath)
-		{
-			return m_Doc.SelectNodes(xpath, m_Namespaces);
-		}
 	}
 }

@@ -8,7 +8,6 @@ namespace Jigfdt.Fdt100
 		void OnConnectResponse(string invokeId, string response);
 		void OnDisconnectResponse(string invokeId, string response);
 		void OnTransactionResponse(string invokeId, string response);
-		void OnAbort(string communicationReference);
 	}
 
 	/// <summary>A communication channel of a parent DTM; it answers through IFdtCommunicationEvents.</summary>

@@ -6,30 +6,23 @@ using System.Windows.Forms;
 namespace ZenbeFen.JobManager
 {
 	/// <summary>
-	/// Runs a job; bSynchronous tells whether it runs within QueueJob.
+	/// Runs a job; bSynchronous tells whether it runs within QueueJob (the queue always runs it later).
 	/// </summary>
 	public delegate bool delAsyncJobExecute(clsAsyncJob job, bool bSynchronous);
 
 	/// <summary>
-	/// A job for the job manager: its id, its name and the method that runs it.
+	/// A job for the job manager: its name and the method that runs it.
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisible(false)]
 	public class clsAsyncJob
 	{
-		private int m_JobId;
 		private string m_Name;
 		private delAsyncJobExecute m_Executor;
 
 		public clsAsyncJob(int iJobId, string strName, delAsyncJobExecute delExecutor)
 		{
-			m_JobId = iJobId;
 			m_Name = strName;
 			m_Executor = delExecutor;
-		}
-
-		public int JobId
-		{
-			get { return m_JobId; }
 		}
 
 		public string Name
@@ -37,36 +30,32 @@ namespace ZenbeFen.JobManager
 			get { return m_Name; }
 		}
 
-		internal bool Execute(bool bSynchronous)
+		internal bool Execute()
 		{
-			return m_Executor(this, bSynchronous);
+			return m_Executor(this, false);
 		}
 	}
 
 	/// <summary>
-	/// A queue that runs its jobs in order: within QueueJob when it is synchronous, else after the
-	/// caller's current message on its GUI thread, or on a worker when the caller has no message loop.
+	/// A queue that runs its jobs in order, after the caller's current message on its GUI thread, or
+	/// on a worker when the caller has no message loop.
 	/// </summary>
 	[System.Runtime.InteropServices.ComVisible(false)]
 	public class clsJobManager
 	{
-		private bool m_Synchronous;
-		private int m_MaxJobs;
 		private string m_Owner;
 		private Queue m_Jobs = new Queue();
 		private object m_Running = new object();
 		private Control m_Marshal = null;
 
-		/// <param name="bSynchronous">Run each job within QueueJob.</param>
-		/// <param name="iMaxJobs">The most jobs waiting at once; -1 for no limit.</param>
+		/// <param name="bSynchronous">Run each job within QueueJob; the callers pass false.</param>
+		/// <param name="iMaxJobs">The most jobs waiting at once; the callers pass -1, no limit.</param>
 		/// <param name="ownerType">The type of the owner of the queue.</param>
 		/// <param name="strModuleName">The module of the owner.</param>
 		public clsJobManager(bool bSynchronous, int iMaxJobs, Type ownerType, string strModuleName)
 		{
-			m_Synchronous = bSynchronous;
-			m_MaxJobs = iMaxJobs;
 			m_Owner = strModuleName + ":" + ownerType.Name;
-			if (!bSynchronous && Application.MessageLoop)
+			if (Application.MessageLoop)
 			{
 				m_Marshal = new Control();
 				m_Marshal.CreateControl();
@@ -74,20 +63,12 @@ namespace ZenbeFen.JobManager
 		}
 
 		/// <summary>
-		/// Queues a job; false when the queue is full, or when a synchronous job fails.
+		/// Queues a job; true, as the queue has no limit.
 		/// </summary>
 		public bool QueueJob(clsAsyncJob job)
 		{
-			if (m_Synchronous)
-			{
-				return job.Execute(true);
-			}
 			lock (m_Jobs.SyncRoot)
 			{
-				if (m_MaxJobs >= 0 && m_Jobs.Count >= m_MaxJobs)
-				{
-					return false;
-				}
 				m_Jobs.Enqueue(job);
 			}
 			if (m_Marshal != null)
@@ -116,7 +97,7 @@ namespace ZenbeFen.JobManager
 				}
 				try
 				{
-					job.Execute(false);
+					job.Execute();
 				}
 				catch (Exception e)
 				{
