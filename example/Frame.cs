@@ -29,6 +29,7 @@ namespace RenvaTia.Frame
 		private readonly TextReader m_Input;
 		private readonly TextWriter m_Output;
 		private readonly Form m_Host;
+		private readonly ApplicationContext m_Context = new ApplicationContext();
 		private DtmMain m_Dtm;
 		private UCPROG1CommDtm m_Parent = new UCPROG1CommDtm();
 		private bool m_ParentSet;
@@ -53,7 +54,7 @@ namespace RenvaTia.Frame
 				host.CreateControl();
 				IntPtr handle = host.Handle;
 				ready.Set();
-				Application.Run();
+				Application.Run(m_Context);
 			});
 			gui.SetApartmentState(ApartmentState.STA);
 			gui.IsBackground = true;
@@ -114,6 +115,7 @@ namespace RenvaTia.Frame
 				((System.Collections.ICollection)Application.OpenForms).CopyTo(windows, 0);
 				foreach (Form window in windows) if (window != m_Host) window.Close();
 				Release();
+				m_Context.MainForm = m_Host;  // Mono ends the loop of the main form's thread, else only the first GUI thread's
 				Application.ExitThread();
 			});
 		}
