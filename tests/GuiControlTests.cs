@@ -112,6 +112,16 @@ namespace RenvaTia.Tests
 			Assert.Equal(0, m_Gui[VAR.VarProgram].Value);
 			m_Gui.Set(VAR.VarProgram, 2);
 			Assert.True(m_Gui.Get(() => check.Checked));
+
+			m_Gui.On(delegate
+			{
+				BaseCheckBox alone = new BaseCheckBox();
+				alone.VariableName = "VarProgram";
+				m_Gui.Window.Controls.Add(alone);
+				((IBaseVariableManager)alone).InitializeControl(m_Gui.Container.ComponentManager, null, m_Gui.Container);
+				alone.Checked = false;
+			});
+			Assert.Equal(0, m_Gui[VAR.VarProgram].Value);
 		}
 
 		[Fact]
@@ -159,6 +169,11 @@ namespace RenvaTia.Tests
 
 			m_Gui.On(delegate { combo.SelectedIndex = 3; });
 			Assert.Equal(3, m_Gui[VAR.VarProgram].Value);
+
+			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache; });
+			m_Gui.Set(VAR.VarProgram, 1);
+			Assert.Equal("2", m_Gui.Get(() => combo.Text));
+			Assert.False(m_Gui.Get(() => combo.Font.Bold || m_Gui.Container.DiscardUnsavedChanges()));
 		}
 
 		[Fact]
@@ -176,6 +191,18 @@ namespace RenvaTia.Tests
 			m_Gui.Set(VAR.VarProgram, 3);
 			m_Gui.Frame.Answer("y");
 			m_Gui.On(delegate { button.PerformClick(); });
+			Assert.Equal(1, m_Gui[VAR.VarProgram].Value);
+
+			m_Gui.Set(VAR.VarProgram, 3);
+			m_Gui.Frame.Answer("y");
+			m_Gui.On(delegate
+			{
+				BaseButton alone = new BaseButton();
+				alone.VariableName = "VarResetDtmToDefaults";
+				m_Gui.Window.Controls.Add(alone);
+				((IBaseVariableManager)alone).InitializeControl(m_Gui.Container.ComponentManager, null, m_Gui.Container);
+				alone.PerformClick();
+			});
 			Assert.Equal(1, m_Gui[VAR.VarProgram].Value);
 		}
 
@@ -255,26 +282,39 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void ContainerShowsOneDisplayAndWritesOrDiscardsTheCachedEdits()
 		{
-			BaseDisplayControl first = null, second = null;
+			BaseDisplayControl first = null, second = null, nested = null;
 			BaseTextBox tag = null;
+			System.Threading.Thread labelThread = null;
 			m_Gui.Host(delegate
 			{
 				first = new BaseDisplayControl("First");
 				second = new BaseDisplayControl("Second");
+				nested = new BaseDisplayControl("Second");
+				Panel panel = new Panel();
+				panel.Controls.Add(nested);
 				tag = new BaseTextBox();
 				tag.VariableName = "VarTagUI";
 				first.Controls.Add(tag);
-				return new Control[] { first, second };
+				first.AddSDKLabelObserver("VarProgram", delegate { labelThread = System.Threading.Thread.CurrentThread; });
+				return new Control[] { first, second, panel };
 			});
+			m_Gui.Frame.Eventually(() => labelThread != null);
+			Assert.Same(m_Gui.Get(() => System.Threading.Thread.CurrentThread), labelThread);
 			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache; });
 			Assert.True(m_Gui.Get(() => m_Gui.Container.ShowDisplay("Second")));
-			Assert.Equal(new[] { false, true }, m_Gui.Get(() => new[] { first.Visible, second.Visible }));
+			Assert.Equal(new[] { false, true, true }, m_Gui.Get(() => new[] { first.Visible, second.Visible, nested.Visible }));
 			m_Gui.On(delegate { m_Gui.Container.ShowDisplay("First"); });
+			Assert.False(m_Gui.Get(() => m_Gui.Container.WriteVariable(SDKTYPELIBLib.enumSDKAccessType.AT_UNKNOWN, "", "", 1)));
 
 			m_Gui.On(delegate { tag.Text = "CACHED"; });
 			Assert.Equal("", m_Gui[VAR.VarTagUI].Value);
 			Assert.True(m_Gui.Get(() => m_Gui.Container.DiscardUnsavedChanges()));
 			Assert.Equal("", m_Gui.Get(() => tag.Text));
+
+			m_Gui.On(delegate { tag.Text = "EDITED"; });
+			m_Gui.Set(VAR.VarTagUI, "SENT");
+			Assert.Equal("SENT", m_Gui.Get(() => tag.Text));
+			Assert.False(m_Gui.Get(() => m_Gui.Container.DiscardUnsavedChanges()));
 
 			m_Gui.On(delegate { tag.Text = "WRITTEN"; });
 			Assert.True(m_Gui.Get(() => m_Gui.Container.WriteValues()));

@@ -71,6 +71,7 @@ namespace LanmeVik
 			int vnach = 0;
 			try
 			{
+				bool negative = data.Trim().StartsWith("-");
 				vord = ToInt(NextString(ref data,"."));
 				if (data != "")
 				{
@@ -78,7 +79,7 @@ namespace LanmeVik
 					else data += "0";
 					vnach = ToInt(data);
 				}
-				value =vord + (vnach/100f);
+				value =vord + ((negative ? -vnach : vnach)/100f);
 			}
 			catch
 			{
@@ -95,13 +96,14 @@ namespace LanmeVik
 			int vnach = 0;
 			try
 			{
-				vord = (int) data;
-				vnach = (int)((data - vord)*100);
-				value = vnach.ToString().Trim();
+				vnach = (int)Math.Round(Math.Abs(data)*100);
+				vord = vnach / 100;
+				vnach = vnach % 100;
+				value = vnach.ToString("00");
 				if (value.Length>1) value = value.Substring(0,2);
 				if (ToInt(value)==0) value = "";
 				else value =  "." + value;
-				value = vord.ToString() + value;
+				value = (data < 0 && (vord != 0 || vnach != 0) ? "-" : "") + vord.ToString() + value;
 			}
 			catch
 			{
@@ -118,12 +120,13 @@ namespace LanmeVik
 			int vnach = 0;
 			try
 			{
-				vord = (int) data;
-				vnach = (int)((data - vord)*100);
-				value = vnach.ToString().Trim();
+				vnach = (int)Math.Round(Math.Abs(data)*100);
+				vord = vnach / 100;
+				vnach = vnach % 100;
+				value = vnach.ToString("00");
 				value= value.Substring(0,1);
 				value =  "." + value;
-				value = vord.ToString() + value;
+				value = (data < 0 && (vord != 0 || vnach != 0) ? "-" : "") + vord.ToString() + value;
 			}
 			catch
 			{

@@ -359,7 +359,7 @@ namespace LanmeVik.GenericControl
 			bool writeok = false;
 			if( m_Changed && m_VariableWriter != null)
 			{
-				writeok = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName, m_SDKVariable, 1);
+				writeok = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""), m_SDKVariable, 1);
 				m_Changed = false;
 			}
 			else

@@ -363,7 +363,7 @@ namespace LanmeVik.GenericControl
 			if(m_Changed && m_VariableWriter != null)
 			{
 				this.Font = new Font(this.Font,FontStyle.Regular);
-				writeok = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName, m_SDKVariable, this.Checked?1:0);
+				writeok = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""), m_SDKVariable, this.Checked?1:0);
 				m_Changed = false;
 			}
 			else

@@ -307,15 +307,15 @@ namespace LanmeVik.GenericControl
 				case 0x83: //WM_NCCALCSIZE :
 					if(m.WParam == IntPtr.Zero) 
 					{
-						WinAPI_NCCALCSIZE_PARAMS Params = (WinAPI_NCCALCSIZE_PARAMS)Marshal.PtrToStructure(m.LParam, typeof(WinAPI_NCCALCSIZE_PARAMS));
+						WinAPI_RECT Rect = (WinAPI_RECT)Marshal.PtrToStructure(m.LParam, typeof(WinAPI_RECT));
 						if (this.m_ShowBorder)
 						{
-							Params.rgrc0.Top += CBORDERWIDTH;
-							Params.rgrc0.Bottom -= CBORDERWIDTH;
-							Params.rgrc0.Left += CBORDERWIDTH;
-							Params.rgrc0.Right -= CBORDERWIDTH;
+							Rect.Top += CBORDERWIDTH;
+							Rect.Bottom -= CBORDERWIDTH;
+							Rect.Left += CBORDERWIDTH;
+							Rect.Right -= CBORDERWIDTH;
 						}
-						Marshal.StructureToPtr(Params, m.LParam, false);
+						Marshal.StructureToPtr(Rect, m.LParam, false);
 					}
 					else if(m.WParam == new IntPtr(0x1)) 
 					{
@@ -339,8 +339,8 @@ namespace LanmeVik.GenericControl
 						break;
 					}
 					IntPtr hDc = GetWindowDC(m.HWnd);
-					System.Drawing.Graphics graphic = System.Drawing.Graphics.FromHdc(hDc);
-					this.PaintNonClientArea(graphic);
+					using (System.Drawing.Graphics graphic = System.Drawing.Graphics.FromHdc(hDc))
+						this.PaintNonClientArea(graphic);
 					ReleaseDC(m.HWnd, hDc);
 					break;
                 
@@ -383,7 +383,7 @@ namespace LanmeVik.GenericControl
 			foreach (SDKComponentObserverDesc Item in this.m_SDKComponentObserverList)
 			{
 				if (iVariable == Item.Id && Item.LabelObserverDlgt != null)
-					Item.LabelObserverDlgt.BeginInvoke(Item.VariableName, (string)newValue, null, null); 
+					Item.LabelObserverDlgt(Item.VariableName, (string)newValue); 
 			}
 		}
 

@@ -308,7 +308,7 @@ namespace LanmeVik.GenericControl
 				}			
 
 				// second, if we need to use a labelmodule observer
-				if (this.m_SDKLabelType != EnumBaseLabelType.Value)
+				if (this.m_SDKLabelType != EnumBaseLabelType.Value && this.m_SDKLabelType != EnumBaseLabelType.Unit)
 				{	
 					observerId = SDKComponentObserverDesc.GetNextId();
 

@@ -301,14 +301,16 @@ namespace LanmeVik.GenericControl
 
 			if(filename != m_BitmapFilename)
 			{
-				m_BitmapFilename = filename;
-
 				if ( File.Exists(filename) )
 				{	
 					// load bitmap into picturebox
 					try
 					{
+						Image oldImage = this.Image;
 						this.Image = new Bitmap(filename);
+						m_BitmapFilename = filename;
+						if (oldImage != null)
+							oldImage.Dispose();
 						ret = true;
 					}
 					catch(Exception e)

@@ -405,7 +405,7 @@ namespace LanmeVik.GenericControl
 				this.Font = new Font(this.Font, FontStyle.Regular);
 
 				if(this.Checked)
-					bRet = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName, m_SDKVariable, m_CheckValue);
+					bRet = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""), m_SDKVariable, m_CheckValue);
 
                 // Always reset modified flag, even if write value failed
                 SetChanged(false, true);

@@ -188,7 +188,7 @@ namespace LanmeVik.GenericControl
 
 		override protected enumSDKQueryDisconnectResult OnQueryDisconnect()
 		{
-			if (!this.IsDisposed || !this.Disposing) Dispose();
+			if (!this.IsDisposed && !this.Disposing) Dispose();
 			return base.OnQueryDisconnect ();
 		}
 
@@ -502,7 +502,8 @@ namespace LanmeVik.GenericControl
 				{
 					ISDKDDObjectID objvariable = SDKManager.GetObjectID(accesstype, variablename);
 
-					if (objvariable != null && SDKProcessing != null)
+					bResult = (objvariable != null && SDKProcessing != null);
+					if (bResult == true)
 					{
 						if (objdisplay != null)
 						{
@@ -585,7 +586,7 @@ namespace LanmeVik.GenericControl
 					}
 				}
 
-				bFound = bFound || ShowDisplay(c,displayname);
+				bFound = ShowDisplay(c,displayname) || bFound;
 			}
 
 			return bFound;

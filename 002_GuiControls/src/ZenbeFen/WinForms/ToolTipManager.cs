@@ -45,7 +45,7 @@ namespace ZenbeFen.WinForms.Controls
 
 		public ToolTipManager(IContainer container)
 		{
-			m_ToolTip = new ToolTip(container);
+			m_ToolTip = (container != null) ? new ToolTip(container) : new ToolTip();
 			if (container != null)
 			{
 				container.Add(this);

@@ -149,8 +149,8 @@ namespace LanmeVik.GenericControl
 				switch (enObserver)
 				{
 					case enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALUE:
-						m_ChangeBlocked = true;
 						DiscardUnsavedChanges();
+						m_ChangeBlocked = true;
 						this.Text = TranslateReadValue(newValue.ToString());
 						m_ChangeBlocked = false;
 						m_Value = this.Text;
@@ -279,7 +279,7 @@ namespace LanmeVik.GenericControl
 				}
 				// catch values of variables that should be actualised during
 				// validation (e.g. current value max value,...._
-				m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName, 
+				m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""), 
 					m_SDKValidateVariable, strValue);
 				bResult = true;
 			}
@@ -357,7 +357,7 @@ namespace LanmeVik.GenericControl
 			bool bResult = false;
 			if (m_Changed && m_VariableWriter != null)
 			{
-				bResult = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName,
+				bResult = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""),
 					m_SDKVariable, TranslateWriteValue(this.Text));
 				if (ControlWriteValueMode == enumWriteValueMode.EnterKeyTrigger)
 				{

@@ -296,7 +296,7 @@ namespace LanmeVik.GenericControl
             bool retValue = false;
             if (m_Changed && m_VariableWriter != null)
             {
-                retValue = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, m_DisplayManager.WriteMenuName,
+                retValue = m_VariableWriter.WriteVariable(m_UsedSDKAccessType, (m_DisplayManager != null ? m_DisplayManager.WriteMenuName : ""),
                     m_SDKVariable, this.GetItemData());
 
                 this.Font = new Font(Font, FontStyle.Regular);
@@ -395,7 +395,9 @@ namespace LanmeVik.GenericControl
                     }
 
                     DiscardUnsavedChanges();
+                    m_ChangeBlocked = true;
                     SetItem(newVal, false);
+                    m_ChangeBlocked = false;
                     m_Value = newVal;
                     break;
 
