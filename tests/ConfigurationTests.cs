@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using LanmeVik.Container;
 using LanmeVik.GenericControl;
 using SELBERO.DTM.UDC;
 using SELBERO.DTM.UI.Controls;
@@ -162,6 +163,22 @@ namespace RenvaTia.Tests
 			Assert.Equal("Settings", TreeItems()[1]);
 			Assert.Contains("download finished: True", m_Frame.Exec("download"));
 			Assert.Equal("2", Sensor.Program);
+			CWFDTGuiControlContainer screen = m_Frame.Find<CWFDTGuiControlContainer>(CWINDOW, c => true);
+			Assert.False(m_Frame.Get(() => screen.WriteVariable(SDKTYPELIBLib.enumSDKAccessType.AT_UNKNOWN, "", "", 1)));
+		}
+
+		[Fact]
+		public void AViewingUserLevelLocksTheScreenAndAnEditingOneUnlocksIt()
+		{
+			Open();
+			Select("Settings");
+			CWFDTGuiControlContainer screen = m_Frame.Find<CWFDTGuiControlContainer>(CWINDOW, c => true);
+			System.Reflection.MethodInfo level = typeof(CWFDTSDKGuiConainer).GetMethod("Handle_UserLevelUpdate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Func<bool[]> enabled = () => m_Frame.Get(() => new[] { m_Frame.Find<Button>(CWINDOW, b => b.Text == "Close").Enabled, m_Frame.Find<RadioButton>(CWINDOW, r => r.Text == "3").Enabled });
+			m_Frame.Frame.Invoke(delegate { level.Invoke(screen, new object[] { VelmeVel.CWBaseSDKControl.enUserLevel.OBSERVER }); });
+			Assert.Equal(new[] { false, false }, enabled());
+			m_Frame.Frame.Invoke(delegate { level.Invoke(screen, new object[] { VelmeVel.CWBaseSDKControl.enUserLevel.PLANNING_ENGINEER }); });
+			Assert.Equal(new[] { true, true }, enabled());
 		}
 
 		[Fact]

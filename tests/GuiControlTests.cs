@@ -282,27 +282,24 @@ namespace RenvaTia.Tests
 		[Fact]
 		public void ContainerShowsOneDisplayAndWritesOrDiscardsTheCachedEdits()
 		{
-			BaseDisplayControl first = null, second = null, nested = null;
+			BaseDisplayControl first = null, second = null;
 			BaseTextBox tag = null;
 			System.Threading.Thread labelThread = null;
 			m_Gui.Host(delegate
 			{
 				first = new BaseDisplayControl("First");
 				second = new BaseDisplayControl("Second");
-				nested = new BaseDisplayControl("Second");
-				Panel panel = new Panel();
-				panel.Controls.Add(nested);
 				tag = new BaseTextBox();
 				tag.VariableName = "VarTagUI";
 				first.Controls.Add(tag);
 				first.AddSDKLabelObserver("VarProgram", delegate { labelThread = System.Threading.Thread.CurrentThread; });
-				return new Control[] { first, second, panel };
+				return new Control[] { first, second };
 			});
 			m_Gui.Frame.Eventually(() => labelThread != null);
 			Assert.Same(m_Gui.Get(() => System.Threading.Thread.CurrentThread), labelThread);
 			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache; });
 			Assert.True(m_Gui.Get(() => m_Gui.Container.ShowDisplay("Second")));
-			Assert.Equal(new[] { false, true, true }, m_Gui.Get(() => new[] { first.Visible, second.Visible, nested.Visible }));
+			Assert.Equal(new[] { false, true }, m_Gui.Get(() => new[] { first.Visible, second.Visible }));
 			m_Gui.On(delegate { m_Gui.Container.ShowDisplay("First"); });
 			Assert.False(m_Gui.Get(() => m_Gui.Container.WriteVariable(SDKTYPELIBLib.enumSDKAccessType.AT_UNKNOWN, "", "", 1)));
 

@@ -154,11 +154,11 @@ namespace LanmeVik.Container
         private void OnUnlock(Control ctrlcontainer)
         {
             foreach (Control ctrl in ctrlcontainer.Controls)
+            {
                 if (ctrl is IBaseVariableManager)
-                {
                     ((IBaseVariableManager)ctrl).Unlock();
-                    OnUnlock(ctrl);
-                }
+                OnUnlock(ctrl);
+            }
         }
 
         protected override void OnUnlock()
@@ -203,9 +203,9 @@ namespace LanmeVik.Container
                         ctrl.Visible = true;
                         bRetVal = true;
                     }
-                bRetVal = bRetVal || ShowDisplay(ctrl, displayname);
+                bRetVal = ShowDisplay(ctrl, displayname) || bRetVal;
             }
-            if (bRetVal)
+            if (bRetVal && ctrlcontainer == this)
                 OnShowDisplay(displayname);
             return bRetVal;
         }
@@ -393,7 +393,8 @@ namespace LanmeVik.Container
                 if (bRetVal)
                 {
                     ISDKDDObjectID menu = SDKManager.GetObjectID(accesstype, variablename);
-                    if ((menu != null) && (SDKProcessing != null))
+                    bRetVal = (menu != null) && (SDKProcessing != null);
+                    if (bRetVal)
                     {
                         if (BaseDisplay != null)
                         {

@@ -66,6 +66,7 @@ namespace LanmeVik.General
 
             try
             {
+                bool bNegative = data.Trim().StartsWith("-");
                 iNum = ToInt(NextString(ref data, "."));
                 if (data != "")
                 {
@@ -75,7 +76,7 @@ namespace LanmeVik.General
                         data += "0";
                     iUltraNum = ToInt(data);
                 }
-                bRetVal = iNum + iUltraNum/100.0f;
+                bRetVal = iNum + (bNegative ? -iUltraNum : iUltraNum)/100.0f;
             }
             catch
             {
@@ -92,16 +93,17 @@ namespace LanmeVik.General
 
             try
             {
-                iNum = (int)data;
-                iUltraNum = (int)((data - (float)iNum) * 100.0f);
-                bRetVal = iUltraNum.ToString().Trim();
+                iUltraNum = (int)Math.Round(Math.Abs(data) * 100.0f);
+                iNum = iUltraNum / 100;
+                iUltraNum = iUltraNum % 100;
+                bRetVal = iUltraNum.ToString("00");
                 if (bRetVal.Length > 1)
                     bRetVal = bRetVal.Substring(0, 2);
                 if (ToInt(bRetVal) == 0)
                     bRetVal = "";
                 else
                     bRetVal = "." + bRetVal;
-                bRetVal                                 = iNum.ToString() + bRetVal;
+                bRetVal                                 = ((data < 0 && (iNum != 0 || iUltraNum != 0)) ? "-" : "") + iNum.ToString() + bRetVal;
             }
             catch
             {
@@ -119,12 +121,13 @@ namespace LanmeVik.General
 
             try
             {
-                iNum = (int)data;
-                iUltraNum = (int)((data - (float)iNum) * 100.0f);
-                bRetVal = iUltraNum.ToString().Trim();
+                iUltraNum = (int)Math.Round(Math.Abs(data) * 100.0f);
+                iNum = iUltraNum / 100;
+                iUltraNum = iUltraNum % 100;
+                bRetVal = iUltraNum.ToString("00");
                 bRetVal = bRetVal.Substring(0, 1);
                 bRetVal = "." + bRetVal;
-                bRetVal                                 = iNum.ToString() + bRetVal;
+                bRetVal                                 = ((data < 0 && (iNum != 0 || iUltraNum != 0)) ? "-" : "") + iNum.ToString() + bRetVal;
             }
             catch
             {

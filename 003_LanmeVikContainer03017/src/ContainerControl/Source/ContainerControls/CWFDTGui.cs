@@ -501,12 +501,15 @@ namespace LanmeVik.Container
 			panel.Text = text;
 			if( m_ResourceAssembly!=null && iconname!="" )
 			{
-				Stream streamIcon = m_ResourceAssembly.GetManifestResourceStream("LanmeVik.Resources." + iconname);
-				if( streamIcon != null )
-					icon = new System.Drawing.Icon(streamIcon);
+				using( Stream streamIcon = m_ResourceAssembly.GetManifestResourceStream("LanmeVik.Resources." + iconname) )
+					if( streamIcon != null )
+						icon = new System.Drawing.Icon(streamIcon);
 			}
 
+			Icon oldIcon = panel.Icon;
 			panel.Icon = icon;
+			if( oldIcon != null )
+				oldIcon.Dispose();
 		}
 		
 		#endregion
