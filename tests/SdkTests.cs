@@ -82,12 +82,14 @@ namespace RenvaTia.Tests
 			TestDtm dtm = new TestDtm("TestDevice");
 			Client client = Connect(dtm.StartSdkManager());
 			client.Observe("GLOBAL", "Var1", Label, Tooltip);
+			client.Observe("GLOBAL", "Var3", Tooltip);
 			client.Texts.Clear();
 
 			((ISDKModule)client).OnLanguageIDChange("de");
 
 			Assert.Contains(Text(Label, "Stand"), client.Texts);
 			Assert.Contains(Text(Tooltip, "The level"), client.Texts);
+			Assert.Contains(Text(Tooltip, "Tip 3"), client.Texts);
 		}
 
 		[Fact]
@@ -133,6 +135,7 @@ namespace RenvaTia.Tests
 			Assert.Equal("Off B", data.GetEnumItem(0, "B", false));
 			Assert.False(dianavLoc.GetParameterData("en", "GLOBAL", "Var1").IsLabelConditional());
 			Assert.Equal("A: Auto", dianavLoc.GetParameterData("en", "GLOBAL", "Var1").GetEnumItem(2, "", true));
+			Assert.Equal("hilfe.htm", dianavLoc.GetParameterData("de", "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF").GetLabel(""));
 		}
 	}
 }

@@ -254,11 +254,13 @@ namespace ZenbeFen.SDKModule.LabelModule
 						
 						pdSimple			= new ParamDataSimple(_cstrInternalParamHelpFileFRef);
 						pdSimple.AddLabel(xe.GetAttribute(_cstrFREFAttribute, string.Empty), null);
-						htScope.Add(_cstrInternalParamHelpFileFRef,			pdSimple);
+						if ( !htScope.Contains(_cstrInternalParamHelpFileFRef) )
+							htScope.Add(_cstrInternalParamHelpFileFRef,			pdSimple);
 						
 						pdSimple			= new ParamDataSimple(_cstrInternalParamHelpFileAnchors);
 						pdSimple.AddLabel(xe.GetAttribute(_cstrAnchorAttibute, string.Empty), null);
-						htScope.Add(_cstrInternalParamHelpFileAnchors,		pdSimple);
+						if ( !htScope.Contains(_cstrInternalParamHelpFileAnchors) )
+							htScope.Add(_cstrInternalParamHelpFileAnchors,		pdSimple);
 					}
 				}
 			}

@@ -61,8 +61,8 @@ namespace ZenbeFen.SDKModule.LabelModule
         else
         {
           StopObservation (enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL);
-          _strLastDDString = "";
-          ModData.Callback.Update (HandleUpdate, ParameterData.GetLabel (_strLastDDString));
+          _strLastDDString = null;
+          ModData.Callback.Update (HandleUpdate, ParameterData.GetLabel (""));
         }
       }
     }

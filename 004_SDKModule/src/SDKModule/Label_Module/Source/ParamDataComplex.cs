@@ -197,7 +197,7 @@ namespace ZenbeFen.SDKModule.LabelModule
           break;
         }
       }
-      else if (FallbackParamData != null)
+      if ((strToolTip == null) && (FallbackParamData != null))
         strToolTip = FallbackParamData.GetToolTip (strDDString);
       return strToolTip;
     }
