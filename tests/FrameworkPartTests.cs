@@ -42,6 +42,11 @@ namespace RenvaTia.Tests
 			Assert.Equal(1, program.Int);
 			Assert.Equal(7, bo.GetObject(DATASET.GUI, 3).Int);
 			Assert.Equal(OBJECT_STATUS.VALUE_CHANGED, program.Status);
+
+			TestDtm plain = new TestDtm("TestDevice", 5);
+			plain[1].Value = 3;
+			Assert.True(plain.Bo.ResetAllValuesToDefault(""));
+			Assert.Equal(5, plain[1].Int);
 		}
 
 		[Fact]

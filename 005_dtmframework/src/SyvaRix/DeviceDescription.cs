@@ -602,7 +602,7 @@ namespace SELBERO.DTM.DeviceDescription
 					if(null != iodevicelist)
 					{
 						//枚举所有DEVICE子元素
-						foreach(XmlElement childelement in iodevicelist.ChildNodes)
+						foreach(XmlElement childelement in iodevicelist.SelectNodes("*"))
 						{
 							if(childelement.Name == "DEVICE") 
 							{

@@ -422,6 +422,7 @@ namespace SELBERO.DTM.General
 
 			try
 			{
+				bool negative = data.Trim().StartsWith("-");
 				intdata = ToInt(NextString(ref data, "."));
 				if(data != "")
 				{
@@ -435,7 +436,7 @@ namespace SELBERO.DTM.General
 					}
 					floatdata = ToInt(data);
 				}
-				retval = intdata + floatdata/100.0f;
+				retval = intdata + (negative ? -floatdata : floatdata)/100.0f;
 			}
 			catch
 			{
@@ -456,9 +457,10 @@ namespace SELBERO.DTM.General
 			int decimalval = 0;
 			try
 			{
-				intval = (int)data;
-				decimalval = (int)((data - intval) * 100);
-				retval = decimalval.ToString().Trim();
+				decimalval = (int)Math.Round(Math.Abs(data) * 100);
+				intval = decimalval / 100;
+				decimalval = decimalval % 100;
+				retval = decimalval.ToString("00");
 				if(retval.Length > 1)
 				{
 					retval = retval.Substring(0, 2);
@@ -471,7 +473,7 @@ namespace SELBERO.DTM.General
 				{
 					retval = "." + retval;
 				}
-				retval = intval.ToString() + retval;
+				retval = ((data < 0 && (intval != 0 || decimalval != 0)) ? "-" : "") + intval.ToString() + retval;
 			}
 			catch
 			{
@@ -495,12 +497,13 @@ namespace SELBERO.DTM.General
 			int decimalval = 0;
 			try
 			{
-				intval = (int)data;
-				decimalval = (int)((data - intval) * 100);
-				retval = decimalval.ToString().Trim();
+				decimalval = (int)Math.Round(Math.Abs(data) * 100);
+				intval = decimalval / 100;
+				decimalval = decimalval % 100;
+				retval = decimalval.ToString("00");
 				retval = retval.Substring(0, 1);
 				retval = "." + retval;
-				retval = intval.ToString() + retval;
+				retval = ((data < 0 && (intval != 0 || decimalval != 0)) ? "-" : "") + intval.ToString() + retval;
 			}
 			catch
 			{
@@ -747,6 +750,7 @@ namespace SELBERO.DTM.General
 			catch
 			{
 			}
+			proc.Dispose();
 			return retval;
 		}
 

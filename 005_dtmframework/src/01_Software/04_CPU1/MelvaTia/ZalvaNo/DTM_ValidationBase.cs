@@ -22,7 +22,7 @@ namespace SELBERO.DTM.Validation
 		{
 			m_Dtm=dtm;
 			m_Name=name; 
-			foreach (XmlElement ruleelement in baseelement.ChildNodes)
+			foreach (XmlElement ruleelement in baseelement.SelectNodes("*"))
 			{
 				switch (ruleelement.Name) 
 				{
@@ -189,7 +189,7 @@ namespace SELBERO.DTM.Validation
 					element=(XmlElement) doc.DocumentElement.SelectSingleNode("//VARIABLES");
 					if (element!=null)
 					{
-						foreach(XmlElement varelement in element.ChildNodes)
+						foreach(XmlElement varelement in element.SelectNodes("*"))
 						{
 							if(varelement.Name=="VARIABLE" && varelement.HasAttribute("Name"))
 							{
@@ -500,6 +500,10 @@ namespace SELBERO.DTM.Validation
 					{
 						success=true;
 					}
+				}
+				else 
+				{
+					success=true;
 				}
 			}
 			return success;
@@ -829,6 +833,10 @@ namespace SELBERO.DTM.Validation
 						success=true;
 					}
 				}
+				else 
+				{
+					success=true;
+				}
 			}
 			return success;
     		}
@@ -874,7 +882,7 @@ namespace SELBERO.DTM.Validation
 				m_MessageId=baseelement.GetAttribute("Message");
 			}
 
-			foreach (XmlElement element in baseelement.ChildNodes)
+			foreach (XmlElement element in baseelement.SelectNodes("*"))
 			{
 				if (element.Name=="RANGEENTRY")
 				{

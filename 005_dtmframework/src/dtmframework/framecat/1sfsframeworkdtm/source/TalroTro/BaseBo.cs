@@ -370,6 +370,7 @@ namespace SELBERO.DTM.BusinessObject
             if (savedefvalue)
             {
                 this.m_ParameterList.Add(name);
+                this.m_DefValueList[name] = obj.Value;
             }
             if (persistent != PERSISTENT.NO)
             {

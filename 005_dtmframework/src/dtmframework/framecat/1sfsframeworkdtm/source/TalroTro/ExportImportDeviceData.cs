@@ -74,35 +74,38 @@ namespace SELBERO.DTM.BusinessObject
 
 				if (erg)
 				{
-					Stream myStream = sfld.OpenFile();
-					if (myStream.CanWrite)
+					using (Stream myStream = sfld.OpenFile())
 					{
-						StreamWriter sw = new StreamWriter(myStream);
-						int i;
-						ArrayList list = null;
-						CWGenericDataType obj = null;
-
-						sw.WriteLine(CDEVICE + "=" + this.m_Bo.DTMModule.DtmDeviceName);
-						sw.WriteLine(CTIME + "=" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
-						list = this.m_Bo.ParameterList;
-						for (i = 0; i < list.Count; i++)
+						if (myStream.CanWrite)
 						{
-							obj = this.m_Bo.GetObject(CWBaseDefinitions.DATASET.GUI, this.m_Bo.GetIdByName(CWBaseDefinitions.DATASET.GUI, (string)list[i]));
-							sw.WriteLine((string)list[i] + "=" + obj.String);
+							StreamWriter sw = new StreamWriter(myStream);
+							int i;
+							ArrayList list = null;
+							CWGenericDataType obj = null;
+
+							sw.WriteLine(CDEVICE + "=" + this.m_Bo.DTMModule.DtmDeviceName);
+							sw.WriteLine(CTIME + "=" + System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
+							list = this.m_Bo.ParameterList;
+							for (i = 0; i < list.Count; i++)
+							{
+								obj = this.m_Bo.GetObject(CWBaseDefinitions.DATASET.GUI, this.m_Bo.GetIdByName(CWBaseDefinitions.DATASET.GUI, (string)list[i]));
+								sw.WriteLine((string)list[i] + "=" + obj.String);
+							}
+							sw.Close();
 						}
-						sw.Close();
+						else 
+						{
+							erg = false;
+						}
+						myStream.Close();
 					}
-					else 
-					{
-						erg = false;
-					}
-					myStream.Close();
 				}
 
 				this.Tracer.TraceOut();
 			}
 			catch (Exception e)
 			{
+				erg = false;
 				this.Tracer.Exception(TRACE_MODULE.CLIENT, e);
 			}
 
