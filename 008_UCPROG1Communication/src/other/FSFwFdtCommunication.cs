@@ -220,7 +220,7 @@ namespace SELBERO.DTM.UCPROG1
                 str = (str + "<DataExchangeRequest communicationReference=\"" + info.CommRef + "\" timeout=\"" + info.Timeout.ToString() + "\" " + "cmd=\"") + UCPROG1CMDName.Get(info.Cmd) + "\" ";
                 if (info.CmdRequestData != null)
                 {
-                    str = str + "cmdrequestdata=\"" + info.CmdRequestData + "\"";
+                    str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\"";
                 }
                 str = str + "/>\n</FDT>";
                 info.FieldbusFrameRequest = str;
@@ -306,7 +306,7 @@ namespace SELBERO.DTM.UCPROG1
                 str = (str + "<DataExchangeResponse communicationReference=\"" + info.CommRef + "\"" + " cmd=\"") + UCPROG1CMDName.Get(info.Cmd) + "\" ";
                 if (info.CmdRequestData != null)
                 {
-                    str = str + "cmdrequestdata=\"" + info.CmdRequestData + "\" ";
+                    str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\" ";
                 }
                 str = str + "cmdresponsedata=\"" + SecurityElement.Escape(info.CmdResponseData) + "\"/>\n";
                 str = str + "</FDT>";

@@ -49,10 +49,11 @@ namespace SELBERO.DTM.General
       int tmp2 = 0;
       
       try {
-        tmp1 = (int)data;
-        tmp2 = (int)((data - tmp1) * 100);
+        tmp2 = (int)Math.Round(Math.Abs(data) * 100);
+        tmp1 = tmp2 / 100;
+        tmp2 = tmp2 % 100;
 
-        ret = tmp2.ToString().Trim();
+        ret = tmp2.ToString("00");
         if( ret.Length > 1 ) {
           ret = ret.Substring(0, 2);
         }
@@ -62,7 +63,7 @@ namespace SELBERO.DTM.General
         else {
           ret = "." + ret;
         }
-        ret = tmp1.ToString() + ret;
+        ret = ((data < 0 && (tmp1 != 0 || tmp2 != 0)) ? "-" : "") + tmp1.ToString() + ret;
       } catch {
       	ret = "";
       }
