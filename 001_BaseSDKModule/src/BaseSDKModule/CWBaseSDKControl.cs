@@ -555,7 +555,7 @@ namespace VelmeVel
               strParse = ""; 
             }
             strKey = strKeyAndValue.ToUpper() ;
-            enumItems.Add(strKey, strValue); 
+            enumItems[strKey] = strValue; 
             if (! (arItems == null))
               arItems.Add(strKey); 
           }

@@ -80,6 +80,7 @@ namespace VelmeVel
     /// 
     /// </summary>
     /// <param name="strLogMessage"></param>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     public static void Log(string strLogMessage)
     {
       try
@@ -92,7 +93,7 @@ namespace VelmeVel
         StreamWriter LogFile = File.AppendText(LogName); 
 
         // build logging prefix with Module and time etc. 
-        StackFrame CallStackFrame = new StackFrame(1);
+        StackFrame CallStackFrame = new StackFrame(new StackFrame(1).GetMethod().DeclaringType == typeof(CWLog) ? 2 : 1);
         MethodBase CallMethod = CallStackFrame.GetMethod();
         string strCallingFunctionName = String.Format("\r\n{0} {1}: {2}->{3}: {4}", 
           DateTime.Now.ToLongTimeString(),
