@@ -203,6 +203,17 @@ namespace RenvaTia.Tests
 		}
 
 		[Fact]
+		public void ASignalLedShowsANegativeValueAsOn()
+		{
+			Assert.Contains("opened " + CWINDOW, m_Frame.Exec("open 100"));
+			m_Frame.Eventually(() => m_Frame.Texts(CWINDOW).Contains("Close"));
+			Assert.Contains("written: True", m_Frame.Exec("write VarDeviceFunctionAccepted -1"));
+			m_Frame.Eventually(() => m_Frame.Find<ctrlLED>(CWINDOW, l => l.VariableName == "VarDeviceFunctionAccepted").LedColor == ctrlLED.TLedColor.ledGreen);
+			Select("Settings");
+			m_Frame.Eventually(() => Drawn(m_Frame.Find<ctrlDisplaySettings>(CWINDOW, c => true)));
+		}
+
+		[Fact]
 		public void CloseWritesTheChangesAndClosesTheWindow()
 		{
 			Open();

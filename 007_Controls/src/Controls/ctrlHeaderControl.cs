@@ -52,6 +52,8 @@ namespace SELBERO.DTM.UI.Controls
 				}
 			}
 			base.Dispose( disposing );
+			if( disposing )
+				m_Logo.Dispose();
 		}
 
 		#region Vom Komponenten-Designer generierter Code
@@ -212,6 +214,7 @@ namespace SELBERO.DTM.UI.Controls
 				LinearGradientBrush brush = new LinearGradientBrush(r, StartColor,EndColor, Angle);
 
 				pevent.Graphics.FillRectangle(brush, r);
+				brush.Dispose();
 			}
 		}
 	} 

@@ -180,7 +180,7 @@ namespace SELBERO.DTM.UI.Controls
 					int value = CToolFunctions.ToInt(newValue.ToString());
 					m_Color = value == 0 ? TLedColor.ledNone
 						: m_FixColor != TLedColor.ledNone ? m_FixColor
-						: value < CCOLORS.Length ? (TLedColor) value : TLedColor.ledGreen;
+						: value > 0 && value < CCOLORS.Length ? (TLedColor) value : TLedColor.ledGreen;
 					Invalidate();
 					break;
 				case enumSDKStdAttributeObserver.ObserverSetValidity:

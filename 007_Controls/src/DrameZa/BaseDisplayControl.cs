@@ -153,6 +153,8 @@ namespace SELBERO.DTM.UI.Display
         components.Dispose();
       }
       base.Dispose(disposing);
+      if (disposing)
+        m_Logo.Dispose();
     }
 
     #region properties
@@ -246,7 +248,7 @@ namespace SELBERO.DTM.UI.Display
     {
 
       // calculat logo bounds
-      Rectangle _rectLogo = new Rectangle(Width - m_Logo.Width - 2, Height - m_Logo.Height - 2, m_Logo.Width, m_Logo.Height);
+      Rectangle _rectLogo = new Rectangle(Width - m_Logo.Width - 4, Height - m_Logo.Height - 4, m_Logo.Width, m_Logo.Height);
 
       // ... any controls placed over it?
       m_LogoVisible = true;
