@@ -85,7 +85,7 @@ namespace RenvaTia.Tests
 			string[] values = m_Frame.Get(() => FrameRun.Controls(m_Frame.Find<ctrlDisplayDeviceInfo>(CWINDOW, c => true))
 				.OfType<BaseTextBox>().ToDictionary(t => t.VariableName, t => t.Text))
 				.Where(v => v.Key != "").OrderBy(v => v.Key).Select(v => v.Key + "=" + v.Value).ToArray();
-			Assert.Equal(new[] { "VarDeviceFunction=0", "VarDeviceManufacturer=RenvaTia UC-PROG1 Sensor", "VarDevicePartNumber=ECP10SG13CI4IOL32",
+			Assert.Equal(new[] { "VarDeviceFunction=0", "VarDeviceManufacturer=OBNEREL GmbH", "VarDevicePartNumber=ECP10SG13CI4IOL32",
 				"VarDeviceSoftwareVersion=1.2.0", "VarDeviceType=" + m_Frame[VAR.VarDeviceType].String, "VarTag=TANK-1" }, values);
 
 			Select("About");

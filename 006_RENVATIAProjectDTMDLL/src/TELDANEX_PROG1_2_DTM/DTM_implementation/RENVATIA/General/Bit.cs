@@ -42,7 +42,7 @@ namespace SELBERO.DTM.General
 
 		public static long MakeDWord(int high, int low)
 		{
-			return ((high << 16) + low);
+			return (((long) high << 16) + low);
 		}
 
 		public static void PutBit(ref byte data, byte bitpos, byte bitvalue)

@@ -123,7 +123,7 @@ namespace SELBERO.DTM.UDC
 		protected override void OnInitializeDataset(DeviceDescription.DeviceDesription devdesc)
 		{
 			Tracer.TraceIn();
-			AddObjectInt((int) VAR.VarDeviceManufacturer, devdesc.DeviceName, "");
+			AddObjectInt((int) VAR.VarDeviceManufacturer, DtmConsts.CDEV_COMPANY, "");
 			AddObjectInt((int) VAR.VarDeviceType, devdesc.DevicePicture, "");
 			AddObjectInt((int) VAR.VarDeviceFunction, 0, "");
 			AddObjectInt((int) VAR.VarDevicePartNumber, 0, "");
