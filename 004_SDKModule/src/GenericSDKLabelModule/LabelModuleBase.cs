@@ -196,6 +196,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
                         }
 
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
+                        }
+
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
 
                         lock(_ObservedObjects.SyncRoot)
@@ -245,6 +251,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                         lock(_AttachedModules.SyncRoot)
                         {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
+                        }
+
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
                         }
 
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
@@ -298,6 +310,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
                         }
 
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
+                        }
+
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
 
                         lock(_ObservedObjects.SyncRoot)
@@ -347,6 +365,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                     lock(_AttachedModules.SyncRoot)
                     {
                         pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
+                    }
+
+                    if (null == pModuleData)
+                    {
+                        lObservationHandle = 0;
+                        return -1;
                     }
 
                     pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
@@ -414,6 +438,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
                         }
 
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
+                        }
+
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
 
                         lock(_ObservedObjects.SyncRoot)
@@ -466,6 +496,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
                         }
 
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
+                        }
+
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
 
                         lock(_ObservedObjects.SyncRoot)
@@ -511,6 +547,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                     lock(_AttachedModules.SyncRoot)
                     {
                         pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
+                    }
+
+                    if (null == pModuleData)
+                    {
+                        lObservationHandle = 0;
+                        return -1;
                     }
 
                     pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
@@ -562,6 +604,12 @@ namespace ZenbeFen.SDKModule.LabelModule {
                         lock(_AttachedModules.SyncRoot)
                         {
                             pModuleData = _AttachedModules[hModuleHandle] as ModuleData;
+                        }
+
+                        if (null == pModuleData)
+                        {
+                            lObservationHandle = 0;
+                            return -1;
                         }
 
                         pObservationData.Initialize(pModuleData, _DianavLoc, base.SDKManager);
