@@ -401,11 +401,17 @@ namespace LanmeVik.Container
                             SDKProcessing.StartMenu(BaseDisplay, null);
                             SDKProcessing.EnterMenuObject(BaseDisplay, menu, null);
                         }
-                        SDKProcessing.ExecuteMenuObject(BaseDisplay, menu, newvalue, status);
-                        if (BaseDisplay != null)
+                        try
                         {
-                            SDKProcessing.ExitMenuObject(BaseDisplay, menu, null);
-                            SDKProcessing.ExitMenu(BaseDisplay, null);
+                            SDKProcessing.ExecuteMenuObject(BaseDisplay, menu, newvalue, status);
+                        }
+                        finally
+                        {
+                            if (BaseDisplay != null)
+                            {
+                                SDKProcessing.ExitMenuObject(BaseDisplay, menu, null);
+                                SDKProcessing.ExitMenu(BaseDisplay, null);
+                            }
                         }
                     }
                 }

@@ -487,10 +487,22 @@ namespace LanmeVik.Container
                if ((menuID != null) && (variableID != null) && (m_SDKProcessing != null))
                {
                    m_SDKProcessing.StartMenu(menuID, null);
-                   m_SDKProcessing.EnterMenuObject(menuID, variableID, null);
-                   m_SDKProcessing.ExecuteMenuObject(menuID, variableID, oValue, null);
-                   m_SDKProcessing.ExitMenuObject(menuID, variableID, null);
-                   m_SDKProcessing.ExitMenu(menuID, null);
+                   try
+                   {
+                       m_SDKProcessing.EnterMenuObject(menuID, variableID, null);
+                       try
+                       {
+                           m_SDKProcessing.ExecuteMenuObject(menuID, variableID, oValue, null);
+                       }
+                       finally
+                       {
+                           m_SDKProcessing.ExitMenuObject(menuID, variableID, null);
+                       }
+                   }
+                   finally
+                   {
+                       m_SDKProcessing.ExitMenu(menuID, null);
+                   }
                    bSuccess = true;
                }
            }
