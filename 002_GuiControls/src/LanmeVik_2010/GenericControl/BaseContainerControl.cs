@@ -511,12 +511,17 @@ namespace LanmeVik.GenericControl
 							SDKProcessing.EnterMenuObject(objdisplay, objvariable, null);
 						}
 
-						SDKProcessing.ExecuteMenuObject(objdisplay, objvariable, newvalue, status);
-
-						if (objdisplay != null)
+						try
 						{
-							SDKProcessing.ExitMenuObject(objdisplay, objvariable, null);
-							SDKProcessing.ExitMenu(objdisplay, null);
+							SDKProcessing.ExecuteMenuObject(objdisplay, objvariable, newvalue, status);
+						}
+						finally
+						{
+							if (objdisplay != null)
+							{
+								SDKProcessing.ExitMenuObject(objdisplay, objvariable, null);
+								SDKProcessing.ExitMenu(objdisplay, null);
+							}
 						}
 					}
 				}
