@@ -441,10 +441,22 @@ namespace VelmeVel
         if((objMenu != null) &&(objVariable != null) && (SDKProcessing != null))
         {
           SDKProcessing.StartMenu(objMenu, null);
-          SDKProcessing.EnterMenuObject(objMenu, objVariable, null);
-          SDKProcessing.ExecuteMenuObject(objMenu, objVariable, oValue, null);
-          SDKProcessing.ExitMenuObject(objMenu, objVariable, null);
-          SDKProcessing.ExitMenu(objMenu, null);
+          try
+          {
+            SDKProcessing.EnterMenuObject(objMenu, objVariable, null);
+            try
+            {
+              SDKProcessing.ExecuteMenuObject(objMenu, objVariable, oValue, null);
+            }
+            finally
+            {
+              SDKProcessing.ExitMenuObject(objMenu, objVariable, null);
+            }
+          }
+          finally
+          {
+            SDKProcessing.ExitMenu(objMenu, null);
+          }
           bSuccess = true; 
         }
       }
