@@ -351,7 +351,7 @@ namespace RenvaTia.Frame
 			string[] words = argument.Split(new[] { ' ' }, 2);
 			ISDKManager manager = (ISDKManager)((CWBaseDTM)Loaded).Components.GetComponent("SDKManager");
 			VelmeVel.CWBaseAsyncStatus status = new VelmeVel.CWBaseAsyncStatus(0, null);
-			manager.DDProcessing.ExecuteMenuObject(null, manager.GetObjectID(enumSDKAccessType.Read, words[0]), words.Length > 1 ? words[1] : "", status);
+			manager.DDProcessing.ExecuteMenuObject(null, manager.GetObjectID(enumSDKAccessType.AT_MONITORING, words[0]), words.Length > 1 ? words[1] : "", status);
 			return status.Status == enumSDKAsyncStatus.COMPLETED;
 		}
 

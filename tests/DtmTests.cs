@@ -184,11 +184,11 @@ namespace RenvaTia.Tests
 			FrameRun frame = m_Frame;
 			frame.Exec("new");
 			ISDKManager manager = (ISDKManager)frame.Dtm.Components.GetComponent("SDKManager");
-			ISDKDDObjectID program = manager.GetObjectID(enumSDKAccessType.Read, "VarProgram");
+			ISDKDDObjectID program = manager.GetObjectID(enumSDKAccessType.AT_MONITORING, "VarProgram");
 			Callback value = new Callback();
 			Callback state = new Callback();
 			foreach (object[] observe in new[] { new object[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, value },
-				new object[] { enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE, state } })
+				new object[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE, state } })
 			{
 				ISDKObserver observer = manager.GetObjectObserver(program).GetStdAttributeObserver((enumSDKStdAttributeObserver)observe[0]);
 				observer.Enable(observer.Attach(0, (Callback)observe[1]));

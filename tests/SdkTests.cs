@@ -21,7 +21,7 @@ namespace RenvaTia.Tests
 
 			public void Observe(string scope, string name, params enumLabelModuleObserverType[] types)
 			{
-				ComponentManager.AddComponent(scope + name, new CWLabelModuleObserver(enumSDKAccessType.Read, scope, name, this, 0, types));
+				ComponentManager.AddComponent(scope + name, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, scope, name, this, 0, types));
 			}
 
 			public void OnUpdate(int iVariable, enumLabelModuleObserverType enObserver, object newValue)

@@ -17,7 +17,6 @@ namespace VelmeVel
       MAINTENENCE = 2, 
       PLANNING_ENGINEER = 3, 
       ADMINISTRATOR = 4, 
-      enuserlevel_view = OBSERVER, 
     }
 
     // 
@@ -50,8 +49,6 @@ namespace VelmeVel
       WAIT_FOR_LABELMODULE, 
       READY, 
       STOPPED, 
-      MODULE_STATE_CONNECTING = WAIT_FOR_LABELMODULE, 
-      MODULE_STATE_CONNECTED = READY, 
     };
     MODULE_STATE _CurrentState; 
     bool _bOnInitializedCalled = false;
@@ -188,9 +185,9 @@ namespace VelmeVel
           //register to some singleobservers 
           _SingleObserverCB = new CWXPObserverCallback(this); 
           _ComponentManager.AddComponent(CWXPObserverCallback._cstrDataSetLock,  
-            new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CWXPObserverCallback._cstrDataSetLock, _SingleObserverCB, (int)  CWXPObserverCallback.enHandles.DATA_SET_LOCK, enumSDKStdAttributeObserver.NEW_VAL_PROXY_VALUE));
+            new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CWXPObserverCallback._cstrDataSetLock, _SingleObserverCB, (int)  CWXPObserverCallback.enHandles.DATA_SET_LOCK, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE));
           _ComponentManager.AddComponent(CWXPObserverCallback._cstrUserLevel,  
-            new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CWXPObserverCallback._cstrUserLevel, _SingleObserverCB, (int)  CWXPObserverCallback.enHandles.USER_LEVEL, enumSDKStdAttributeObserver.NEW_VAL_PROXY_VALUE));
+            new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CWXPObserverCallback._cstrUserLevel, _SingleObserverCB, (int)  CWXPObserverCallback.enHandles.USER_LEVEL, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE));
         }
       }
     }
@@ -328,7 +325,7 @@ namespace VelmeVel
     public enumSDKQueryDisconnectResult QueryDestroyModule(string moduleID)
     {
       //Control wants to be removed. Always ok with me...
-      return enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED;
+      return enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE;
     }
 
     public void LockGUI()
@@ -388,7 +385,7 @@ namespace VelmeVel
 
     protected virtual enumSDKQueryDisconnectResult OnQueryDisconnect()
     {
-      return enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED;
+      return enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE;
     }
 
     protected virtual void OnLangIDChange(string strNewLangId)

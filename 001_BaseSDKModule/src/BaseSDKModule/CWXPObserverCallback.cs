@@ -26,7 +26,7 @@ namespace VelmeVel
     {
       switch(enObserver)
       {
-        case enumSDKStdAttributeObserver.NEW_VAL_PROXY_VALUE:
+        case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
           switch ( (enHandles) iVariable)
           {
             case enHandles.USER_LEVEL:

@@ -3,37 +3,14 @@ using System;
 namespace SDKTYPELIBLib
 {
 	/// <summary>
-	/// How a module accesses an SDK variable. The part folders name one access in several ways;
-	/// names that mean one access share its value. -1 means "use the container's setting".
+	/// How a module accesses an SDK variable. -1 means "use the container's setting".
 	/// </summary>
 	[Flags]
 	public enum enumSDKAccessType
 	{
 		AT_UNKNOWN = -1,
-		SDKAccessType_Unknown = AT_UNKNOWN,
-		enSDKAccessUnknown = AT_UNKNOWN,
-		enSDKUndefined = AT_UNKNOWN,
-		SDKAccess_Use_Container = AT_UNKNOWN,
-		eSDKAccess_UseContainerSetting = AT_UNKNOWN,
-		fdtACCESS_ERROR = AT_UNKNOWN,
-
 		AT_MONITORING = 0,
-		SDKAccess_Read = AT_MONITORING,
-		enSDKAccessRead = AT_MONITORING,
-		enSDKRead = AT_MONITORING,
-		k_MONITOR = AT_MONITORING,
-		SDKTYPE_ACCESS_READONLY = AT_MONITORING,
-		fdtACCESS_ONLINE = AT_MONITORING,
-		SDK_AM_READONLY = AT_MONITORING,
-		Read = AT_MONITORING,
-		Recording = AT_MONITORING,
-		SDKAccessType_R = AT_MONITORING,
-		eSDKAccess_Read = AT_MONITORING,
-		enumSDKAccessType_Read = AT_MONITORING,
-		ReadDianaAttributeAccess = AT_MONITORING,
-
 		NOT_CACHED = 1,
-		SDKAccessMeasure = NOT_CACHED,
 
 		LABEL_READONLY = 2,
 		NOTIFY_ONLY = 4,
@@ -42,68 +19,31 @@ namespace SDKTYPELIBLib
 	}
 
 	/// <summary>
-	/// The attribute of an SDK variable an observer reports; names of one attribute share its value.
+	/// The attribute of an SDK variable an observer reports.
 	/// </summary>
 	public enum enumSDKStdAttributeObserver
 	{
 		/// <summary>The current value.</summary>
 		enumSDKStdAttributeObserver_VALUE = 0,
-		NEW_VAL_PROXY_VALUE = enumSDKStdAttributeObserver_VALUE,
-		fdtOBSERVE_CURRENT_STATE = enumSDKStdAttributeObserver_VALUE,
-		SDKObserverOnExecute = enumSDKStdAttributeObserver_VALUE,
-		enSDKObserverVariableDefault = enumSDKStdAttributeObserver_VALUE,
-		sdkObs_ContentValue = enumSDKStdAttributeObserver_VALUE,
-		CWSDK_ATTROBS_VALUE = enumSDKStdAttributeObserver_VALUE,
-		eSDK_Observe_PhysValue = enumSDKStdAttributeObserver_VALUE,
-		enSDKStdAttrVALUE = enumSDKStdAttributeObserver_VALUE,
-		VISSDK_ATTRIBUTEOBSERVER_VALUE = enumSDKStdAttributeObserver_VALUE,
-		ObserverSetValue = enumSDKStdAttributeObserver_VALUE,
-		enumSDKStdAttributeObserver_cStdAttributeObserverValCh = enumSDKStdAttributeObserver_VALUE,
-
 		/// <summary>Whether the value is valid (bool).</summary>
-		VISSDK_ATTRIBUTEOBSERVER_VALIDITY = 1,
-		sdkObs_IsValueValid = VISSDK_ATTRIBUTEOBSERVER_VALIDITY,
-		CWSDK_ATTROBS_VALIDITY = VISSDK_ATTRIBUTEOBSERVER_VALIDITY,
-		eSDK_Observe_Validity = VISSDK_ATTRIBUTEOBSERVER_VALIDITY,
-		enSDKStdAttrVALITIDY = VISSDK_ATTRIBUTEOBSERVER_VALIDITY,
-		ObserverSetValidity = VISSDK_ATTRIBUTEOBSERVER_VALIDITY,
-
+		enumSDKStdAttributeObserver_VALIDITY = 1,
 		/// <summary>The handling: enumSDKVariableHandling as int.</summary>
-		eSDK_Observe_HandlingState = 2,
-		sdkObs_HandlingType = eSDK_Observe_HandlingState,
-		CWSDK_ATTROBS_HANDLING = eSDK_Observe_HandlingState,
-		ObserverSetVarAttributes = eSDK_Observe_HandlingState,
-
+		enumSDKStdAttributeObserver_HANDLING = 2,
 		/// <summary>The write state: enumSDKObserverStatusType as int.</summary>
-		VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE = 3,
-		sdkObs_ToBeWritten = VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE,
-		CWSDK_ATTROBS_ACTVALUE = VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE,
-		eSDK_Observe_StateOfWrite = VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE,
-		ObserverSetObserverStatus = VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE,
-
+		enumSDKStdAttributeObserver_TOBEWRITTENSTATE = 3,
 		/// <summary>The engineering unit.</summary>
-		VISSDK_ATTRIBUTEOBSERVER_UNIT = 4,
-		enSDKStdAttrVENG = VISSDK_ATTRIBUTEOBSERVER_UNIT,
-		ObserverSetUnit = VISSDK_ATTRIBUTEOBSERVER_UNIT,
-
+		enumSDKStdAttributeObserver_UNIT = 4,
 		/// <summary>The label text, or the condition (DD string) of a conditional label.</summary>
 		enumSDKStdAttributeObserver_LABEL = 5,
-		enSDKStdAttrSTRVALUE = enumSDKStdAttributeObserver_LABEL,
-		sdkObs_LabelValue = enumSDKStdAttributeObserver_LABEL,
-		ObserverSetValueLabel = enumSDKStdAttributeObserver_LABEL,
-		VISSDK_ATTRIBUTEOBSERVER_TEXT = enumSDKStdAttributeObserver_LABEL,
-		fdtOBSERVE_CATEGORY_LABEL = enumSDKStdAttributeObserver_LABEL,
-		enSDKObserverVariableDocument = enumSDKStdAttributeObserver_LABEL,
-
 		/// <summary>The valid enum items as "index:DDString" strings.</summary>
 		enumSDKStdAttributeObserver_EXT_VALID_ENUM_ITEMS = 6,
 		/// <summary>The valid enum items as int indexes.</summary>
 		enumSDKStdAttributeObserver_VALID_ENUM_ITEMS = 7,
-		enSDKStdAttrTXTCHANGED = 8,
-		enSDKStdAttrPREALARM = 9,
-		VISSDK_ATTRIBUTEOBSERVER_SELECTIONSTATE = 10,
+		enumSDKStdAttributeObserver_TXTCHANGED = 8,
+		enumSDKStdAttributeObserver_PREALARM = 9,
+		enumSDKStdAttributeObserver_SELECTIONSTATE = 10,
 		/// <summary>The label text, given by the label module.</summary>
-		enumSDKOAddedTextItemList = 11
+		enumSDKStdAttributeObserver_ADDED_TEXT_ITEM_LIST = 11
 	}
 
 	public enum enumSDKConnectionState
@@ -113,9 +53,7 @@ namespace SDKTYPELIBLib
 
 	public enum enumSDKQueryDisconnectResult
 	{
-		QUERY_DISCONNECT_ACCEPTED = 0,
-		SDKQueryDisconnectAccepted = QUERY_DISCONNECT_ACCEPTED,
-		enumSDKQueryDisconnectResult_CONTINUE = QUERY_DISCONNECT_ACCEPTED,
+		enumSDKQueryDisconnectResult_CONTINUE = 0,
 		enumSDKQueryDisconnectResult_DENY = 1
 	}
 
@@ -131,21 +69,13 @@ namespace SDKTYPELIBLib
 	public enum enumSDKObserverStatusType
 	{
 		CWSDK_OBSSTAT_NOSTATUS = 0,
-		CWSDK_OBSSTAT_WARNING = 1,
-		sdkIsToBeWritten = CWSDK_OBSSTAT_WARNING,
-		DISPLAYING_NOT_WRITTEN = CWSDK_OBSSTAT_WARNING,
-		eSDKObserver_StateOfWrite_ToBeWritten = CWSDK_OBSSTAT_WARNING
+		CWSDK_OBSSTAT_WARNING = 1
 	}
 
 	public enum enumSDKVariableHandling
 	{
 		SDKReadWrite = 0,
 		SDKReadOnly = 1
-	}
-
-	public enum enumSDKHandlingState
-	{
-		eSDK_HandlingState_ReadOnly = 1
 	}
 
 	/// <summary>An SDK variable, menu or display, as the SDK manager names it.</summary>

@@ -37,7 +37,7 @@ namespace VelmeVel
 		/// <param name="valueValidity">Hide the value control while the variable is invalid</param>
 		public CWControlObserver(enumSDKAccessType enAccess, string variable, Control labelControl, bool showLabel, bool labelValidity,
 			Control valueControl, bool showValue, bool valueValidity)
-			: base(enAccess, variable, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY)
+			: base(enAccess, variable, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY)
 		{
 			m_Access = enAccess;
 			m_Variable = variable;
@@ -74,7 +74,7 @@ namespace VelmeVel
 		/// </summary>
 		public override void Update(int hObserver, object varNewValue)
 		{
-			if ((enumSDKStdAttributeObserver)hObserver == enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY)
+			if ((enumSDKStdAttributeObserver)hObserver == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY)
 			{
 				bool valid = System.Convert.ToBoolean(varNewValue);
 				if (m_LabelValidity) SetVisible(m_LabelControl, valid);

@@ -134,7 +134,7 @@ namespace VelmeVel
 		{
 			bool bSuccess = false;
 
-			if (obsData.ObserverType ==	enumSDKStdAttributeObserver.enumSDKOAddedTextItemList)
+			if (obsData.ObserverType ==	enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ADDED_TEXT_ITEM_LIST)
 			{
 				if (SDKLabelModule != null)
 				{
@@ -179,7 +179,7 @@ namespace VelmeVel
 
 		private void DetachAttribute(AttrObserverData obsData)
 		{
-			if (obsData.ObserverType ==	enumSDKStdAttributeObserver.enumSDKOAddedTextItemList)
+			if (obsData.ObserverType ==	enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ADDED_TEXT_ITEM_LIST)
 			{
 				if (SDKLabelModule != null)
 				{
@@ -237,7 +237,7 @@ namespace VelmeVel
 			if (SDKLabelModule != null && _LabelObservationHandle > 0)
 			{
 				SDKLabelModule.StopObservation(_LabelObservationHandle);
-				SDKLabelModule.StartLabelObservation(LabelModuleHandle, _enAccess, _ParameterName, strLangID, "GLOBAL", (int)enumSDKStdAttributeObserver.enumSDKOAddedTextItemList, out _LabelObservationHandle);
+				SDKLabelModule.StartLabelObservation(LabelModuleHandle, _enAccess, _ParameterName, strLangID, "GLOBAL", (int)enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ADDED_TEXT_ITEM_LIST, out _LabelObservationHandle);
 			}
 		}
 		#endregion

@@ -34,17 +34,7 @@ namespace VelmeVel
 		Tooltip = 3,
 		HelpFile = 4,
 		HelpTopic = 5,
-		CurrentEnumItem = 6,
-		LMO_LABEL = Label,
-		observer_LabelValue = Label,
-		ObserverValueEnum = Label,
-		enLblModObsLABELOBSERVER = Label,
-		Lbl_Observer_Text = Label,
-		LMO_VALUE_LABEL = EnumItemList,
-		ObserverValueTextList = EnumItemList,
-		enLblModObsSTRVALUEENUM = EnumItemList,
-		eItems = EnumItemList,
-		eValidList = ValidEnumItemList
+		CurrentEnumItem = 6
 	};
 
 	/// <summary>

@@ -126,8 +126,8 @@ namespace XPComponent.CustomSDK1Manager
 		{
 			ISDKModule module = m_Modules[bstrModuleID] as ISDKModule;
 			if (module != null
-				&& module.QueryDestroyModule(bstrModuleID) == enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED
-				&& module.QueryDisconnect() == enumSDKQueryDisconnectResult.QUERY_DISCONNECT_ACCEPTED)
+				&& module.QueryDestroyModule(bstrModuleID) == enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE
+				&& module.QueryDisconnect() == enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE)
 			{
 				m_Modules.Remove(bstrModuleID);
 				module.Disconnect();
@@ -265,18 +265,18 @@ namespace XPComponent.CustomSDK1Manager
 				switch (enObserver)
 				{
 					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY:
-					case enumSDKStdAttributeObserver.eSDK_Observe_HandlingState:
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE:
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_UNIT:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT:
 					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALID_ENUM_ITEMS:
 						break;
 					default:
 						return null;
 				}
 				if (m_Object == null
-					&& enObserver != enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY
-					&& enObserver != enumSDKStdAttributeObserver.eSDK_Observe_HandlingState)
+					&& enObserver != enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY
+					&& enObserver != enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING)
 				{
 					return null;
 				}
@@ -296,18 +296,18 @@ namespace XPComponent.CustomSDK1Manager
 			{
 				if (m_Object == null)
 				{
-					return attribute == enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY
+					return attribute == enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY
 						? (object) true : (int) enumSDKVariableHandling.SDKReadWrite;
 				}
 				switch (attribute)
 				{
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 						return m_Object.Validity;
-					case enumSDKStdAttributeObserver.eSDK_Observe_HandlingState:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 						return (int)(m_Object.Handling == HANDLING.READ_ONLY ? enumSDKVariableHandling.SDKReadOnly : enumSDKVariableHandling.SDKReadWrite);
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
 						return (int)(m_Object.Status == OBJECT_STATUS.VALUE_CHANGED ? enumSDKObserverStatusType.CWSDK_OBSSTAT_WARNING : enumSDKObserverStatusType.CWSDK_OBSSTAT_NOSTATUS);
-					case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_UNIT:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT:
 						return m_Object.Unit;
 					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALID_ENUM_ITEMS:
 						return m_Manager.GetEnumIndices(m_Name);

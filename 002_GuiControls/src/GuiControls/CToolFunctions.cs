@@ -171,7 +171,7 @@ namespace LanmeVik
 
 		internal static SDKTYPELIBLib.enumSDKAccessType GetContainerAccessType(Control parent)
 		{
-			SDKTYPELIBLib.enumSDKAccessType retValue = SDKTYPELIBLib.enumSDKAccessType.enumSDKAccessType_Read;
+			SDKTYPELIBLib.enumSDKAccessType retValue = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			while (parent!=null)
 			{
 				if (parent is IBaseDisplayManager)

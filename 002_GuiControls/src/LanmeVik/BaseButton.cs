@@ -16,8 +16,8 @@ namespace LanmeVik.GenericControl
 		private string m_SDKVariable = "";
 		private string m_Scope = "GLOBAL";
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
-        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.SDKAccess_Read;
-        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.SDKAccess_Read;
+        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
+        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.AT_MONITORING;
 		private IXPComponentManager m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
 		private IBaseVariableWriter m_VariableWriter = null;
@@ -111,7 +111,7 @@ namespace LanmeVik.GenericControl
 			m_DisplayManager = displaymanager;
 			m_VariableWriter = variablewriter;
 			
-			if(m_UsedSDKAccessType == enumSDKAccessType.SDKAccess_Use_Container)
+			if(m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(this.Parent);
 			
 			if (m_OnlyLabelObserver == false)
@@ -124,11 +124,11 @@ namespace LanmeVik.GenericControl
                 if (m_OnlyLabelObserver == false)
                 {
                     id = SDKComponentObserverDesc.GetNextId();
-                    AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.sdkObs_ContentValue, enumSDKStdAttributeObserver.sdkObs_HandlingType, enumSDKStdAttributeObserver.sdkObs_IsValueValid));
+                    AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
                 }
 
                 id = SDKComponentObserverDesc.GetNextId();
-                AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.observer_LabelValue));
+                AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.Label));
             }
         }
 
@@ -150,7 +150,7 @@ namespace LanmeVik.GenericControl
 		{
 			switch(enObserver)
 			{
-				case enumSDKStdAttributeObserver.sdkObs_ContentValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 				{
 					if(m_ValueColor != m_DefColor && m_UseValueColor)
 						if(Convert.ToBoolean(newValue))
@@ -159,7 +159,7 @@ namespace LanmeVik.GenericControl
 							this.BackColor = m_DefColor;
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_HandlingType:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 				{
 					if(m_UseHandling)
 					{
@@ -176,7 +176,7 @@ namespace LanmeVik.GenericControl
 					}
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_IsValueValid:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 				{
 					if(m_UseValidity)
 						this.Visible = Convert.ToBoolean(newValue);
@@ -204,9 +204,9 @@ namespace LanmeVik.GenericControl
 					}
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_LabelValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
 					IXPLabelModuleObserverCallback mobs = (IXPLabelModuleObserverCallback)this;
-					mobs.OnUpdate(iVariable, enumLabelModuleObserverType.observer_LabelValue, newValue);
+					mobs.OnUpdate(iVariable, enumLabelModuleObserverType.Label, newValue);
 					break;
 			}
 		}

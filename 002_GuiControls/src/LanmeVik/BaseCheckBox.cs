@@ -16,8 +16,8 @@ namespace LanmeVik.GenericControl
 		private System.ComponentModel.Container components = null;
 		private string m_SDKVariable = "";
 		private string m_Scope = "GLOBAL";
-        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.SDKAccess_Read;
-        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.SDKAccess_Read;
+        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
+        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.AT_MONITORING;
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
 		private IXPComponentManager m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
@@ -132,7 +132,7 @@ namespace LanmeVik.GenericControl
 			if (m_OnlyLabelObserver == false)
 				CToolFunctions.DebugOut("BaseButton with Valueobserver!");
 
-			if(m_UsedSDKAccessType == enumSDKAccessType.SDKAccess_Use_Container)
+			if(m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(this.Parent);
 			
 			if(this.m_SDKVariable != "")
@@ -142,11 +142,11 @@ namespace LanmeVik.GenericControl
                 if (m_OnlyLabelObserver == false)
                 {
                     id = SDKComponentObserverDesc.GetNextId();
-					AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.sdkObs_ContentValue, enumSDKStdAttributeObserver.sdkObs_HandlingType, enumSDKStdAttributeObserver.sdkObs_IsValueValid, enumSDKStdAttributeObserver.sdkObs_ToBeWritten));
+					AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE));
                 }
 
                 id = SDKComponentObserverDesc.GetNextId();
-                AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.observer_LabelValue));
+                AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.Label));
             }
 		}
 
@@ -167,7 +167,7 @@ namespace LanmeVik.GenericControl
 		{
 			switch(enObserver)
 			{
-				case enumSDKStdAttributeObserver.sdkObs_LabelValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
 				{
 					switch(m_SDKLabelUsage)
 					{
@@ -189,7 +189,7 @@ namespace LanmeVik.GenericControl
 					}
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_ContentValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 				{
 					m_ChangeBlocked = true;
 					this.Checked = Convert.ToBoolean(newValue);
@@ -197,7 +197,7 @@ namespace LanmeVik.GenericControl
 					m_ChangeBlocked = false;
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_HandlingType:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 				{
 					if(m_UseHandling)
 					{
@@ -214,16 +214,16 @@ namespace LanmeVik.GenericControl
 					}
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_IsValueValid:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 				{
 					if(m_UseValidity)
 						this.Visible = Convert.ToBoolean(newValue);
 					break;
 				}
-				case enumSDKStdAttributeObserver.sdkObs_ToBeWritten:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
 				{
 					if(m_ShowToBeWrittenState)
-						if((enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.sdkIsToBeWritten)
+						if((enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.CWSDK_OBSSTAT_WARNING)
 							this.ForeColor = CConsts.CCOLOR_TOBEWRITTEN;
 						else
 							this.ForeColor = m_DefForeColor;
@@ -248,7 +248,7 @@ namespace LanmeVik.GenericControl
 
 		private void DoOnUpdateLabelModule(int iVariable, enumLabelModuleObserverType enObserver, object newValue)
 		{
-			enumSDKStdAttributeObserver enValueObsType = enumSDKStdAttributeObserver.sdkObs_LabelValue;
+			enumSDKStdAttributeObserver enValueObsType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL;
 			DoOnUpdate(iVariable, enValueObsType, newValue);
 		}
 

@@ -190,7 +190,7 @@ namespace LanmeVik.GenericControl
 			this.m_SDKComponentObserverList.Add(NewElem);
 
 			if (this.m_ComponentManager != null)
-				this.m_ComponentManager.AddComponent(NewElem.VariableName, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "GLOBAL", NewElem.VariableName, this.m_ObserverCallbackHelper, NewElem.Id, enumLabelModuleObserverType.LMO_LABEL));
+				this.m_ComponentManager.AddComponent(NewElem.VariableName, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "GLOBAL", NewElem.VariableName, this.m_ObserverCallbackHelper, NewElem.Id, enumLabelModuleObserverType.Label));
 		}
 
 
@@ -422,7 +422,7 @@ namespace LanmeVik.GenericControl
 
 			// add label observer components
 			foreach (SDKComponentObserverDesc CompDesc in this.m_SDKComponentObserverList)
-				this.m_ComponentManager.AddComponent(CompDesc.VariableName, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "GLOBAL", CompDesc.VariableName, this.m_ObserverCallbackHelper, CompDesc.Id, enumLabelModuleObserverType.LMO_LABEL));
+				this.m_ComponentManager.AddComponent(CompDesc.VariableName, new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "GLOBAL", CompDesc.VariableName, this.m_ObserverCallbackHelper, CompDesc.Id, enumLabelModuleObserverType.Label));
 
 			this.OnInitialised();
 		}

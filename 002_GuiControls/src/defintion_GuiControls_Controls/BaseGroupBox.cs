@@ -280,15 +280,15 @@ namespace LanmeVik.GenericControl
 				switch (this.m_SDKLabelType)
 				{
 					case EnumBaseLabelType.Unit:
-						labelType = enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_UNIT;
+						labelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT;
 						break;
 					case EnumBaseLabelType.Value:
 					case EnumBaseLabelType.ValueEnum: 
-						labelType = enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALUE;
+						labelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE;
 						break;
 					default: 
 						found = false;
-						labelType = enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TEXT;
+						labelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL;
 						break;
 				}
 
@@ -298,12 +298,12 @@ namespace LanmeVik.GenericControl
 					if (found)
 					{
 						// register launch observer in sdk
-						this.AddObserver(observerId, new CWSingleObserver(this.m_UsedSDKAccessType, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, labelType, enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY));
+						this.AddObserver(observerId, new CWSingleObserver(this.m_UsedSDKAccessType, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, labelType, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 					}
 					else
 					{
 						// register launch observer in sdk
-						this.AddObserver(observerId, new CWSingleObserver(this.m_UsedSDKAccessType, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY));
+						this.AddObserver(observerId, new CWSingleObserver(this.m_UsedSDKAccessType, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 					}
 				}			
 
@@ -317,13 +317,13 @@ namespace LanmeVik.GenericControl
 						if (!this.m_OnlyLabelObserver)
 						{
 							// generate labelmodule key from variable name
-							this.AddObserver(observerId, new CWLabelModuleObserver(this.m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumLabelModuleObserverType.LMO_LABEL, enumLabelModuleObserverType.LMO_VALUE_LABEL));
+							this.AddObserver(observerId, new CWLabelModuleObserver(this.m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumLabelModuleObserverType.Label, enumLabelModuleObserverType.EnumItemList));
 						}
 					}
 					else
 					{
 						// generate labelmodule key from variable name
-						this.AddObserver(observerId, new CWLabelModuleObserver(this.m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumLabelModuleObserverType.LMO_LABEL));
+						this.AddObserver(observerId, new CWLabelModuleObserver(this.m_UsedSDKAccessType, m_Scope, this.m_SDKVariable, this.m_ObserverCallbackHelper, observerId, enumLabelModuleObserverType.Label));
 					}
 				}
 			}
@@ -345,9 +345,9 @@ namespace LanmeVik.GenericControl
 
             switch (enObserver)
             {
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TEXT:
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_UNIT:
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALUE:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 
                     string label = newValue.ToString();
 
@@ -367,15 +367,15 @@ namespace LanmeVik.GenericControl
 					this.Text = label;
 					break;
 
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_VALIDITY:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
                     if (this.m_UseValidity)
                         this.Visible = Convert.ToBoolean(newValue);
                     break;
 
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TOBEWRITTENSTATE: // curretnly not used
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE: // curretnly not used
                     break;
 
-                case enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_SELECTIONSTATE: // curretnly not used
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_SELECTIONSTATE: // curretnly not used
                     break;
             }
         }
@@ -402,10 +402,10 @@ namespace LanmeVik.GenericControl
 		{ 
 			switch (enObserver)
 			{
-				case enumLabelModuleObserverType.LMO_LABEL:
-					this.DoOnUpdate(iVariable, enumSDKStdAttributeObserver.VISSDK_ATTRIBUTEOBSERVER_TEXT, newValue);
+				case enumLabelModuleObserverType.Label:
+					this.DoOnUpdate(iVariable, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL, newValue);
 					break;
-				case enumLabelModuleObserverType.LMO_VALUE_LABEL:
+				case enumLabelModuleObserverType.EnumItemList:
 				
 				int count = 0;
 				string item = (string)newValue; 

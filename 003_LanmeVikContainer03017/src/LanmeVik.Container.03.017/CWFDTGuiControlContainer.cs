@@ -28,7 +28,7 @@ namespace LanmeVik.Container
         private string					m_WriteMenuName					= "";
         private bool					m_WriteMenuNameSet				= false;
         private bool					m_HandleDisplays				= true;
-        private enumSDKAccessType       m_AccessType					= enumSDKAccessType.fdtACCESS_ONLINE;
+        private enumSDKAccessType       m_AccessType					= enumSDKAccessType.AT_MONITORING;
         private clsJobManager           m_JobManager					= null;
         private ZenbeFen.WinForms.Controls.ToolTipManager m_TooltipManager = null;
         private string                  m_KeyEnterTooltipText			= "Press [Enter] to accept the new value.";
@@ -102,7 +102,7 @@ namespace LanmeVik.Container
                     m_KeyEnterTooltipVariableId.ToString(), 
                     new CWSingleObserver(m_AccessType, m_KeyEnterTooltipVariable, this, 
                     m_KeyEnterTooltipVariableId, 
-                    new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.fdtOBSERVE_CATEGORY_LABEL }));
+                    new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL }));
             }
         }
 
@@ -176,7 +176,7 @@ namespace LanmeVik.Container
                     m_LastErrorSDKVariableId.ToString(), 
                     new CWSingleObserver(
                     m_AccessType, errorvariable, this ,
-                    m_LastErrorSDKVariableId, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.fdtOBSERVE_CURRENT_STATE}));
+                    m_LastErrorSDKVariableId, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE}));
             }
             else
                 m_LastErrorSDKVariableId = 0;
@@ -274,8 +274,8 @@ namespace LanmeVik.Container
             set
             {
                 m_AccessType = value;
-                if (m_AccessType == enumSDKAccessType.fdtACCESS_ERROR)
-                    m_AccessType = enumSDKAccessType.fdtACCESS_ONLINE;
+                if (m_AccessType == enumSDKAccessType.AT_UNKNOWN)
+                    m_AccessType = enumSDKAccessType.AT_MONITORING;
             }
         }
 
@@ -557,7 +557,7 @@ namespace LanmeVik.Container
             {
                 switch (enObserver)
                 {
-                    case enumSDKStdAttributeObserver.fdtOBSERVE_CURRENT_STATE:
+                    case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
                         {
                             string s = newValue.ToString();
                             if (s != m_LastErrorValue)
@@ -574,7 +574,7 @@ namespace LanmeVik.Container
             {
                 switch (enObserver)
                 {
-                    case enumSDKStdAttributeObserver.fdtOBSERVE_CATEGORY_LABEL:
+                    case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
                         m_KeyEnterTooltipText = newValue.ToString();
                         break;
                 }

@@ -35,7 +35,7 @@ namespace LanmeVik.Container
         {
             switch (enObserver)
             {
-                case SDKTYPELIBLib.enumSDKStdAttributeObserver.fdtOBSERVE_CURRENT_STATE:
+                case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
                     switch ((CWXPObserverCallback.enHandles)iVariable)
                     {
                         case CWXPObserverCallback.enHandles.USER_LEVEL:

@@ -728,7 +728,7 @@ namespace ZenbeFen.SDKModule.LabelModule {
                                                                         string  bstrLanguageId,
                                                                         int  lInHandle, int  lOutHandle)
         {
-            return new ObservationDataLabel(bstrLanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF", base.CurrentLanguageID, enumSDKAccessType.ReadDianaAttributeAccess, lInHandle, lOutHandle);
+            return new ObservationDataLabel(bstrLanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF", base.CurrentLanguageID, enumSDKAccessType.AT_MONITORING, lInHandle, lOutHandle);
         }
 
         public virtual ObservationDataBase GetCurrentEnumItemObservationObject(int hModuleHandle,

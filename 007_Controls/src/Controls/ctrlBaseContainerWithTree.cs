@@ -201,7 +201,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// btDefault
 			// 
-			this.btDefault.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.btDefault.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btDefault.Enabled = false;
 			this.btDefault.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
 			this.btDefault.Location = new System.Drawing.Point(6, 8);
@@ -216,7 +216,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// btApply
 			// 
-			this.btApply.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.btApply.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btApply.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btApply.Enabled = false;
 			this.btApply.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
@@ -233,7 +233,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// btDiscard
 			// 
-			this.btDiscard.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.btDiscard.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btDiscard.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btDiscard.Enabled = false;
 			this.btDiscard.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
@@ -250,7 +250,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// btClose
 			// 
-			this.btClose.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.btClose.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btClose.Enabled = false;
 			this.btClose.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;

@@ -82,7 +82,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// lblDeviceName
 			// 
-			this.lblDeviceName.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.lblDeviceName.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblDeviceName.AutoSize = true;
 			this.lblDeviceName.BackColor = System.Drawing.Color.Transparent;
 			this.lblDeviceName.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
@@ -110,7 +110,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			// lblDeviceDescription
 			// 
-			this.lblDeviceDescription.AccessType = SDKTYPELIBLib.enumSDKAccessType.k_MONITOR;
+			this.lblDeviceDescription.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblDeviceDescription.BackColor = System.Drawing.Color.Transparent;
 			this.lblDeviceDescription.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.lblDeviceDescription.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ENUM_LABELTYPE_NORMAL;

@@ -31,7 +31,7 @@ namespace SELBERO.DTM.UI.Controls
 		private static readonly Color[] CCOLORS = new Color[] { Color.Gray, Color.LimeGreen, Color.Yellow, Color.Orange, Color.DodgerBlue, Color.Red };
 
 		private string m_SDKVariable = "";
-		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.Recording;
+		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
 		private bool m_UseValidity = true;
 		private bool m_DrawBorder = true;
@@ -145,8 +145,8 @@ namespace SELBERO.DTM.UI.Controls
 				componentmanager.AddComponent(id.ToString(), new CWSingleObserver(m_SDKAccessType, m_SDKVariable,
 					m_ObserverCallbackHelper, id, new enumSDKStdAttributeObserver[2]
 					{
-						enumSDKStdAttributeObserver.ObserverSetValue,
-						enumSDKStdAttributeObserver.ObserverSetValidity
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE,
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY
 					}));
 			}
 		}
@@ -176,14 +176,14 @@ namespace SELBERO.DTM.UI.Controls
 			}
 			switch (enObserver)
 			{
-				case enumSDKStdAttributeObserver.ObserverSetValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 					int value = CToolFunctions.ToInt(newValue.ToString());
 					m_Color = value == 0 ? TLedColor.ledNone
 						: m_FixColor != TLedColor.ledNone ? m_FixColor
 						: value > 0 && value < CCOLORS.Length ? (TLedColor) value : TLedColor.ledGreen;
 					Invalidate();
 					break;
-				case enumSDKStdAttributeObserver.ObserverSetValidity:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 					if (m_UseValidity)
 						Visible = Convert.ToBoolean(newValue);
 					break;

@@ -97,8 +97,8 @@ namespace SELBERO.DTM.UI.Controls
 			int id = SDKComponentObserverDesc.GetNextId();
 			m_LabelNodes[id] = node;
 			m_SdkIdList.Add(id.ToString());
-			m_ComponentManager.AddComponent(id.ToString(), new CWLabelModuleObserver(enumSDKAccessType.Read, "", node.Name,
-				m_ObserverCallbackHelper, id, new enumLabelModuleObserverType[] { enumLabelModuleObserverType.Lbl_Observer_Text }));
+			m_ComponentManager.AddComponent(id.ToString(), new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, "", node.Name,
+				m_ObserverCallbackHelper, id, new enumLabelModuleObserverType[] { enumLabelModuleObserverType.Label }));
 		}
 
 		private void OnLabelObserverUpdate(int iVariable, enumLabelModuleObserverType enObserver, object newValue)
@@ -111,7 +111,7 @@ namespace SELBERO.DTM.UI.Controls
 				return;
 			}
 			TreeNode node = m_LabelNodes[iVariable] as TreeNode;
-			if (node != null && enObserver == enumLabelModuleObserverType.Lbl_Observer_Text)
+			if (node != null && enObserver == enumLabelModuleObserverType.Label)
 				node.Text = node.Text.EndsWith(CCHANGESIGN) ? newValue + CCHANGESIGN : newValue.ToString();
 		}
 

@@ -81,7 +81,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // baseLabel1
       // 
-      this.baseLabel1.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.baseLabel1.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.baseLabel1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
       this.baseLabel1.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
       this.baseLabel1.Location = new System.Drawing.Point(156, 160);
@@ -97,7 +97,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // baseLabel2
       // 
-      this.baseLabel2.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.baseLabel2.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.baseLabel2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
       this.baseLabel2.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
       this.baseLabel2.Location = new System.Drawing.Point(156, 184);
@@ -113,7 +113,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblMenuDtmInformation
       // 
-      this.lblMenuDtmInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblMenuDtmInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblMenuDtmInformation.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.lblMenuDtmInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
       this.lblMenuDtmInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
@@ -129,7 +129,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblCDevice
       // 
-      this.lblCDevice.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblCDevice.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCDevice.BackColor = System.Drawing.Color.Transparent;
       this.lblCDevice.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.lblCDevice.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
@@ -147,7 +147,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblDevice
       // 
-      this.lblDevice.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblDevice.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblDevice.BackColor = System.Drawing.Color.Transparent;
       this.lblDevice.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblDevice.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -165,7 +165,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblCDtmVersion
       // 
-      this.lblCDtmVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblCDtmVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCDtmVersion.BackColor = System.Drawing.Color.Transparent;
       this.lblCDtmVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.lblCDtmVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
@@ -183,7 +183,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblDtmVersion
       // 
-      this.lblDtmVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblDtmVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblDtmVersion.BackColor = System.Drawing.Color.Transparent;
       this.lblDtmVersion.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblDtmVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
@@ -201,7 +201,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblCBuildDate
       // 
-      this.lblCBuildDate.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblCBuildDate.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCBuildDate.BackColor = System.Drawing.Color.Transparent;
       this.lblCBuildDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
       this.lblCBuildDate.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
@@ -219,7 +219,7 @@ namespace SELBERO.DTM.UI.Display
       // 
       // lblBuildDate
       // 
-      this.lblBuildDate.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDKTYPE_ACCESS_READONLY;
+      this.lblBuildDate.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblBuildDate.BackColor = System.Drawing.Color.Transparent;
       this.lblBuildDate.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblBuildDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));

@@ -96,8 +96,8 @@ namespace LanmeVik.GenericControl
 				AddObserver(iAdd, new CWSingleObserver( m_UsedSDKAccessType, m_SDKVariable,
 					m_ObserverCallbackHelper, iAdd, new enumSDKStdAttributeObserver[2] 
 					{
-						enumSDKStdAttributeObserver.ObserverSetValue, 
-						enumSDKStdAttributeObserver.ObserverSetValidity 
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, 
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY 
 					}));
 
 
@@ -129,13 +129,13 @@ namespace LanmeVik.GenericControl
 			String strValue = "";
 			switch (enObserver)
 			{
-				case enumSDKStdAttributeObserver.ObserverSetValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 					strValue = newValue.ToString();
 					SetBitmap(strValue);
 
 					break;
 
-				case enumSDKStdAttributeObserver.ObserverSetValidity:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 					if(m_UseValidity)
 						this.Visible = Convert.ToBoolean(newValue);
 					break;
@@ -332,8 +332,8 @@ namespace LanmeVik.GenericControl
 		#region Member attributes
 		private String m_SDKVariable = "";
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
-		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.Recording;
-		private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.Recording;
+		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
+		private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.AT_MONITORING;
 		private IXPComponentManager m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
 		private IBaseVariableWriter m_VariableWriter = null;

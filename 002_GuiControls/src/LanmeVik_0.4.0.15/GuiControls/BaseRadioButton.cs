@@ -105,15 +105,15 @@ namespace LanmeVik.GenericControl
 				switch (m_SDKLabelType)
 				{
 					case EnumBaseLabelType.Unit:
-						SDKLabelType = enumSDKStdAttributeObserver.ObserverSetUnit;
+						SDKLabelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT;
 						break;
 					case EnumBaseLabelType.Value:
 					case EnumBaseLabelType.ValueEnum:
-						SDKLabelType = enumSDKStdAttributeObserver.ObserverSetValue;
+						SDKLabelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE;
 						break;
 					default:
 						bAdd = false;
-						SDKLabelType = enumSDKStdAttributeObserver.ObserverSetValueLabel;
+						SDKLabelType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL;
 						break;
 				}
 
@@ -125,10 +125,10 @@ namespace LanmeVik.GenericControl
 						m_ObserverCallbackHelper, iAdd, new enumSDKStdAttributeObserver[5] 
 						{
 							SDKLabelType, 
-							enumSDKStdAttributeObserver.ObserverSetValidity, 
-							enumSDKStdAttributeObserver.ObserverSetValue, 
-							enumSDKStdAttributeObserver.ObserverSetVarAttributes,
-							enumSDKStdAttributeObserver.ObserverSetObserverStatus
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY, 
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, 
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING,
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE
 						}));
 				}
 				else
@@ -136,10 +136,10 @@ namespace LanmeVik.GenericControl
 					AddObserver(iAdd, new CWSingleObserver( m_UsedSDKAccessType, m_SDKVariable,
 						m_ObserverCallbackHelper, iAdd, new enumSDKStdAttributeObserver[4] 
 						{ 
-							enumSDKStdAttributeObserver.ObserverSetValidity, 
-							enumSDKStdAttributeObserver.ObserverSetValue, 
-							enumSDKStdAttributeObserver.ObserverSetVarAttributes,
-							enumSDKStdAttributeObserver.ObserverSetObserverStatus
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY, 
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, 
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING,
+							enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE
 						}));
 				}
 
@@ -151,7 +151,7 @@ namespace LanmeVik.GenericControl
 						AddObserver(iAdd, new CWLabelModuleObserver( m_UsedSDKAccessType, m_Scope, m_SDKVariable,
 							m_ObserverCallbackHelper, iAdd, new enumLabelModuleObserverType[2] 
 						{ 
-							enumLabelModuleObserverType.ObserverValueEnum, enumLabelModuleObserverType.ObserverValueTextList
+							enumLabelModuleObserverType.Label, enumLabelModuleObserverType.EnumItemList
 						}));
 					}
 					else
@@ -159,7 +159,7 @@ namespace LanmeVik.GenericControl
 						AddObserver(iAdd, new CWLabelModuleObserver( m_UsedSDKAccessType, m_Scope, m_SDKVariable,
 							m_ObserverCallbackHelper, iAdd, new enumLabelModuleObserverType[1] 
 						{ 
-							enumLabelModuleObserverType.ObserverValueEnum
+							enumLabelModuleObserverType.Label
 						}));
 					}
 				}
@@ -194,16 +194,16 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{
-				case enumSDKStdAttributeObserver.ObserverSetUnit:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT:
 					this.Text = newValue.ToString();
 					break;
-				case enumSDKStdAttributeObserver.ObserverSetValue:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 					m_ChangeBlocked = true;
 					this.Checked = Convert.ToInt32(newValue) == this.m_CheckValue;
 					m_ChangeBlocked = false;
 					m_Value = this.Checked;
 					break;
-				case enumSDKStdAttributeObserver.ObserverSetVarAttributes:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 					if(m_UseHandling)
 						if((int)newValue==1)   // ReadOnly == 1
 						{
@@ -216,13 +216,13 @@ namespace LanmeVik.GenericControl
 							updateLockStatus();
 						}
 					break;
-				case enumSDKStdAttributeObserver.ObserverSetValidity:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 					if(m_UseValidity)
 						this.Visible = Convert.ToBoolean(newValue);
 					break;
-				case enumSDKStdAttributeObserver.ObserverSetObserverStatus:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
 					if(m_ShowToBeWrittenState)
-						if((enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.DISPLAYING_NOT_WRITTEN)
+						if((enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.CWSDK_OBSSTAT_WARNING)
 							this.ForeColor = CConsts.CCOLOR_TOBEWRITTEN;
 						else
 							this.ForeColor = m_DefForeColor;
@@ -260,11 +260,11 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{
-				case enumLabelModuleObserverType.ObserverValueEnum:
-					DoOnUpdate(iVariable, enumSDKStdAttributeObserver.ObserverSetValueLabel, newValue);
+				case enumLabelModuleObserverType.Label:
+					DoOnUpdate(iVariable, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL, newValue);
 					break;
 
-				case enumLabelModuleObserverType.ObserverValueTextList:
+				case enumLabelModuleObserverType.EnumItemList:
                     {
                         int iCount = 0;
                         String strTemp, strValue;
@@ -604,8 +604,8 @@ namespace LanmeVik.GenericControl
 
 		private DelegateOnChanged m_OnChanged;
 		private String m_SDKVariable = "";
-		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.Recording;
-		private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.Recording;
+		private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
+		private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.AT_MONITORING;
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
 		private EnumBaseLabelType m_SDKLabelType = EnumBaseLabelType.Label;
 		

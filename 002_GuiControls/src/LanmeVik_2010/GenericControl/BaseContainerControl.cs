@@ -93,7 +93,7 @@ namespace LanmeVik.GenericControl
 		private string m_WriteMenuName="";
 		private bool m_WriteMenuNameSet=false;
 		private bool m_HandleDisplays = true;
-		private enumSDKAccessType m_AccessType = enumSDKAccessType.enSDKAccessRead;
+		private enumSDKAccessType m_AccessType = enumSDKAccessType.AT_MONITORING;
 		private clsJobManager m_JobManager = null;
 		private ToolTipManager m_TooltipManager = null;
 
@@ -203,10 +203,10 @@ namespace LanmeVik.GenericControl
 				m_KeyEnterTooltipVariableId = SDKComponentObserverDesc.GetNextId();
 
 				ComponentManager.AddComponent(m_KeyEnterTooltipVariableId.ToString(),
-					new CWSingleObserver(enumSDKAccessType.enSDKAccessRead,
+					new CWSingleObserver(enumSDKAccessType.AT_MONITORING,
 						m_KeyEnterTooltipVariable,
 						m_ObserverCallbackHelper, m_KeyEnterTooltipVariableId,
-						enumSDKStdAttributeObserver.enSDKObserverVariableDocument)
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL)
 					);
 			}
 
@@ -214,10 +214,10 @@ namespace LanmeVik.GenericControl
 			m_ActiveModalFunctionIdVariableId = SDKComponentObserverDesc.GetNextId();
 
 			ComponentManager.AddComponent(m_ActiveModalFunctionIdVariableId.ToString(),
-				new CWSingleObserver(enumSDKAccessType.enSDKAccessRead,
+				new CWSingleObserver(enumSDKAccessType.AT_MONITORING,
 					"__DDC__ACTIVEMODALFUNCTIONID",
 					m_ObserverCallbackHelper, m_ActiveModalFunctionIdVariableId,
-					enumSDKStdAttributeObserver.enSDKObserverVariableDefault)
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE)
 				);
 
 			OnConnectionStateChange(this.CurrentConnectionState);
@@ -254,7 +254,7 @@ namespace LanmeVik.GenericControl
 				ComponentManager.AddComponent(m_LastErrorSDKVariableId.ToString(),
 					new CWSingleObserver(m_AccessType, errorvariable,
 						m_ObserverCallbackHelper, m_LastErrorSDKVariableId,
-						enumSDKStdAttributeObserver.enSDKObserverVariableDefault)
+						enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE)
 					);
 			}
 			else
@@ -337,8 +337,8 @@ namespace LanmeVik.GenericControl
 			{
 				m_AccessType = value;
 
-				if (m_AccessType == enumSDKAccessType.enSDKAccessUnknown)
-					m_AccessType = enumSDKAccessType.enSDKAccessRead;
+				if (m_AccessType == enumSDKAccessType.AT_UNKNOWN)
+					m_AccessType = enumSDKAccessType.AT_MONITORING;
 			}
 		}
 
@@ -792,7 +792,7 @@ namespace LanmeVik.GenericControl
 		{
 			if (iVariable == m_LastErrorSDKVariableId)
 			{
-				if (enObserver != enumSDKStdAttributeObserver.enSDKObserverVariableDefault)
+				if (enObserver != enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE)
 					return;
 
 				string strVar = newValue.ToString();
@@ -809,7 +809,7 @@ namespace LanmeVik.GenericControl
 			else if (iVariable == m_KeyEnterTooltipVariableId)
 			{
 				// Check the event mask.
-				if (enObserver != enumSDKStdAttributeObserver.enSDKObserverVariableDocument)
+				if (enObserver != enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL)
 					return;
 
 				// A new tooltip arrived.
@@ -819,7 +819,7 @@ namespace LanmeVik.GenericControl
 			else if (iVariable == m_ActiveModalFunctionIdVariableId)
 			{
 				// Check the event mask.
-				if (enObserver != enumSDKStdAttributeObserver.enSDKObserverVariableDefault)
+				if (enObserver != enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE)
 					return;
 				
 				// A new active modal function id arrived.

@@ -158,7 +158,7 @@ namespace LanmeVik.General
 
         internal static SDKTYPELIBLib.enumSDKAccessType GetContainerAccessType(Control parent)
         {
-            SDKTYPELIBLib.enumSDKAccessType bRetVal = SDKTYPELIBLib.enumSDKAccessType.fdtACCESS_ONLINE;
+            SDKTYPELIBLib.enumSDKAccessType bRetVal = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             while (parent != null)
             {
                 if (parent is IBaseDisplayManager)

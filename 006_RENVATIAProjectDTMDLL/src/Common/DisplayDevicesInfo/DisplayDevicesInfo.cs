@@ -100,7 +100,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblMenuSensorInformation
             // 
-            this.lblMenuSensorInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblMenuSensorInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblMenuSensorInformation.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblMenuSensorInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblMenuSensorInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -116,7 +116,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCVendor
             // 
-            this.lblCVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCVendor.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCVendor.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -133,7 +133,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtVendor
             // 
-            this.txtVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtVendor.Location = new System.Drawing.Point(176, 44);
             this.txtVendor.MaxLength = 32;
@@ -151,7 +151,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtDeviceType
             // 
-            this.txtDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtDeviceType.Location = new System.Drawing.Point(176, 68);
             this.txtDeviceType.MaxLength = 32;
@@ -169,7 +169,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCDeviceType
             // 
-            this.lblCDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCDeviceType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCDeviceType.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -186,7 +186,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtDeviceFunctions
             // 
-            this.txtDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtDeviceFunctions.Location = new System.Drawing.Point(176, 92);
             this.txtDeviceFunctions.MaxLength = 32;
@@ -204,7 +204,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCDeviceFunctions
             // 
-            this.lblCDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCDeviceFunctions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCDeviceFunctions.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -221,7 +221,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtOrderNumber
             // 
-            this.txtOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtOrderNumber.Location = new System.Drawing.Point(176, 116);
             this.txtOrderNumber.MaxLength = 32;
@@ -239,7 +239,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCOrderNumber
             // 
-            this.lblCOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCOrderNumber.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCOrderNumber.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -267,7 +267,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblMenuUserSpecificInfo
             // 
-            this.lblMenuUserSpecificInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblMenuUserSpecificInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblMenuUserSpecificInfo.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblMenuUserSpecificInfo.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblMenuUserSpecificInfo.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -284,7 +284,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtTag
             // 
-            this.txtTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtTag.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtTag.Location = new System.Drawing.Point(176, 220);
             this.txtTag.MaxLength = 32;
@@ -302,7 +302,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCTag
             // 
-            this.lblCTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCTag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCTag.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCTag.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
@@ -320,7 +320,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // txtSoftwareVersion
             // 
-            this.txtSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.txtSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.txtSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
             this.txtSoftwareVersion.Location = new System.Drawing.Point(176, 140);
             this.txtSoftwareVersion.MaxLength = 32;
@@ -338,7 +338,7 @@ namespace SELBERO.DTM.UI.Display
             // 
             // lblCSoftwareVersion
             // 
-            this.lblCSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.SDK_AM_READONLY;
+            this.lblCSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCSoftwareVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblCSoftwareVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
             this.lblCSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;

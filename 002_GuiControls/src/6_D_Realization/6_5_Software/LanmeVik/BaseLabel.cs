@@ -26,8 +26,8 @@ namespace LanmeVik.GenericControl
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		private string m_SDKVariable = "";
-		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
-		private SDKTYPELIBLib.enumSDKAccessType	m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
+		private SDKTYPELIBLib.enumSDKAccessType	m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 		private VelmeVel.IXPComponentManager m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
 		private EnumBaseLabelType m_SDKLabelType = EnumBaseLabelType.Label;
@@ -101,7 +101,7 @@ namespace LanmeVik.GenericControl
 			int newid = 0;
 			m_ComponentManager = componentmanager;
 			m_DisplayManager = displaymanager;
-			if(m_UsedSDKAccessType == SDKTYPELIBLib.enumSDKAccessType.enSDKUndefined)
+			if(m_UsedSDKAccessType == SDKTYPELIBLib.enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(Parent);
 			if(!m_OnlyLabelObserver)
 				CToolFunctions.DebugOut("BaseLabel "+m_SDKVariable+" with Valueobserver!");
@@ -115,7 +115,7 @@ namespace LanmeVik.GenericControl
 						if(!m_OnlyLabelObserver)
 						{
 							newid =  SDKComponentObserverDesc.GetNextId();
-							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVENG, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALITIDY));
+							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 						}
 						break;
 					case EnumBaseLabelType.Value:
@@ -124,19 +124,19 @@ namespace LanmeVik.GenericControl
 						{
 							// value as real ( only if it's not already an unit label ) OBSERVER
 							newid =  SDKComponentObserverDesc.GetNextId();
-							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALUE, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALITIDY));
+							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 						}
 						break;
 
 					default:
 						// Misc LABEL OBSERVER
 						newid =  SDKComponentObserverDesc.GetNextId();
-						AddObserver(newid, new VelmeVel.CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, newid, VelmeVel.enumLabelModuleObserverType.enLblModObsLABELOBSERVER));
+						AddObserver(newid, new VelmeVel.CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, newid, VelmeVel.enumLabelModuleObserverType.Label));
 						// validity OBSERVER
 						if(!m_OnlyLabelObserver)
 						{
 							newid =  SDKComponentObserverDesc.GetNextId();
-							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALITIDY));
+							AddObserver(newid, new VelmeVel.CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 						}
 						break;
 				}
@@ -144,7 +144,7 @@ namespace LanmeVik.GenericControl
 				if (m_SDKLabelType == EnumBaseLabelType.ValueEnum)
 				{
 					newid =  SDKComponentObserverDesc.GetNextId();
-					AddObserver(newid, new VelmeVel.CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, newid, VelmeVel.enumLabelModuleObserverType.enLblModObsSTRVALUEENUM));
+					AddObserver(newid, new VelmeVel.CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, newid, VelmeVel.enumLabelModuleObserverType.EnumItemList));
 				}
 			}
 		}
@@ -163,18 +163,18 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{				
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALUE:
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVENG:	
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrSTRVALUE:
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_UNIT:	
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
 					SetLabelValue(newValue.ToString());
 					break;
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALITIDY:						
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:						
 					if(m_UseValidity)
 						Visible = Convert.ToBoolean(newValue);
 					break;				
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrTXTCHANGED:
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TXTCHANGED:
 					break;							
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrPREALARM:
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_PREALARM:
 					break;
 			}
 		}
@@ -197,10 +197,10 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{				
-				case VelmeVel.enumLabelModuleObserverType.enLblModObsLABELOBSERVER:
-					DoOnUpdate(iVariable,SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrSTRVALUE,newValue);
+				case VelmeVel.enumLabelModuleObserverType.Label:
+					DoOnUpdate(iVariable,SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL,newValue);
 					break;
-				case VelmeVel.enumLabelModuleObserverType.enLblModObsSTRVALUEENUM:
+				case VelmeVel.enumLabelModuleObserverType.EnumItemList:
 					int count		= 0;
 					string item		= "";
 					string enuminfo = (string)newValue;

@@ -17,7 +17,7 @@ namespace LanmeVik.GenericControl
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		private string m_SDKVariable = "";
-		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 		private VelmeVel.IXPComponentManager m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
 		private IBaseVariableWriter m_VariableWriter = null;
@@ -92,7 +92,7 @@ namespace LanmeVik.GenericControl
 				int newid = 0;
 				//Create observer
 				newid =	SDKComponentObserverDesc.GetNextId();
-                AddObserver(newid, new VelmeVel.CWSingleObserver(m_SDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALUE));
+                AddObserver(newid, new VelmeVel.CWSingleObserver(m_SDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, newid, SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE));
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{				
-				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enSDKStdAttrVALUE:
+				case SDKTYPELIBLib.enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 					string toggleString  = "";
 					string loggedString  = newValue.ToString();
 					// Beginning of line contains a toggle character

@@ -22,8 +22,8 @@ namespace LanmeVik.GenericControl
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 		private string m_SDKVariable = "";
-		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
-		private SDKTYPELIBLib.enumSDKAccessType	m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
+		private SDKTYPELIBLib.enumSDKAccessType	m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 		private EnumBaseLabelType m_SDKLabelType = EnumBaseLabelType.Label;
 		private bool m_UseValidity = true;
 
@@ -66,7 +66,7 @@ namespace LanmeVik.GenericControl
 			// 
 			// lblVarLabel
 			// 
-			this.lblVarLabel.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+			this.lblVarLabel.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblVarLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.lblVarLabel.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
 			this.lblVarLabel.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
@@ -82,7 +82,7 @@ namespace LanmeVik.GenericControl
 			// 
 			// lblVarValue
 			// 
-			this.lblVarValue.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+			this.lblVarValue.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblVarValue.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
 			this.lblVarValue.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblVarValue.Location = new System.Drawing.Point(260, 0);
@@ -96,7 +96,7 @@ namespace LanmeVik.GenericControl
 			// 
 			// stateInfo
 			// 
-			this.stateInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.enSDKRead;
+			this.stateInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.stateInfo.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.stateInfo.Location = new System.Drawing.Point(216, 0);
 			this.stateInfo.Name = "stateInfo";

@@ -103,14 +103,14 @@ namespace LanmeVik.GenericControl
 			m_ComponentManager = componentmanager;
 			m_DisplayManager = displaymanager;
 			m_VariableWriter = variablewriter;
-			if (m_UsedSDKAccessType == enumSDKAccessType.SDKAccessType_Unknown)
+			if (m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(Parent);
 			if (m_SDKVariable != "")
 			{
 				int id = SDKComponentObserverDesc.GetNextId();
 				AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, 
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_ACTVALUE,
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALIDITY));
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE,
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY));
 			}
 		}
 
@@ -133,12 +133,12 @@ namespace LanmeVik.GenericControl
 		{
 			switch (enObserver)
 			{
-				case enumSDKStdAttributeObserver.CWSDK_ATTROBS_ACTVALUE:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
 					m_Value = (enumSDKObserverStatusType) newValue;
 					m_BaseCodeValue = m_Value;
 					SetStatus();
 					break;
-				case enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALIDITY:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 					if (m_UseValidity)
 						Visible = Convert.ToBoolean(newValue);
 					break;
@@ -325,8 +325,8 @@ namespace LanmeVik.GenericControl
 		//---------------------------------------------------------------------
 		private string	m_SDKVariable = "";
 		private enumSDKLabelUsage m_SDKLabelUsage = enumSDKLabelUsage.Text;
-		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.SDKAccessType_R;
-		private SDKTYPELIBLib.enumSDKAccessType m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.SDKAccessType_R;
+		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
+		private SDKTYPELIBLib.enumSDKAccessType m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 		private VelmeVel.IXPComponentManager	m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;
 		private IBaseVariableWriter m_VariableWriter = null;

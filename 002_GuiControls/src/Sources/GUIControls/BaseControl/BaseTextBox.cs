@@ -107,23 +107,23 @@ namespace LanmeVik.GenericControl
 			m_ComponentManager = componentmanager;
 			m_DisplayManager = displaymanager;
 			m_VariableWriter = variablewriter;
-			if (m_UsedSDKAccessType == enumSDKAccessType.SDKAccessType_Unknown)
+			if (m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(Parent);
 			if (m_SDKVariable != "")
 			{
 				id =  SDKComponentObserverDesc.GetNextId();
 				m_SDKVariableId = id;
 				AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id,
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALUE,
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_HANDLING,
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALIDITY,
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_ACTVALUE));
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE,
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING,
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY,
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE));
 			}
 			if (m_SDKValidateVariable != "")
 			{
 				id =  SDKComponentObserverDesc.GetNextId();
 				AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKValidateVariable,m_ObserverCallbackHelper, id, 
-					enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALUE));
+					enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE));
 			}
 		}
 
@@ -148,14 +148,14 @@ namespace LanmeVik.GenericControl
 			{
 				switch (enObserver)
 				{
-					case enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALUE:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
 						DiscardUnsavedChanges();
 						m_ChangeBlocked = true;
 						this.Text = TranslateReadValue(newValue.ToString());
 						m_ChangeBlocked = false;
 						m_Value = this.Text;
 						break;
-					case enumSDKStdAttributeObserver.CWSDK_ATTROBS_HANDLING:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 						if (m_UseHandling)
 						{
 							if ((enumHandling)newValue == enumHandling.ReadOnly)
@@ -170,11 +170,11 @@ namespace LanmeVik.GenericControl
 							}
 						}
 						break;
-					case enumSDKStdAttributeObserver.CWSDK_ATTROBS_VALIDITY:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
 						if (m_UseValidity)
 							Visible = Convert.ToBoolean(newValue);
 						break;
-					case enumSDKStdAttributeObserver.CWSDK_ATTROBS_ACTVALUE:
+					case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
 						// by default it is assumed that the new value signals a to be written
 						// state. This feature has to be switched of with the property
 						if (ControlWriteValueMode != enumWriteValueMode.EnterKeyTrigger)
@@ -460,8 +460,8 @@ namespace LanmeVik.GenericControl
 		private string m_SDKVariable = "";
 		private string m_SDKValidateVariable = "";
 		private string [] m_AdditionalValidateVariables = null;
-		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.SDKAccessType_R;
-		private SDKTYPELIBLib.enumSDKAccessType m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.SDKAccessType_R;
+		private SDKTYPELIBLib.enumSDKAccessType m_SDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
+		private SDKTYPELIBLib.enumSDKAccessType m_UsedSDKAccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 		private int		m_SDKVariableId = 0;
 		private IXPComponentManager	m_ComponentManager = null;
 		private IBaseDisplayManager m_DisplayManager = null;

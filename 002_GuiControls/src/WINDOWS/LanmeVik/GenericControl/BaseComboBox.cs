@@ -25,8 +25,8 @@ namespace LanmeVik.GenericControl
         private string m_SDKVariable = "";
         private int m_SDKItemVariableId = 0;
         private string m_SDKItemVariable = "";
-        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.eSDKAccess_Read;
-        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.eSDKAccess_Read;
+        private enumSDKAccessType m_SDKAccessType = enumSDKAccessType.AT_MONITORING;
+        private enumSDKAccessType m_UsedSDKAccessType = enumSDKAccessType.AT_MONITORING;
         private string m_Scope = "GLOBAL";
         private enumSDKShowEnumItems m_SDKShowEnumItems = enumSDKShowEnumItems.None;
         private enumWriteValueMode m_WriteValueMode = enumWriteValueMode.UseContainerSetting;
@@ -134,7 +134,7 @@ namespace LanmeVik.GenericControl
                 this.m_DisplayManager = displaymanager;
                 this.m_VariableWriter = variablewriter;
 
-                if (m_UsedSDKAccessType == enumSDKAccessType.eSDKAccess_UseContainerSetting)
+                if (m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
                     m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(Parent);
 
                 if (m_SDKVariable != "")
@@ -146,23 +146,23 @@ namespace LanmeVik.GenericControl
                         case enumSDKShowEnumItems.ValidItems:
                             id = SDKComponentObserverDesc.GetNextId();
                             m_SDKItemVariableId = id;
-                            AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.eValidList));
+                            AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.ValidEnumItemList));
                             break;
                         case enumSDKShowEnumItems.AllItems:
                             id = SDKComponentObserverDesc.GetNextId();
                             m_SDKItemVariableId = id;
-                            AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.eItems));
+                            AddObserver(id, new CWLabelModuleObserver(m_UsedSDKAccessType, m_Scope, m_SDKVariable, m_ObserverCallbackHelper, id, enumLabelModuleObserverType.EnumItemList));
                             break;
                         case enumSDKShowEnumItems.UseItemVariable:
                             id = SDKComponentObserverDesc.GetNextId();
                             m_SDKItemVariableId = id;
-                            AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKItemVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.eSDK_Observe_PhysValue));
+                            AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKItemVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE));
                             break;
                     }
 
                     // zum Anzeigen eines Variablenwertes
                     id = SDKComponentObserverDesc.GetNextId();
-                    AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.eSDK_Observe_PhysValue, enumSDKStdAttributeObserver.eSDK_Observe_HandlingState, enumSDKStdAttributeObserver.eSDK_Observe_Validity, enumSDKStdAttributeObserver.eSDK_Observe_StateOfWrite));
+                    AddObserver(id, new CWSingleObserver(m_UsedSDKAccessType, m_SDKVariable, m_ObserverCallbackHelper, id, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE));
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace LanmeVik.GenericControl
 			}
 		}
 
-        [DefaultValue(enumSDKAccessType.eSDKAccess_Read)]
+        [DefaultValue(enumSDKAccessType.AT_MONITORING)]
         public enumSDKAccessType AccessType
 		{
 			get
@@ -373,7 +373,7 @@ namespace LanmeVik.GenericControl
         {
             switch (enObserver)
             {
-                case enumSDKStdAttributeObserver.eSDK_Observe_PhysValue:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
                     setComboItems((string)newValue);
                     break;
             }
@@ -384,7 +384,7 @@ namespace LanmeVik.GenericControl
             long newVal = -1;
             switch (enObserver)
             {
-                case enumSDKStdAttributeObserver.eSDK_Observe_PhysValue:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
                     try
                     {
                         newVal = Convert.ToInt64(newValue);
@@ -401,10 +401,10 @@ namespace LanmeVik.GenericControl
                     m_Value = newVal;
                     break;
 
-                case enumSDKStdAttributeObserver.eSDK_Observe_HandlingState:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
                     if (m_UseHandling)
                     {
-                        if ((int)newValue == (int)enumSDKHandlingState.eSDK_HandlingState_ReadOnly)
+                        if ((int)newValue == (int)enumSDKVariableHandling.SDKReadOnly)
                             m_bReadOnly = true;
                         else
                             m_bReadOnly = false;
@@ -412,13 +412,13 @@ namespace LanmeVik.GenericControl
                     }
                     break;
 
-                case enumSDKStdAttributeObserver.eSDK_Observe_Validity:
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALIDITY:
                     if (m_UseValidity)
                         this.Visible = Convert.ToBoolean(newValue);
                     break;
 
-                case enumSDKStdAttributeObserver.eSDK_Observe_StateOfWrite:
-                    if (m_ShowToBeWrittenState && (enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.eSDKObserver_StateOfWrite_ToBeWritten)
+                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_TOBEWRITTENSTATE:
+                    if (m_ShowToBeWrittenState && (enumSDKObserverStatusType)newValue == enumSDKObserverStatusType.CWSDK_OBSSTAT_WARNING)
                         this.ForeColor = CConsts.CCOLOR_TOBEWRITTEN;
                     else
                         this.ForeColor = m_DefForeColor;
@@ -448,9 +448,9 @@ namespace LanmeVik.GenericControl
         {
             switch (enObserver)
             {
-                case enumLabelModuleObserverType.eItems:
+                case enumLabelModuleObserverType.EnumItemList:
                     break;
-                case enumLabelModuleObserverType.eValidList:
+                case enumLabelModuleObserverType.ValidEnumItemList:
                     break;
             }
             setComboItems((string)newValue);

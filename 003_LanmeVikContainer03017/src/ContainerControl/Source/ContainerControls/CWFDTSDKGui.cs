@@ -120,7 +120,7 @@ namespace LanmeVik.Container
 		private void SetState(MODULE_STATE nextState)
 		{
 			m_CurrentState = nextState;
-			if (m_CurrentState == MODULE_STATE.MODULE_STATE_CONNECTED)
+			if (m_CurrentState == MODULE_STATE.READY)
 			{
                 if( m_ComponentManager != null )
                 {
@@ -130,8 +130,8 @@ namespace LanmeVik.Container
 				    this.OnInitialized();				
 				
 				    m_SingleObserverCB = new CSDKObserverCallback(this);
-				    m_ComponentManager.AddComponent("__DDC__DATASETLOCKSTATE", new CWSingleObserver(enumSDKAccessType.SDKAccessMeasure, "__DDC__DATASETLOCKSTATE", m_SingleObserverCB, 1, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.SDKObserverOnExecute }));
-				    m_ComponentManager.AddComponent("__DDC__FDTUserLevel", new CWSingleObserver(enumSDKAccessType.SDKAccessMeasure, "__DDC__FDTUserLevel", m_SingleObserverCB, 0, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.SDKObserverOnExecute }));
+				    m_ComponentManager.AddComponent("__DDC__DATASETLOCKSTATE", new CWSingleObserver(enumSDKAccessType.NOT_CACHED, "__DDC__DATASETLOCKSTATE", m_SingleObserverCB, 1, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
+				    m_ComponentManager.AddComponent("__DDC__FDTUserLevel", new CWSingleObserver(enumSDKAccessType.NOT_CACHED, "__DDC__FDTUserLevel", m_SingleObserverCB, 0, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
 			    }
             }
         }
@@ -150,7 +150,7 @@ namespace LanmeVik.Container
             if (bSuccess)
                 m_SDKLabelModule = (ISDKLabelModule)Value;                      
                          
-            SetState(MODULE_STATE.MODULE_STATE_CONNECTED);
+            SetState(MODULE_STATE.READY);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace LanmeVik.Container
             this.OnUserLevel(varNewValue);
             switch (varNewValue)
             {
-                case enUserLevel.enuserlevel_view:
+                case enUserLevel.OBSERVER:
                     this.OnLock();
                     break;
                 default:
@@ -183,7 +183,7 @@ namespace LanmeVik.Container
             this.OnDataSet(iDataSetLock);
             if(iDataSetLock != 0)
                 this.OnLock();
-            else if(m_UserLevel != enUserLevel.enuserlevel_view && !m_bLockGUI)
+            else if(m_UserLevel != enUserLevel.OBSERVER && !m_bLockGUI)
                 this.OnUnlock();
         }
 
@@ -211,11 +211,11 @@ namespace LanmeVik.Container
                 {
                     m_AsyncConnectLabelModule = new CWAsyncConnectLabelModule(this);
                     m_AsyncConnectLabelModule._EventOnAsyncResult += new LanmeVik.Jobs.CWAsyncConnectLabelModule.delOnAsyncResult(this.OnLabelModuleConnected);
-                    this.SetState(MODULE_STATE.MODULE_STATE_CONNECTING);
+                    this.SetState(MODULE_STATE.WAIT_FOR_LABELMODULE);
                     m_SDKManager.RequestModule("LabelModule", m_AsyncConnectLabelModule);
                 }
                 else
-                    this.SetState(MODULE_STATE.MODULE_STATE_CONNECTED);
+                    this.SetState(MODULE_STATE.READY);
 
             }
             catch (Exception ex)
@@ -238,7 +238,7 @@ namespace LanmeVik.Container
 
             this.ReleaseComponents();
 
-            return enumSDKQueryDisconnectResult.SDKQueryDisconnectAccepted;
+            return enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE;
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace LanmeVik.Container
         /// <returns></returns>
         public enumSDKQueryDisconnectResult QueryDestroyModule(string moduleID)
         {
-            return enumSDKQueryDisconnectResult.SDKQueryDisconnectAccepted;
+            return enumSDKQueryDisconnectResult.enumSDKQueryDisconnectResult_CONTINUE;
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace LanmeVik.Container
         {
             this.m_bLockGUI = false;
             this.OnUnlockGUI();
-            if(m_iDataSetLock == 0 && m_UserLevel != enUserLevel.enuserlevel_view)
+            if(m_iDataSetLock == 0 && m_UserLevel != enUserLevel.OBSERVER)
             this.OnUnlock();
         }
       

@@ -150,7 +150,7 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			// lblHeadline
 			// 
-			this.lblHeadline.AccessType = SDKTYPELIBLib.enumSDKAccessType.Read;
+			this.lblHeadline.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblHeadline.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.lblHeadline.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Caption;
 			this.lblHeadline.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
@@ -167,7 +167,7 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			// frameAmplitude
 			// 
-			this.frameAmplitude.AccessType = SDKTYPELIBLib.enumSDKAccessType.Read;
+			this.frameAmplitude.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.frameAmplitude.Controls.AddRange(new System.Windows.Forms.Control[] {
 																						 this.rdAmplitude2,
 																						 this.rdAmplitude1});
@@ -186,7 +186,7 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			// rdAmplitude2
 			// 
-			this.rdAmplitude2.AccessType = SDKTYPELIBLib.enumSDKAccessType.Read;
+			this.rdAmplitude2.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.rdAmplitude2.CheckValue = 0;
 			this.rdAmplitude2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
 			this.rdAmplitude2.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
@@ -201,7 +201,7 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			// rdAmplitude1
 			// 
-			this.rdAmplitude1.AccessType = SDKTYPELIBLib.enumSDKAccessType.Read;
+			this.rdAmplitude1.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.rdAmplitude1.CheckValue = 0;
 			this.rdAmplitude1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
 			this.rdAmplitude1.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
@@ -216,7 +216,7 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			// btExecute
 			// 
-			this.btExecute.AccessType = SDKTYPELIBLib.enumSDKAccessType.Read;
+			this.btExecute.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btExecute.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
 			this.btExecute.Location = new System.Drawing.Point(396, 60);
 			this.btExecute.Name = "btExecute";
@@ -329,26 +329,26 @@ namespace SELBERO.DTM.UI.Display
 			// Achsenabschnittsnamen X
 			m_XAxisLabelId = SDKComponentObserverDesc.GetNextId();
 			componentmanager.AddComponent(m_XAxisLabelId.ToString(),
-				new CWLabelModuleObserver(enumSDKAccessType.Read, 
+				new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, 
 				m_Scope, VAR.LabelXAxis.ToString(),
 				this, m_XAxisLabelId, 
-				new enumLabelModuleObserverType[] {enumLabelModuleObserverType.Lbl_Observer_Text}));
+				new enumLabelModuleObserverType[] {enumLabelModuleObserverType.Label}));
 			
 			// Achsenabschnittsnamen Y
 			m_YAxisLabelId = SDKComponentObserverDesc.GetNextId();
 			componentmanager.AddComponent(m_YAxisLabelId.ToString(),
-				new CWLabelModuleObserver(enumSDKAccessType.Read, 
+				new CWLabelModuleObserver(enumSDKAccessType.AT_MONITORING, 
 				m_Scope, VAR.LabelYAxis.ToString(),
 				this, m_YAxisLabelId,
-				new enumLabelModuleObserverType[] {enumLabelModuleObserverType.Lbl_Observer_Text}));
+				new enumLabelModuleObserverType[] {enumLabelModuleObserverType.Label}));
 
 			// Prozessdaten
 			m_ProcessDataId = SDKComponentObserverDesc.GetNextId();
 			componentmanager.AddComponent(m_ProcessDataId.ToString(),
-				new CWSingleObserver(enumSDKAccessType.Read,
+				new CWSingleObserver(enumSDKAccessType.AT_MONITORING,
 				VAR.VarProcessData.ToString(),
 				this, m_ProcessDataId,
-				new enumSDKStdAttributeObserver[] {enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_cStdAttributeObserverValCh}));
+				new enumSDKStdAttributeObserver[] {enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE}));
 
 		}
 
@@ -356,7 +356,7 @@ namespace SELBERO.DTM.UI.Display
 		{
 			switch (enObserver) 
 			{
-				case VelmeVel.enumLabelModuleObserverType.Lbl_Observer_Text:
+				case VelmeVel.enumLabelModuleObserverType.Label:
 					if (iVariable == m_XAxisLabelId) 
 					{
 						chartSignal.ChartArea.AxisX.Text = newValue.ToString();
