@@ -227,7 +227,7 @@ namespace VelmeVel
         OnLock(); 
       else
       {
-        if( (_UserLevel !=0) && !_bLockGUI)		  
+        if( (_UserLevel != enUserLevel.OBSERVER) && !_bLockGUI)		  
           OnUnlock(); 
       }
     }

@@ -279,7 +279,7 @@ namespace VelmeVel
 		#region PrivateData
 		private Hashtable m_LabelModuleObserverList;
 		private string    m_ParameterName = "";
-		private enumSDKAccessType m_enAccess = (enumSDKAccessType)(-1);
+		private enumSDKAccessType m_enAccess = enumSDKAccessType.AT_UNKNOWN;
 		private IXPLabelModuleObserverCallback m_Callback = null;
 		private int m_VariableId = 0;
 		private string m_Scope = "GLOBAL";
