@@ -132,11 +132,11 @@ namespace RenvaTia.Tests
 			{
 				one = new BaseRadioButton();
 				one.VariableName = "VarProgram";
-				one.LabelType = EnumBaseLabelType.VARUNIT;
+				one.LabelType = EnumBaseLabelType.ValueEnum;
 				three = new BaseRadioButton();
 				three.VariableName = "VarProgram";
 				three.CheckValue = 2;
-				three.LabelType = EnumBaseLabelType.VARUNIT;
+				three.LabelType = EnumBaseLabelType.ValueEnum;
 				three.Top = 30;
 				return new Control[] { one, three };
 			});
@@ -170,7 +170,7 @@ namespace RenvaTia.Tests
 			m_Gui.On(delegate { combo.SelectedIndex = 3; });
 			Assert.Equal(3, m_Gui[VAR.VarProgram].Value);
 
-			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache; });
+			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.ExplicitTrigger; });
 			m_Gui.Set(VAR.VarProgram, 1);
 			Assert.Equal("2", m_Gui.Get(() => combo.Text));
 			Assert.False(m_Gui.Get(() => combo.Font.Bold || m_Gui.Container.DiscardUnsavedChanges()));
@@ -297,7 +297,7 @@ namespace RenvaTia.Tests
 			});
 			m_Gui.Frame.Eventually(() => labelThread != null);
 			Assert.Same(m_Gui.Get(() => System.Threading.Thread.CurrentThread), labelThread);
-			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache; });
+			m_Gui.On(delegate { m_Gui.Container.DefaultWriteValueMode = enumWriteValueMode.ExplicitTrigger; });
 			Assert.True(m_Gui.Get(() => m_Gui.Container.ShowDisplay("Second")));
 			Assert.Equal(new[] { false, true }, m_Gui.Get(() => new[] { first.Visible, second.Visible }));
 			m_Gui.On(delegate { m_Gui.Container.ShowDisplay("First"); });

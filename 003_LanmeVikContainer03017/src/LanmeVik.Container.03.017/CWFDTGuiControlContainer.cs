@@ -38,7 +38,7 @@ namespace LanmeVik.Container
         private string                  m_LastErrorVariable				= "";   
         private bool                    m_LastErrorFail					= false;
         private int                     m_LastErrorSDKVariableId		= 0;
-        private enumWriteValueMode		m_DefaultWriteValueMode			= enumWriteValueMode.WM_WRITE_ON_DISPLAY_CHANGE;
+        private enumWriteValueMode		m_DefaultWriteValueMode			= enumWriteValueMode.AutoWrite;
 
         public CWFDTGuiControlContainer(bool bHandleDisplays, bool bUseLabelModule):base(bUseLabelModule)
         {
@@ -348,7 +348,7 @@ namespace LanmeVik.Container
             }
             set
             {
-                if (value != enumWriteValueMode.WM_INVALID)
+                if (value != enumWriteValueMode.UseContainerSetting)
                     m_DefaultWriteValueMode = value;
             }
         }

@@ -203,7 +203,7 @@ namespace SELBERO.DTM.UI.Controls
 			// 
 			this.btDefault.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btDefault.Enabled = false;
-			this.btDefault.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.btDefault.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btDefault.Location = new System.Drawing.Point(6, 8);
 			this.btDefault.Name = "btDefault";
 			this.btDefault.Size = new System.Drawing.Size(86, 22);
@@ -219,7 +219,7 @@ namespace SELBERO.DTM.UI.Controls
 			this.btApply.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btApply.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btApply.Enabled = false;
-			this.btApply.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.btApply.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btApply.Location = new System.Drawing.Point(704, 8);
 			this.btApply.Name = "btApply";
 			this.btApply.Size = new System.Drawing.Size(86, 22);
@@ -236,7 +236,7 @@ namespace SELBERO.DTM.UI.Controls
 			this.btDiscard.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btDiscard.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btDiscard.Enabled = false;
-			this.btDiscard.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.btDiscard.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btDiscard.Location = new System.Drawing.Point(794, 8);
 			this.btDiscard.Name = "btDiscard";
 			this.btDiscard.Size = new System.Drawing.Size(86, 22);
@@ -253,7 +253,7 @@ namespace SELBERO.DTM.UI.Controls
 			this.btClose.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.btClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.btClose.Enabled = false;
-			this.btClose.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.btClose.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btClose.Location = new System.Drawing.Point(886, 8);
 			this.btClose.Name = "btClose";
 			this.btClose.Size = new System.Drawing.Size(86, 22);

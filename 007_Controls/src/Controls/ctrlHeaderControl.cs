@@ -87,8 +87,8 @@ namespace SELBERO.DTM.UI.Controls
 			this.lblDeviceName.BackColor = System.Drawing.Color.Transparent;
 			this.lblDeviceName.Font = new System.Drawing.Font("Arial", 18F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
 			this.lblDeviceName.ForeColor = System.Drawing.Color.Black;
-			this.lblDeviceName.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ENUM_LABELTYPE_HEADING1;
-			this.lblDeviceName.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.lblDeviceName.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Value;
+			this.lblDeviceName.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblDeviceName.Location = new System.Drawing.Point(176, 12);
 			this.lblDeviceName.Name = "lblDeviceName";
 			this.lblDeviceName.Size = new System.Drawing.Size(201, 31);
@@ -113,8 +113,8 @@ namespace SELBERO.DTM.UI.Controls
 			this.lblDeviceDescription.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblDeviceDescription.BackColor = System.Drawing.Color.Transparent;
 			this.lblDeviceDescription.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.lblDeviceDescription.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ENUM_LABELTYPE_NORMAL;
-			this.lblDeviceDescription.LabelUsage = LanmeVik.enumSDKLabelUsage.enumLabelUsageDefault;
+			this.lblDeviceDescription.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblDeviceDescription.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblDeviceDescription.Location = new System.Drawing.Point(176, 64);
 			this.lblDeviceDescription.Name = "lblDeviceDescription";
 			this.lblDeviceDescription.Size = new System.Drawing.Size(292, 23);

@@ -40,9 +40,9 @@ namespace SELBERO.DTM.UI.Display
       InitializeComponent();
 
       // assign value label types
-      lblDevice.LabelType = EnumBaseLabelType.LABELTYPEVALUE;
-      lblDtmVersion.LabelType = EnumBaseLabelType.LABELTYPEVALUE;
-      lblBuildDate.LabelType = EnumBaseLabelType.LABELTYPEVALUE;
+      lblDevice.LabelType = EnumBaseLabelType.Value;
+      lblDtmVersion.LabelType = EnumBaseLabelType.Value;
+      lblBuildDate.LabelType = EnumBaseLabelType.Value;
     }
 
     /// <summary> 
@@ -82,8 +82,8 @@ namespace SELBERO.DTM.UI.Display
       // baseLabel1
       // 
       this.baseLabel1.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-      this.baseLabel1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.baseLabel1.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.baseLabel1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.baseLabel1.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.baseLabel1.Location = new System.Drawing.Point(156, 160);
       this.baseLabel1.Name = "baseLabel1";
       this.baseLabel1.Size = new System.Drawing.Size(268, 20);
@@ -93,13 +93,13 @@ namespace SELBERO.DTM.UI.Display
       this.baseLabel1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       this.baseLabel1.UseValidity = true;
       this.baseLabel1.VariableName = "";
-      this.baseLabel1.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.baseLabel1.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // baseLabel2
       // 
       this.baseLabel2.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-      this.baseLabel2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.baseLabel2.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.baseLabel2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.baseLabel2.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.baseLabel2.Location = new System.Drawing.Point(156, 184);
       this.baseLabel2.Name = "baseLabel2";
       this.baseLabel2.Size = new System.Drawing.Size(268, 20);
@@ -109,14 +109,14 @@ namespace SELBERO.DTM.UI.Display
       this.baseLabel2.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       this.baseLabel2.UseValidity = true;
       this.baseLabel2.VariableName = "";
-      this.baseLabel2.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.baseLabel2.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblMenuDtmInformation
       // 
       this.lblMenuDtmInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblMenuDtmInformation.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblMenuDtmInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblMenuDtmInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblMenuDtmInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblMenuDtmInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblMenuDtmInformation.Location = new System.Drawing.Point(12, 8);
       this.lblMenuDtmInformation.Name = "lblMenuDtmInformation";
       this.lblMenuDtmInformation.Size = new System.Drawing.Size(252, 23);
@@ -125,15 +125,15 @@ namespace SELBERO.DTM.UI.Display
       this.lblMenuDtmInformation.Text = "#DtmInformatio#";
       this.lblMenuDtmInformation.UseValidity = true;
       this.lblMenuDtmInformation.VariableName = "";
-      this.lblMenuDtmInformation.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblMenuDtmInformation.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblCDevice
       // 
       this.lblCDevice.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCDevice.BackColor = System.Drawing.Color.Transparent;
       this.lblCDevice.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblCDevice.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblCDevice.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblCDevice.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblCDevice.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblCDevice.Location = new System.Drawing.Point(28, 40);
       this.lblCDevice.Name = "lblCDevice";
       this.lblCDevice.Size = new System.Drawing.Size(120, 20);
@@ -143,7 +143,7 @@ namespace SELBERO.DTM.UI.Display
       this.lblCDevice.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
       this.lblCDevice.UseValidity = true;
       this.lblCDevice.VariableName = "";
-      this.lblCDevice.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblCDevice.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblDevice
       // 
@@ -151,8 +151,8 @@ namespace SELBERO.DTM.UI.Display
       this.lblDevice.BackColor = System.Drawing.Color.Transparent;
       this.lblDevice.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblDevice.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblDevice.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblDevice.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblDevice.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblDevice.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblDevice.Location = new System.Drawing.Point(156, 40);
       this.lblDevice.Name = "lblDevice";
       this.lblDevice.Size = new System.Drawing.Size(192, 20);
@@ -161,15 +161,15 @@ namespace SELBERO.DTM.UI.Display
       this.lblDevice.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       this.lblDevice.UseValidity = true;
       this.lblDevice.VariableName = "";
-      this.lblDevice.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblDevice.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblCDtmVersion
       // 
       this.lblCDtmVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCDtmVersion.BackColor = System.Drawing.Color.Transparent;
       this.lblCDtmVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblCDtmVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblCDtmVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblCDtmVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblCDtmVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblCDtmVersion.Location = new System.Drawing.Point(28, 68);
       this.lblCDtmVersion.Name = "lblCDtmVersion";
       this.lblCDtmVersion.Size = new System.Drawing.Size(120, 20);
@@ -179,7 +179,7 @@ namespace SELBERO.DTM.UI.Display
       this.lblCDtmVersion.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
       this.lblCDtmVersion.UseValidity = true;
       this.lblCDtmVersion.VariableName = "";
-      this.lblCDtmVersion.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblCDtmVersion.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblDtmVersion
       // 
@@ -187,8 +187,8 @@ namespace SELBERO.DTM.UI.Display
       this.lblDtmVersion.BackColor = System.Drawing.Color.Transparent;
       this.lblDtmVersion.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblDtmVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblDtmVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblDtmVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblDtmVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblDtmVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblDtmVersion.Location = new System.Drawing.Point(156, 68);
       this.lblDtmVersion.Name = "lblDtmVersion";
       this.lblDtmVersion.Size = new System.Drawing.Size(192, 20);
@@ -197,15 +197,15 @@ namespace SELBERO.DTM.UI.Display
       this.lblDtmVersion.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       this.lblDtmVersion.UseValidity = true;
       this.lblDtmVersion.VariableName = "";
-      this.lblDtmVersion.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblDtmVersion.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblCBuildDate
       // 
       this.lblCBuildDate.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
       this.lblCBuildDate.BackColor = System.Drawing.Color.Transparent;
       this.lblCBuildDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblCBuildDate.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblCBuildDate.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblCBuildDate.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblCBuildDate.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblCBuildDate.Location = new System.Drawing.Point(28, 96);
       this.lblCBuildDate.Name = "lblCBuildDate";
       this.lblCBuildDate.Size = new System.Drawing.Size(120, 20);
@@ -215,7 +215,7 @@ namespace SELBERO.DTM.UI.Display
       this.lblCBuildDate.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
       this.lblCBuildDate.UseValidity = true;
       this.lblCBuildDate.VariableName = "";
-      this.lblCBuildDate.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblCBuildDate.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblBuildDate
       // 
@@ -223,8 +223,8 @@ namespace SELBERO.DTM.UI.Display
       this.lblBuildDate.BackColor = System.Drawing.Color.Transparent;
       this.lblBuildDate.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.lblBuildDate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-      this.lblBuildDate.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.LABELTYPECAPTION;
-      this.lblBuildDate.LabelUsage = LanmeVik.enumSDKLabelUsage.SDKLabelUserControl;
+      this.lblBuildDate.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+      this.lblBuildDate.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
       this.lblBuildDate.Location = new System.Drawing.Point(156, 96);
       this.lblBuildDate.Name = "lblBuildDate";
       this.lblBuildDate.Size = new System.Drawing.Size(192, 20);
@@ -233,7 +233,7 @@ namespace SELBERO.DTM.UI.Display
       this.lblBuildDate.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
       this.lblBuildDate.UseValidity = true;
       this.lblBuildDate.VariableName = "";
-      this.lblBuildDate.WriteValueMode = LanmeVik.enumWriteValueMode.WriteValueImmediately;
+      this.lblBuildDate.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
       // 
       // lblLinkPF
       // 

@@ -183,8 +183,7 @@ namespace LanmeVik
 	#region base classes details
 
 	public enum enumSDKLabelUsage
-		{Text,Tooltip,TextAndTooltip,None=-1,
-		ALL_MEASUREMENT_UNITS=Text,SDK_LUSAGE_TEXT=Text,Lbl_Usage_Text=Text,SDKLabelUserControl=Text,enumLabelUsageDefault=Text}
+		{Text,Tooltip,TextAndTooltip,None=-1}
 
 	#endregion
 	#region Write and Hold details
@@ -194,14 +193,7 @@ namespace LanmeVik
 		UseContainerSetting=-1,
 		AutoWrite=0,
 		ExplicitTrigger,
-		EnterKeyTrigger,
-		INTERNAL=UseContainerSetting,
-		WM_INVALID=UseContainerSetting,
-		SDK_WRITE_TEXT=AutoWrite,
-		Value=AutoWrite,
-		WriteValueImmediately=AutoWrite,
-		WM_WRITE_ON_DISPLAY_CHANGE=AutoWrite,
-		WriteAllFromCache=ExplicitTrigger
+		EnterKeyTrigger
 	}
 	#endregion
 
@@ -210,9 +202,7 @@ namespace LanmeVik.GenericControl
 {
 	#region GenericBaseLabel details
 
-	public enum EnumBaseLabelType {Label,Value,Unit,ValueEnum,
-		STANDARD=Label,Normal=Label,Caption=Label,Labels=Label,LABELTYPECAPTION=Label,ENUM_LABELTYPE_HEADING1=Value,ENUM_LABELTYPE_NORMAL=Label,
-		LABELTYPEVALUE=Value,VARUNIT=ValueEnum}
+	public enum EnumBaseLabelType {Label,Value,Unit,ValueEnum}
 	#endregion
 	#region GenericEnumerationControl details
 

@@ -143,7 +143,7 @@ namespace LanmeVik.GenericControl
 						}));
 				}
 
-				if(m_SDKLabelType == EnumBaseLabelType.ValueEnum || m_SDKLabelType == EnumBaseLabelType.Labels)
+				if(m_SDKLabelType == EnumBaseLabelType.ValueEnum || m_SDKLabelType == EnumBaseLabelType.Label)
 				{
 					iAdd = SDKComponentObserverDesc.GetNextId();
 					if(m_SDKLabelType == EnumBaseLabelType.ValueEnum)

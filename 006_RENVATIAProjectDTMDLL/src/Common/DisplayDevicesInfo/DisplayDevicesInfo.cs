@@ -102,8 +102,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblMenuSensorInformation.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblMenuSensorInformation.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblMenuSensorInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblMenuSensorInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblMenuSensorInformation.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblMenuSensorInformation.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblMenuSensorInformation.Location = new System.Drawing.Point(12, 12);
             this.lblMenuSensorInformation.Name = "lblMenuSensorInformation";
             this.lblMenuSensorInformation.Size = new System.Drawing.Size(344, 23);
@@ -112,14 +112,14 @@ namespace SELBERO.DTM.UI.Display
             this.lblMenuSensorInformation.Text = "#MenuSensorInformation#";
             this.lblMenuSensorInformation.UseValidity = true;
             this.lblMenuSensorInformation.VariableName = "";
-            this.lblMenuSensorInformation.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblMenuSensorInformation.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // lblCVendor
             // 
             this.lblCVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCVendor.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCVendor.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCVendor.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCVendor.Location = new System.Drawing.Point(36, 44);
             this.lblCVendor.Name = "lblCVendor";
             this.lblCVendor.Size = new System.Drawing.Size(136, 20);
@@ -129,12 +129,12 @@ namespace SELBERO.DTM.UI.Display
             this.lblCVendor.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblCVendor.UseValidity = true;
             this.lblCVendor.VariableName = "";
-            this.lblCVendor.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCVendor.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // txtVendor
             // 
             this.txtVendor.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtVendor.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtVendor.Location = new System.Drawing.Point(176, 44);
             this.txtVendor.MaxLength = 32;
             this.txtVendor.Name = "txtVendor";
@@ -152,7 +152,7 @@ namespace SELBERO.DTM.UI.Display
             // txtDeviceType
             // 
             this.txtDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtDeviceType.Location = new System.Drawing.Point(176, 68);
             this.txtDeviceType.MaxLength = 32;
             this.txtDeviceType.Name = "txtDeviceType";
@@ -171,8 +171,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblCDeviceType.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCDeviceType.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCDeviceType.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCDeviceType.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCDeviceType.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCDeviceType.Location = new System.Drawing.Point(36, 68);
             this.lblCDeviceType.Name = "lblCDeviceType";
             this.lblCDeviceType.Size = new System.Drawing.Size(136, 20);
@@ -182,12 +182,12 @@ namespace SELBERO.DTM.UI.Display
             this.lblCDeviceType.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblCDeviceType.UseValidity = true;
             this.lblCDeviceType.VariableName = "";
-            this.lblCDeviceType.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCDeviceType.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // txtDeviceFunctions
             // 
             this.txtDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtDeviceFunctions.Location = new System.Drawing.Point(176, 92);
             this.txtDeviceFunctions.MaxLength = 32;
             this.txtDeviceFunctions.Name = "txtDeviceFunctions";
@@ -206,8 +206,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblCDeviceFunctions.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCDeviceFunctions.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCDeviceFunctions.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCDeviceFunctions.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCDeviceFunctions.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCDeviceFunctions.Location = new System.Drawing.Point(36, 92);
             this.lblCDeviceFunctions.Name = "lblCDeviceFunctions";
             this.lblCDeviceFunctions.Size = new System.Drawing.Size(136, 20);
@@ -217,12 +217,12 @@ namespace SELBERO.DTM.UI.Display
             this.lblCDeviceFunctions.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblCDeviceFunctions.UseValidity = true;
             this.lblCDeviceFunctions.VariableName = "";
-            this.lblCDeviceFunctions.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCDeviceFunctions.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // txtOrderNumber
             // 
             this.txtOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtOrderNumber.Location = new System.Drawing.Point(176, 116);
             this.txtOrderNumber.MaxLength = 32;
             this.txtOrderNumber.Name = "txtOrderNumber";
@@ -241,8 +241,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblCOrderNumber.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCOrderNumber.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCOrderNumber.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCOrderNumber.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCOrderNumber.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCOrderNumber.Location = new System.Drawing.Point(36, 116);
             this.lblCOrderNumber.Name = "lblCOrderNumber";
             this.lblCOrderNumber.Size = new System.Drawing.Size(136, 20);
@@ -252,7 +252,7 @@ namespace SELBERO.DTM.UI.Display
             this.lblCOrderNumber.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblCOrderNumber.UseValidity = true;
             this.lblCOrderNumber.VariableName = "";
-            this.lblCOrderNumber.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCOrderNumber.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // groupBox1
             // 
@@ -269,8 +269,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblMenuUserSpecificInfo.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblMenuUserSpecificInfo.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblMenuUserSpecificInfo.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblMenuUserSpecificInfo.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblMenuUserSpecificInfo.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblMenuUserSpecificInfo.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblMenuUserSpecificInfo.Location = new System.Drawing.Point(12, 188);
             this.lblMenuUserSpecificInfo.Name = "lblMenuUserSpecificInfo";
             this.lblMenuUserSpecificInfo.Size = new System.Drawing.Size(344, 23);
@@ -280,12 +280,12 @@ namespace SELBERO.DTM.UI.Display
             this.lblMenuUserSpecificInfo.UseValidity = false;
             this.lblMenuUserSpecificInfo.VariableName = "";
             this.lblMenuUserSpecificInfo.Visible = false;
-            this.lblMenuUserSpecificInfo.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblMenuUserSpecificInfo.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // txtTag
             // 
             this.txtTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtTag.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtTag.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtTag.Location = new System.Drawing.Point(176, 220);
             this.txtTag.MaxLength = 32;
             this.txtTag.Name = "txtTag";
@@ -304,8 +304,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblCTag.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCTag.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCTag.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCTag.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCTag.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCTag.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCTag.Location = new System.Drawing.Point(32, 220);
             this.lblCTag.Name = "lblCTag";
             this.lblCTag.Size = new System.Drawing.Size(136, 20);
@@ -316,12 +316,12 @@ namespace SELBERO.DTM.UI.Display
             this.lblCTag.UseValidity = false;
             this.lblCTag.VariableName = "";
             this.lblCTag.Visible = false;
-            this.lblCTag.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCTag.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // txtSoftwareVersion
             // 
             this.txtSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-            this.txtSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.txtSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.txtSoftwareVersion.Location = new System.Drawing.Point(176, 140);
             this.txtSoftwareVersion.MaxLength = 32;
             this.txtSoftwareVersion.Name = "txtSoftwareVersion";
@@ -340,8 +340,8 @@ namespace SELBERO.DTM.UI.Display
             // 
             this.lblCSoftwareVersion.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
             this.lblCSoftwareVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.lblCSoftwareVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Normal;
-            this.lblCSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.SDK_LUSAGE_TEXT;
+            this.lblCSoftwareVersion.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+            this.lblCSoftwareVersion.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
             this.lblCSoftwareVersion.Location = new System.Drawing.Point(36, 140);
             this.lblCSoftwareVersion.Name = "lblCSoftwareVersion";
             this.lblCSoftwareVersion.Size = new System.Drawing.Size(136, 20);
@@ -351,7 +351,7 @@ namespace SELBERO.DTM.UI.Display
             this.lblCSoftwareVersion.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.lblCSoftwareVersion.UseValidity = true;
             this.lblCSoftwareVersion.VariableName = "";
-            this.lblCSoftwareVersion.WriteValueMode = LanmeVik.enumWriteValueMode.SDK_WRITE_TEXT;
+            this.lblCSoftwareVersion.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
             // 
             // ctrlDisplayDeviceInfo
             // 

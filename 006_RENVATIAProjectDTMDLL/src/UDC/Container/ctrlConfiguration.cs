@@ -78,7 +78,7 @@ namespace SELBERO.DTM.UI.Container
 			this.BackColor = DTM.UDC.DtmConsts.CCOLOR_DEFBACKCOLOR;
 
 			//set default send options
-			DefaultWriteValueMode = enumWriteValueMode.WriteAllFromCache;
+			DefaultWriteValueMode = enumWriteValueMode.ExplicitTrigger;
 
 			//display the overall description if no other is selected in the tree
 			ctrlDisplayAbout.SetDisplayName( DTM.UDC.VAR.MenuAbout.ToString() );

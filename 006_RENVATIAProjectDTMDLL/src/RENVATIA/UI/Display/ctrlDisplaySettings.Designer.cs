@@ -191,8 +191,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.lblHeadline.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.lblHeadline.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.lblHeadline.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblHeadline.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblHeadline.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblHeadline.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblHeadline.Location = new System.Drawing.Point(12, 12);
 			this.lblHeadline.Name = "lblHeadline";
 			this.lblHeadline.Size = new System.Drawing.Size(524, 24);
@@ -202,13 +202,13 @@ namespace SELBERO.DTM.UI.Display
 			this.lblHeadline.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.lblHeadline.UseValidity = true;
 			this.lblHeadline.VariableName = "";
-			this.lblHeadline.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblHeadline.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// lblCSignalAir
 			// 
 			this.lblCSignalAir.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblCSignalAir.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblCSignalAir.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblCSignalAir.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblCSignalAir.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblCSignalAir.Location = new System.Drawing.Point(428, 228);
 			this.lblCSignalAir.Name = "lblCSignalAir";
 			this.lblCSignalAir.Size = new System.Drawing.Size(108, 16);
@@ -218,7 +218,7 @@ namespace SELBERO.DTM.UI.Display
 			this.lblCSignalAir.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.lblCSignalAir.UseValidity = true;
 			this.lblCSignalAir.VariableName = "";
-			this.lblCSignalAir.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblCSignalAir.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// frameProgram
 			// 
@@ -228,8 +228,8 @@ namespace SELBERO.DTM.UI.Display
 			this.frameProgram.Controls.Add(this.rdProgram2);
 			this.frameProgram.Controls.Add(this.rdProgram1);
 			this.frameProgram.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.frameProgram.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.frameProgram.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.frameProgram.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.frameProgram.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.frameProgram.Location = new System.Drawing.Point(12, 52);
 			this.frameProgram.Name = "frameProgram";
 			this.frameProgram.Size = new System.Drawing.Size(514, 52);
@@ -238,14 +238,14 @@ namespace SELBERO.DTM.UI.Display
 			this.frameProgram.Text = "#Programm#";
 			this.frameProgram.UseValidity = true;
 			this.frameProgram.VariableName = "";
-			this.frameProgram.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.frameProgram.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// rdProgram4
 			// 
 			this.rdProgram4.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdProgram4.CheckValue = 0;
-			this.rdProgram4.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdProgram4.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdProgram4.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdProgram4.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdProgram4.Location = new System.Drawing.Point(420, 24);
 			this.rdProgram4.Name = "rdProgram4";
 			this.rdProgram4.Size = new System.Drawing.Size(48, 16);
@@ -258,8 +258,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.rdProgram3.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdProgram3.CheckValue = 0;
-			this.rdProgram3.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdProgram3.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdProgram3.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdProgram3.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdProgram3.Location = new System.Drawing.Point(292, 24);
 			this.rdProgram3.Name = "rdProgram3";
 			this.rdProgram3.Size = new System.Drawing.Size(48, 16);
@@ -272,8 +272,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.rdProgram2.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdProgram2.CheckValue = 0;
-			this.rdProgram2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdProgram2.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdProgram2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdProgram2.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdProgram2.Location = new System.Drawing.Point(156, 24);
 			this.rdProgram2.Name = "rdProgram2";
 			this.rdProgram2.Size = new System.Drawing.Size(48, 16);
@@ -286,8 +286,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.rdProgram1.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdProgram1.CheckValue = 0;
-			this.rdProgram1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdProgram1.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdProgram1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdProgram1.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdProgram1.Location = new System.Drawing.Point(16, 24);
 			this.rdProgram1.Name = "rdProgram1";
 			this.rdProgram1.Size = new System.Drawing.Size(48, 16);
@@ -304,8 +304,8 @@ namespace SELBERO.DTM.UI.Display
 			this.frameThreshold.Controls.Add(this.txtThresholdOn);
 			this.frameThreshold.Controls.Add(this.lblCThresholdOn);
 			this.frameThreshold.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.frameThreshold.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.frameThreshold.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.frameThreshold.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.frameThreshold.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.frameThreshold.Location = new System.Drawing.Point(12, 112);
 			this.frameThreshold.Name = "frameThreshold";
 			this.frameThreshold.Size = new System.Drawing.Size(514, 52);
@@ -314,12 +314,12 @@ namespace SELBERO.DTM.UI.Display
 			this.frameThreshold.Text = "#Threshold#";
 			this.frameThreshold.UseValidity = true;
 			this.frameThreshold.VariableName = "";
-			this.frameThreshold.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.frameThreshold.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// txtThresholdOff
 			// 
 			this.txtThresholdOff.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.txtThresholdOff.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.txtThresholdOff.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.txtThresholdOff.Location = new System.Drawing.Point(420, 20);
 			this.txtThresholdOff.MaxLength = 4;
 			this.txtThresholdOff.Name = "txtThresholdOff";
@@ -335,8 +335,8 @@ namespace SELBERO.DTM.UI.Display
 			// lblCThresholdOff
 			// 
 			this.lblCThresholdOff.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblCThresholdOff.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblCThresholdOff.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblCThresholdOff.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblCThresholdOff.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblCThresholdOff.Location = new System.Drawing.Point(252, 16);
 			this.lblCThresholdOff.Name = "lblCThresholdOff";
 			this.lblCThresholdOff.Size = new System.Drawing.Size(164, 28);
@@ -346,12 +346,12 @@ namespace SELBERO.DTM.UI.Display
 			this.lblCThresholdOff.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.lblCThresholdOff.UseValidity = true;
 			this.lblCThresholdOff.VariableName = "";
-			this.lblCThresholdOff.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblCThresholdOff.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// txtThresholdOn
 			// 
 			this.txtThresholdOn.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.txtThresholdOn.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.txtThresholdOn.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.txtThresholdOn.Location = new System.Drawing.Point(156, 20);
 			this.txtThresholdOn.MaxLength = 4;
 			this.txtThresholdOn.Name = "txtThresholdOn";
@@ -367,8 +367,8 @@ namespace SELBERO.DTM.UI.Display
 			// lblCThresholdOn
 			// 
 			this.lblCThresholdOn.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblCThresholdOn.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblCThresholdOn.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblCThresholdOn.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblCThresholdOn.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblCThresholdOn.Location = new System.Drawing.Point(8, 16);
 			this.lblCThresholdOn.Name = "lblCThresholdOn";
 			this.lblCThresholdOn.Size = new System.Drawing.Size(144, 28);
@@ -378,7 +378,7 @@ namespace SELBERO.DTM.UI.Display
 			this.lblCThresholdOn.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.lblCThresholdOn.UseValidity = true;
 			this.lblCThresholdOn.VariableName = "";
-			this.lblCThresholdOn.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblCThresholdOn.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// frameOutputFunction
 			// 
@@ -386,8 +386,8 @@ namespace SELBERO.DTM.UI.Display
 			this.frameOutputFunction.Controls.Add(this.rdOutputFunction2);
 			this.frameOutputFunction.Controls.Add(this.rdOutputFunction1);
 			this.frameOutputFunction.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.frameOutputFunction.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.frameOutputFunction.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.frameOutputFunction.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.frameOutputFunction.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.frameOutputFunction.Location = new System.Drawing.Point(12, 172);
 			this.frameOutputFunction.Name = "frameOutputFunction";
 			this.frameOutputFunction.Size = new System.Drawing.Size(514, 52);
@@ -396,14 +396,14 @@ namespace SELBERO.DTM.UI.Display
 			this.frameOutputFunction.Text = "#OutputFunction#";
 			this.frameOutputFunction.UseValidity = true;
 			this.frameOutputFunction.VariableName = "";
-			this.frameOutputFunction.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.frameOutputFunction.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// rdOutputFunction2
 			// 
 			this.rdOutputFunction2.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdOutputFunction2.CheckValue = 0;
-			this.rdOutputFunction2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdOutputFunction2.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdOutputFunction2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdOutputFunction2.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdOutputFunction2.Location = new System.Drawing.Point(156, 24);
 			this.rdOutputFunction2.Name = "rdOutputFunction2";
 			this.rdOutputFunction2.Size = new System.Drawing.Size(124, 20);
@@ -416,8 +416,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.rdOutputFunction1.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
 			this.rdOutputFunction1.CheckValue = 0;
-			this.rdOutputFunction1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.VARUNIT;
-			this.rdOutputFunction1.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.rdOutputFunction1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.ValueEnum;
+			this.rdOutputFunction1.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdOutputFunction1.Location = new System.Drawing.Point(16, 24);
 			this.rdOutputFunction1.Name = "rdOutputFunction1";
 			this.rdOutputFunction1.Size = new System.Drawing.Size(124, 20);
@@ -434,8 +434,8 @@ namespace SELBERO.DTM.UI.Display
 			this.frameSignal.Controls.Add(this.lblResult);
 			this.frameSignal.Controls.Add(this.txtResult);
 			this.frameSignal.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.frameSignal.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.frameSignal.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.frameSignal.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.frameSignal.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.frameSignal.Location = new System.Drawing.Point(12, 232);
 			this.frameSignal.Name = "frameSignal";
 			this.frameSignal.Size = new System.Drawing.Size(388, 52);
@@ -444,13 +444,13 @@ namespace SELBERO.DTM.UI.Display
 			this.frameSignal.Text = "#Signal#";
 			this.frameSignal.UseValidity = true;
 			this.frameSignal.VariableName = "";
-			this.frameSignal.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.frameSignal.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// lblAmplitude
 			// 
 			this.lblAmplitude.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblAmplitude.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblAmplitude.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblAmplitude.Location = new System.Drawing.Point(12, 16);
 			this.lblAmplitude.Name = "lblAmplitude";
 			this.lblAmplitude.Size = new System.Drawing.Size(96, 28);
@@ -460,12 +460,12 @@ namespace SELBERO.DTM.UI.Display
 			this.lblAmplitude.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.lblAmplitude.UseValidity = true;
 			this.lblAmplitude.VariableName = "";
-			this.lblAmplitude.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblAmplitude.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// txtAmplitude
 			// 
 			this.txtAmplitude.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.txtAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.txtAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.txtAmplitude.Location = new System.Drawing.Point(112, 20);
 			this.txtAmplitude.MaxLength = 32;
 			this.txtAmplitude.Name = "txtAmplitude";
@@ -484,8 +484,8 @@ namespace SELBERO.DTM.UI.Display
 			// lblResult
 			// 
 			this.lblResult.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblResult.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblResult.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblResult.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblResult.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblResult.Location = new System.Drawing.Point(204, 16);
 			this.lblResult.Name = "lblResult";
 			this.lblResult.Size = new System.Drawing.Size(96, 28);
@@ -495,12 +495,12 @@ namespace SELBERO.DTM.UI.Display
 			this.lblResult.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.lblResult.UseValidity = true;
 			this.lblResult.VariableName = "";
-			this.lblResult.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblResult.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// txtResult
 			// 
 			this.txtResult.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.txtResult.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.txtResult.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.txtResult.Location = new System.Drawing.Point(304, 20);
 			this.txtResult.MaxLength = 32;
 			this.txtResult.Name = "txtResult";
@@ -524,7 +524,7 @@ namespace SELBERO.DTM.UI.Display
 			this.ledSignalAir.FixColor = SELBERO.DTM.UI.Controls.ctrlLED.TLedColor.ledNone;
 			this.ledSignalAir.GradientFill = true;
 			this.ledSignalAir.GrayTransparent = false;
-			this.ledSignalAir.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.ledSignalAir.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.ledSignalAir.Location = new System.Drawing.Point(404, 228);
 			this.ledSignalAir.Name = "ledSignalAir";
 			this.ledSignalAir.Rectangular = false;
@@ -541,7 +541,7 @@ namespace SELBERO.DTM.UI.Display
 			this.ledSignalSingleBow.FixColor = SELBERO.DTM.UI.Controls.ctrlLED.TLedColor.ledNone;
 			this.ledSignalSingleBow.GradientFill = true;
 			this.ledSignalSingleBow.GrayTransparent = false;
-			this.ledSignalSingleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.ledSignalSingleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.ledSignalSingleBow.Location = new System.Drawing.Point(404, 248);
 			this.ledSignalSingleBow.Name = "ledSignalSingleBow";
 			this.ledSignalSingleBow.Rectangular = false;
@@ -558,7 +558,7 @@ namespace SELBERO.DTM.UI.Display
 			this.ledSignalDoubleBow.FixColor = SELBERO.DTM.UI.Controls.ctrlLED.TLedColor.ledNone;
 			this.ledSignalDoubleBow.GradientFill = true;
 			this.ledSignalDoubleBow.GrayTransparent = false;
-			this.ledSignalDoubleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.ledSignalDoubleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.ledSignalDoubleBow.Location = new System.Drawing.Point(404, 268);
 			this.ledSignalDoubleBow.Name = "ledSignalDoubleBow";
 			this.ledSignalDoubleBow.Rectangular = false;
@@ -570,8 +570,8 @@ namespace SELBERO.DTM.UI.Display
 			// lblCSignalSingleBow
 			// 
 			this.lblCSignalSingleBow.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblCSignalSingleBow.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblCSignalSingleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblCSignalSingleBow.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblCSignalSingleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblCSignalSingleBow.Location = new System.Drawing.Point(428, 248);
 			this.lblCSignalSingleBow.Name = "lblCSignalSingleBow";
 			this.lblCSignalSingleBow.Size = new System.Drawing.Size(108, 16);
@@ -581,13 +581,13 @@ namespace SELBERO.DTM.UI.Display
 			this.lblCSignalSingleBow.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.lblCSignalSingleBow.UseValidity = true;
 			this.lblCSignalSingleBow.VariableName = "";
-			this.lblCSignalSingleBow.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblCSignalSingleBow.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// lblCSignalDoubleBow
 			// 
 			this.lblCSignalDoubleBow.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.lblCSignalDoubleBow.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.STANDARD;
-			this.lblCSignalDoubleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.lblCSignalDoubleBow.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblCSignalDoubleBow.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblCSignalDoubleBow.Location = new System.Drawing.Point(428, 268);
 			this.lblCSignalDoubleBow.Name = "lblCSignalDoubleBow";
 			this.lblCSignalDoubleBow.Size = new System.Drawing.Size(108, 16);
@@ -597,12 +597,12 @@ namespace SELBERO.DTM.UI.Display
 			this.lblCSignalDoubleBow.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.lblCSignalDoubleBow.UseValidity = true;
 			this.lblCSignalDoubleBow.VariableName = "";
-			this.lblCSignalDoubleBow.WriteValueMode = LanmeVik.enumWriteValueMode.INTERNAL;
+			this.lblCSignalDoubleBow.WriteValueMode = LanmeVik.enumWriteValueMode.UseContainerSetting;
 			// 
 			// btFactorySettings
 			// 
 			this.btFactorySettings.AccessType = ((SDKTYPELIBLib.enumSDKAccessType)(SDKTYPELIBLib.enumSDKAccessType.LABEL_READONLY|SDKTYPELIBLib.enumSDKAccessType.NOTIFY_ONLY|SDKTYPELIBLib.enumSDKAccessType.COM_WRITE|SDKTYPELIBLib.enumSDKAccessType.UI_WRITE));
-			this.btFactorySettings.LabelUsage = LanmeVik.enumSDKLabelUsage.ALL_MEASUREMENT_UNITS;
+			this.btFactorySettings.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btFactorySettings.Location = new System.Drawing.Point(400, 296);
 			this.btFactorySettings.Name = "btFactorySettings";
 			this.btFactorySettings.Size = new System.Drawing.Size(132, 24);

@@ -152,8 +152,8 @@ namespace SELBERO.DTM.UI.Display
 			// 
 			this.lblHeadline.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.lblHeadline.Font = new System.Drawing.Font("Arial", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
-			this.lblHeadline.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Caption;
-			this.lblHeadline.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
+			this.lblHeadline.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.lblHeadline.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.lblHeadline.Location = new System.Drawing.Point(12, 12);
 			this.lblHeadline.Name = "lblHeadline";
 			this.lblHeadline.Size = new System.Drawing.Size(296, 24);
@@ -163,7 +163,7 @@ namespace SELBERO.DTM.UI.Display
 			this.lblHeadline.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.lblHeadline.UseValidity = true;
 			this.lblHeadline.VariableName = "";
-			this.lblHeadline.WriteValueMode = LanmeVik.enumWriteValueMode.Value;
+			this.lblHeadline.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
 			// 
 			// frameAmplitude
 			// 
@@ -172,8 +172,8 @@ namespace SELBERO.DTM.UI.Display
 																						 this.rdAmplitude2,
 																						 this.rdAmplitude1});
 			this.frameAmplitude.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.frameAmplitude.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Caption;
-			this.frameAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
+			this.frameAmplitude.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
+			this.frameAmplitude.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.frameAmplitude.Location = new System.Drawing.Point(12, 44);
 			this.frameAmplitude.Name = "frameAmplitude";
 			this.frameAmplitude.Size = new System.Drawing.Size(360, 52);
@@ -182,14 +182,14 @@ namespace SELBERO.DTM.UI.Display
 			this.frameAmplitude.Text = "#AmplitudeTimeline#";
 			this.frameAmplitude.UseValidity = true;
 			this.frameAmplitude.VariableName = "";
-			this.frameAmplitude.WriteValueMode = LanmeVik.enumWriteValueMode.Value;
+			this.frameAmplitude.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
 			// 
 			// rdAmplitude2
 			// 
 			this.rdAmplitude2.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.rdAmplitude2.CheckValue = 0;
 			this.rdAmplitude2.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
-			this.rdAmplitude2.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
+			this.rdAmplitude2.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdAmplitude2.Location = new System.Drawing.Point(156, 20);
 			this.rdAmplitude2.Name = "rdAmplitude2";
 			this.rdAmplitude2.Size = new System.Drawing.Size(196, 24);
@@ -197,14 +197,14 @@ namespace SELBERO.DTM.UI.Display
 			this.rdAmplitude2.Text = "#Amlitude2#";
 			this.rdAmplitude2.UseValidity = true;
 			this.rdAmplitude2.VariableName = "";
-			this.rdAmplitude2.WriteValueMode = LanmeVik.enumWriteValueMode.Value;
+			this.rdAmplitude2.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
 			// 
 			// rdAmplitude1
 			// 
 			this.rdAmplitude1.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
 			this.rdAmplitude1.CheckValue = 0;
 			this.rdAmplitude1.LabelType = LanmeVik.GenericControl.EnumBaseLabelType.Label;
-			this.rdAmplitude1.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
+			this.rdAmplitude1.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.rdAmplitude1.Location = new System.Drawing.Point(16, 20);
 			this.rdAmplitude1.Name = "rdAmplitude1";
 			this.rdAmplitude1.Size = new System.Drawing.Size(124, 24);
@@ -212,12 +212,12 @@ namespace SELBERO.DTM.UI.Display
 			this.rdAmplitude1.Text = "#Amplitude1#";
 			this.rdAmplitude1.UseValidity = true;
 			this.rdAmplitude1.VariableName = "";
-			this.rdAmplitude1.WriteValueMode = LanmeVik.enumWriteValueMode.Value;
+			this.rdAmplitude1.WriteValueMode = LanmeVik.enumWriteValueMode.AutoWrite;
 			// 
 			// btExecute
 			// 
 			this.btExecute.AccessType = SDKTYPELIBLib.enumSDKAccessType.AT_MONITORING;
-			this.btExecute.LabelUsage = LanmeVik.enumSDKLabelUsage.Lbl_Usage_Text;
+			this.btExecute.LabelUsage = LanmeVik.enumSDKLabelUsage.Text;
 			this.btExecute.Location = new System.Drawing.Point(396, 60);
 			this.btExecute.Name = "btExecute";
 			this.btExecute.Size = new System.Drawing.Size(92, 24);
