@@ -182,7 +182,7 @@ namespace LanmeVik.GenericControl
 						this.Visible = Convert.ToBoolean(newValue);
 					break;
 				}
-				case (enumSDKStdAttributeObserver)11:
+				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ADDED_TEXT_ITEM_LIST:
 				{
 					switch(m_SDKLabelUsage)
 					{

@@ -86,7 +86,7 @@ namespace LanmeVik.GenericControl
 			m_DisplayManager = displaymanager;
 			m_VariableWriter = variablewriter;
 
-			if(m_UsedSDKAccessType == (enumSDKAccessType)(-1))
+			if(m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(this.Parent);
 
 			if(m_SDKVariable != "")

@@ -94,7 +94,7 @@ namespace LanmeVik.GenericControl
 			m_DisplayManager = displaymanager;
 			m_VariableWriter = variablewriter;
 
-			if(m_UsedSDKAccessType == (enumSDKAccessType)(-1))
+			if(m_UsedSDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_UsedSDKAccessType = CToolFunctions.GetContainerAccessType(this.Parent);
 
 			if(m_SDKVariable != "")
@@ -205,7 +205,7 @@ namespace LanmeVik.GenericControl
 					break;
 				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_HANDLING:
 					if(m_UseHandling)
-						if((int)newValue==1)   // ReadOnly == 1
+						if((int)newValue==(int)enumSDKVariableHandling.SDKReadOnly)
 						{
 							m_bReadonly = true;
 							updateLockStatus();

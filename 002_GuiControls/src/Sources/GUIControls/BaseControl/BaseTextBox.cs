@@ -613,7 +613,7 @@ namespace LanmeVik.GenericControl
 		{
 			switch (e.KeyChar)
 			{
-				case '\r':
+				case CConsts.CKEY_ENTER:
 					ValidateAndWriteValue(true);
 					switch (ControlWriteValueMode)
 					{
@@ -623,7 +623,7 @@ namespace LanmeVik.GenericControl
 							break;
 					}
 					break;
-				case (char)27:		// Escape
+				case CConsts.CKEY_ESCAPE:
 					if (ControlWriteValueMode == enumWriteValueMode.EnterKeyTrigger)	// discard text changes
 					{
 						DiscardUnsavedChanges();
