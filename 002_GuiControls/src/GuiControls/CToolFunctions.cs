@@ -16,9 +16,7 @@ namespace LanmeVik
 
 		public static byte[] StringToByte(string data)
 		{
-			byte[] returnValue;
-			returnValue = ASCIIEncoding.ASCII.GetBytes(data);
-			return returnValue;
+			return ASCIIEncoding.ASCII.GetBytes(data);
 		}
 
 		public static string ByteToString(byte[] data)

@@ -205,8 +205,7 @@ namespace LanmeVik.GenericControl
 					break;
 				}
 				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL:
-					IXPLabelModuleObserverCallback mobs = (IXPLabelModuleObserverCallback)this;
-					mobs.OnUpdate(iVariable, enumLabelModuleObserverType.Label, newValue);
+					((IXPLabelModuleObserverCallback)this).OnUpdate(iVariable, enumLabelModuleObserverType.Label, newValue);
 					break;
 			}
 		}

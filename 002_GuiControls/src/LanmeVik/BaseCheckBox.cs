@@ -248,8 +248,7 @@ namespace LanmeVik.GenericControl
 
 		private void DoOnUpdateLabelModule(int iVariable, enumLabelModuleObserverType enObserver, object newValue)
 		{
-			enumSDKStdAttributeObserver enValueObsType = enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL;
-			DoOnUpdate(iVariable, enValueObsType, newValue);
+			DoOnUpdate(iVariable, enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LABEL, newValue);
 		}
 
 		private void OnLabelObserverUpdate(int iVariable, enumLabelModuleObserverType enObserver, object newValue)

@@ -126,12 +126,10 @@ namespace LanmeVik.GenericControl
 		/// <param name="newValue">new Value of Observed Variable</param>
 		private void DoOnUpdate(int iVariable, enumSDKStdAttributeObserver enObserver, Object newValue)
 		{
-			String strValue = "";
 			switch (enObserver)
 			{
 				case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE:
-					strValue = newValue.ToString();
-					SetBitmap(strValue);
+					SetBitmap(newValue.ToString());
 
 					break;
 

@@ -284,7 +284,7 @@ namespace LanmeVik.GenericControl
 			// Sich zuerst alle unsichtbar
 			MakeInvisible(this);
 
-			// Jetzt das gewnschte dieplay sichtbar machen
+			// Jetzt das gewünschte dieplay sichtbar machen
 			m_ActiveDisplay="";
 			if (displayname != "")
 			{
@@ -304,14 +304,10 @@ namespace LanmeVik.GenericControl
 			return bFound;
 		}
 
-		// Alle Variablen als DATA_OBJECT RAW zurckschreiben.
+		// Alle Variablen als DATA_OBJECT RAW zurückschreiben.
 		public bool 	WriteValues() 
 		{
-			bool bResult = true;
-
-			bResult =WriteValues (this);
-
-			return bResult;
+			return WriteValues (this);
 		}
 
 		#endregion // Control/Container Communication
@@ -377,13 +373,9 @@ namespace LanmeVik.GenericControl
 
 		public bool 	CloseUI()
 		{
-			bool bResult = false;
-
-			bResult = JobManager.QueueJob( 
+			return JobManager.QueueJob( 
 				new Jobs.CJobDestroyModule(SDKManager, ModuleID, 
 				new delAsyncJobExecute( Jobs.CJobDestroyModule.DestroyModuleJobExecuter)));
-
-			return bResult;
 		}
 
 		public bool 	StartMethod(string method)
@@ -408,20 +400,12 @@ namespace LanmeVik.GenericControl
 
 		public bool DiscardUnsavedChanges()
 		{
-			bool bResult=false;
-
-			bResult = DiscardUnsavedChanges(this);
-
-			return bResult;
+			return DiscardUnsavedChanges(this);
 		}
 
 		public bool GetCurrentValue(string variablename, ref object value)
 		{
-			bool bFound=false;
-
-			bFound=GetCurrentValue(this,variablename,ref value);
-
-			return bFound;
+			return GetCurrentValue(this,variablename,ref value);
 		}
 
 		public enumWriteValueMode DefaultWriteValueMode
@@ -554,9 +538,9 @@ namespace LanmeVik.GenericControl
 		{
 			base.OnLoad (e);
 
-			// Auf Wunsch (m_HandleDisplays == true) ist dieser Container fr das sichtbar/unsichtbar von Displays 
+			// Auf Wunsch (m_HandleDisplays == true) ist dieser Container für das sichtbar/unsichtbar von Displays 
 			// verantwortlich. Dazu werden alle Container selbst unsichtbar gemacht, die Anwendung soll dann die
-			// gewhlte Anzeige einblenden (siehe OnShowDisplay() und IBaseDisplayManager). 
+			// gewählte Anzeige einblenden (siehe OnShowDisplay() und IBaseDisplayManager). 
 			if (m_HandleDisplays == true)
 			{
 				foreach(Control c in Controls)

@@ -17,8 +17,8 @@ namespace LanmeVik.Jobs
 			if (job is CJobStartMethod)
 			{
 				bReturn = true;
-				CJobStartMethod stopJob = job as CJobStartMethod;
-				stopJob.SDKManager.DDProcessing.ExecuteMenuObject(stopJob.Menu, stopJob.Element, null, stopJob);
+				CJobStartMethod startJob = job as CJobStartMethod;
+				startJob.SDKManager.DDProcessing.ExecuteMenuObject(startJob.Menu, startJob.Element, null, startJob);
 			}
 			return bReturn;
 

@@ -13,9 +13,9 @@ namespace LanmeVik.Jobs
 			if (job is CJobDestroyModule)
 			{
 				bResult = true;
-				CJobDestroyModule JobCommit = (CJobDestroyModule)job;
+				CJobDestroyModule destroyJob = (CJobDestroyModule)job;
 				// Module destroy requests processing
-				JobCommit.SDKManager.DestroyModule(JobCommit.ModuleId);
+				destroyJob.SDKManager.DestroyModule(destroyJob.ModuleId);
 			}
 			return bResult;
 		}
