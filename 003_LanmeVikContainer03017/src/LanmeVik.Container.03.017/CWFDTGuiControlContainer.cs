@@ -240,9 +240,7 @@ namespace LanmeVik.Container
 
         public bool WriteValues()
         {
-            bool bRetVal = true;
-            bRetVal = WriteValues(this);
-            return bRetVal;
+            return WriteValues(this);
         }
 
         [System.ComponentModel.DefaultValueAttribute("")]
@@ -297,8 +295,8 @@ namespace LanmeVik.Container
 			{
 				if (m_JobManager == null)
 				{
-					string typename = this.GetType().Assembly.FullName;
-					m_JobManager = new clsJobManager(false, -1, this.GetType(), typename.Substring(0, typename.IndexOf(',')));
+					string assemblyname = this.GetType().Assembly.FullName;
+					m_JobManager = new clsJobManager(false, -1, this.GetType(), assemblyname.Substring(0, assemblyname.IndexOf(',')));
 				}
 				return m_JobManager;
 			}
@@ -306,9 +304,7 @@ namespace LanmeVik.Container
 
 		public bool CloseUI()
 		{
-			bool bRetVal = false;
-			bRetVal = JobManager.QueueJob(new CJobDestroyModule(SDKManager, ModuleID, new delAsyncJobExecute(CJobDestroyModule.DestroyModuleJobExecuter)));
-			return bRetVal;
+			return JobManager.QueueJob(new CJobDestroyModule(SDKManager, ModuleID, new delAsyncJobExecute(CJobDestroyModule.DestroyModuleJobExecuter)));
 		}
 
         public bool StartMethod(string method)
@@ -329,16 +325,12 @@ namespace LanmeVik.Container
 
         public bool DiscardUnsavedChanges()
         {
-            bool bRetVal = false;
-            bRetVal = DiscardUnsavedChanges(this);
-            return bRetVal;
+            return DiscardUnsavedChanges(this);
         }
 
         public bool GetCurrentValue(string variablename, ref object value)
         {
-            bool bRetVal = false;
-            bRetVal = GetCurrentValue(this, variablename, ref value);
-            return bRetVal; 
+            return GetCurrentValue(this, variablename, ref value);
         }
         public enumWriteValueMode DefaultWriteValueMode
         {
@@ -392,24 +384,24 @@ namespace LanmeVik.Container
                 }
                 if (bRetVal)
                 {
-                    ISDKDDObjectID menu = SDKManager.GetObjectID(accesstype, variablename);
-                    bRetVal = (menu != null) && (SDKProcessing != null);
+                    ISDKDDObjectID variableID = SDKManager.GetObjectID(accesstype, variablename);
+                    bRetVal = (variableID != null) && (SDKProcessing != null);
                     if (bRetVal)
                     {
                         if (BaseDisplay != null)
                         {
                             SDKProcessing.StartMenu(BaseDisplay, null);
-                            SDKProcessing.EnterMenuObject(BaseDisplay, menu, null);
+                            SDKProcessing.EnterMenuObject(BaseDisplay, variableID, null);
                         }
                         try
                         {
-                            SDKProcessing.ExecuteMenuObject(BaseDisplay, menu, newvalue, status);
+                            SDKProcessing.ExecuteMenuObject(BaseDisplay, variableID, newvalue, status);
                         }
                         finally
                         {
                             if (BaseDisplay != null)
                             {
-                                SDKProcessing.ExitMenuObject(BaseDisplay, menu, null);
+                                SDKProcessing.ExitMenuObject(BaseDisplay, variableID, null);
                                 SDKProcessing.ExitMenu(BaseDisplay, null);
                             }
                         }

@@ -30,7 +30,7 @@ namespace LanmeVik.Jobs
             {
                 bool bCallEvent = false;
                 System.Windows.Forms.Control parent = _BaseControl;
-                System.ComponentModel.ISynchronizeInvoke si = (System.ComponentModel.ISynchronizeInvoke)_BaseControl;
+                System.ComponentModel.ISynchronizeInvoke si = _BaseControl;
 				if ((si != null) && (parent != null) && (parent.Created))
                 {
 					bCallEvent = true;

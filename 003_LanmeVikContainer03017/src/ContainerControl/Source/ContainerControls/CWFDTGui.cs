@@ -8,6 +8,7 @@ using System.Reflection;
 using Microsoft.Win32;
 using Jigfdt.Fdt100;
 using CWBASEINTERFACESLib;
+using LanmeVik.General;
 
 
 namespace LanmeVik.Container
@@ -15,9 +16,9 @@ namespace LanmeVik.Container
 	/// <summary>
 	/// Summary description for CWFDT
 	/// </summary>
-	[Guid("E75C57F7-1219-4026-8EFB-DFDCAED76F03")]
+	[Guid(GeneralConsts.CCONTAINER_CLASSID)]
     [ComVisible(true)]
-    [ProgId("LANMEVIK.FDTUICONTAINER")]
+    [ProgId(GeneralConsts.CCONTAINER_PROGID)]
 	public class CWFDTGuiConainer : UserControl, IDtmActiveXControl, ICWGUIInformer, ICWGUILicense 
 	{
         /// <summary>

@@ -8,6 +8,7 @@ using static VelmeVel.CWBaseSDKControl;
 using LanmeVik.Jobs;
 using SDKTYPELIBLib;
 using CWBASEINTERFACESLib;
+using LanmeVik.General;
 
 
 namespace LanmeVik.Container
@@ -16,9 +17,9 @@ namespace LanmeVik.Container
 	using CWAsyncConnectLabelModule = LanmeVik.Jobs.CWAsyncConnectLabelModule;
     using System.Runtime.InteropServices;
 
-	[Guid("AE377D47-7CFA-43FB-B12C-D8F184B1785C")]
+	[Guid(GeneralConsts.CSDKCONTAINER_CLASSID)]
     [ComVisible(true)]
-    [ProgId("LANMEVIK.FDTSDKUICONTAINER")]
+    [ProgId(GeneralConsts.CSDKCONTAINER_PROGID)]
 	public class CWFDTSDKGuiConainer : CWFDTGuiConainer, ISDKModule, ISDKModuleProvider
 	{
 		#region private data
@@ -32,14 +33,14 @@ namespace LanmeVik.Container
 		private IXPComponentManager		m_ComponentManager				= null;
 		private ISDKLabelModule			m_SDKLabelModule				= null;
         private CWAsyncConnectLabelModule m_AsyncConnectLabelModule     = null;
-        private MODULE_STATE            m_CurrentState                  = 0;
+        private MODULE_STATE            m_CurrentState                  = MODULE_STATE.START;
         private bool                    m_bOnInitializedCalled          = false;
 		private bool					m_bConnectToLabelModule			= false;
         private string                  m_CurrentLanguageID             = "en";
         private CSDKObserverCallback	m_SingleObserverCB              = null;
         private bool                    m_bLockGUI                      = false;
         private int                     m_iDataSetLock                  = 0;
-        private enUserLevel				m_UserLevel                     = 0;
+        private enUserLevel				m_UserLevel                     = enUserLevel.OBSERVER;
 		private CSDKModuleWrapper		m_SDKModuleWrapper				= null;
 		#endregion
 
@@ -50,7 +51,7 @@ namespace LanmeVik.Container
 
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();         
-			m_SDKModuleWrapper = new CSDKModuleWrapper(this, (ISDKModule)this);
+			m_SDKModuleWrapper = new CSDKModuleWrapper(this, this);
 		}
 
 		public CWFDTSDKGuiConainer(bool bConnectToLabelModule):this()
@@ -130,8 +131,8 @@ namespace LanmeVik.Container
 				    this.OnInitialized();				
 				
 				    m_SingleObserverCB = new CSDKObserverCallback(this);
-				    m_ComponentManager.AddComponent("__DDC__DATASETLOCKSTATE", new CWSingleObserver(enumSDKAccessType.NOT_CACHED, "__DDC__DATASETLOCKSTATE", m_SingleObserverCB, 1, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
-				    m_ComponentManager.AddComponent("__DDC__FDTUserLevel", new CWSingleObserver(enumSDKAccessType.NOT_CACHED, "__DDC__FDTUserLevel", m_SingleObserverCB, 0, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
+				    m_ComponentManager.AddComponent(CSDKObserverCallback._cstrDataSetLock, new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CSDKObserverCallback._cstrDataSetLock, m_SingleObserverCB, (int)CSDKObserverCallback.enHandles.DATA_SET_LOCK, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
+				    m_ComponentManager.AddComponent(CSDKObserverCallback._cstrUserLevel, new CWSingleObserver(enumSDKAccessType.NOT_CACHED, CSDKObserverCallback._cstrUserLevel, m_SingleObserverCB, (int)CSDKObserverCallback.enHandles.USER_LEVEL, new enumSDKStdAttributeObserver[] { enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_VALUE }));
 			    }
             }
         }
@@ -204,7 +205,7 @@ namespace LanmeVik.Container
             {
                 m_SDKManager = pSDKManager;
                 m_SDKProcessing = pSDKManager.DDProcessing;
-                m_ComponentManager = (IXPComponentManager)new CWComponentManager();
+                m_ComponentManager = new CWComponentManager();
                 m_ModuleID = moduleID;
 
                 if (m_bConnectToLabelModule)
@@ -446,12 +447,9 @@ namespace LanmeVik.Container
         /// <returns></returns>
         protected override bool OnActiveXControlInit()
         {
-            bool bSuccess = false;
             this.GuiConnector.OnInnerControlCreated(this.InvokeId, this);
-			
-            bSuccess      = true;
 
-            return bSuccess;
+            return true;
         }
         #endregion
         #region Properties
@@ -518,12 +516,7 @@ namespace LanmeVik.Container
 
 		object ISDKModuleProvider.GetSDKModuleInterface()
 		{
-			object		v	= null;
-
-			if( m_SDKModuleWrapper != null )
-				v = m_SDKModuleWrapper;
-			
-			return v;
+			return m_SDKModuleWrapper;
 		}
 
 		#region Temporary Compatibility
