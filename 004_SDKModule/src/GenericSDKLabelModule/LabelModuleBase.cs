@@ -358,7 +358,7 @@ namespace ZenbeFen.SDKModule.LabelModule {
             if ((bSuccess == true) && (null != bstrParameter) && (bstrParameter.Length > 0))
             {
                 hObservation = GetNextHandle();
-                ObservationDataBase pObservationData = GetEnumItemObservationObject(hModuleHandle, enAccessType, bstrParameter, Convert.ToInt64(iItemIndex), bstrLanguageId, bstrScope, lHandle, hObservation);
+                ObservationDataBase pObservationData = GetEnumItemObservationObject(hModuleHandle, enAccessType, bstrParameter, iItemIndex, bstrLanguageId, bstrScope, lHandle, hObservation);
                 if (null != pObservationData)
                 {
                     ModuleData pModuleData = null;
@@ -728,7 +728,7 @@ namespace ZenbeFen.SDKModule.LabelModule {
                                                                         string  bstrLanguageId,
                                                                         int  lInHandle, int  lOutHandle)
         {
-            return new ObservationDataLabel(bstrLanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF", base.CurrentLanguageID, enumSDKAccessType.AT_MONITORING, lInHandle, lOutHandle);
+            return new ObservationDataLabel(bstrLanguageId, DianavLocExposer._cstrInternalHelpFileParameters, DianavLocExposer._cstrInternalParamHelpFileFRef, base.CurrentLanguageID, enumSDKAccessType.AT_MONITORING, lInHandle, lOutHandle);
         }
 
         public virtual ObservationDataBase GetCurrentEnumItemObservationObject(int hModuleHandle,

@@ -100,7 +100,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 			bool						bSucceeded = true;
 			XmlSchema					XmlSchemaObj;
 			XmlValidatingReader			XmlValReader;
-			FileStream					xmlfStreamCmd		= null;
+			FileStream					xmlfStreamData		= null;
 			FileStream					xmlfStreamSchema	= null;
 			
 			docXml				= null;
@@ -108,14 +108,14 @@ namespace ZenbeFen.SDKModule.LabelModule
 			try
 			{
 				xmlfStreamSchema	= System.IO.File.OpenRead(strSchemaName);
-				xmlfStreamCmd		= System.IO.File.OpenRead(strFileName);
+				xmlfStreamData		= System.IO.File.OpenRead(strFileName);
 			}
 			catch
 			{
 				bSucceeded = false;
-				if ( xmlfStreamCmd != null )
-					xmlfStreamCmd.Close();
-				xmlfStreamCmd = null;
+				if ( xmlfStreamData != null )
+					xmlfStreamData.Close();
+				xmlfStreamData = null;
 				if ( xmlfStreamSchema != null )
 					xmlfStreamSchema.Close();
 				xmlfStreamSchema = null;
@@ -124,7 +124,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 			if ( bSucceeded )
 			{
 				
-				XmlValReader = new XmlValidatingReader(xmlfStreamCmd, XmlNodeType.Element, null);
+				XmlValReader = new XmlValidatingReader(xmlfStreamData, XmlNodeType.Element, null);
 				
 				try
 				{
@@ -141,7 +141,7 @@ namespace ZenbeFen.SDKModule.LabelModule
 					bSucceeded			= false;
 				}
 				
-				xmlfStreamCmd.Close();
+				xmlfStreamData.Close();
 				xmlfStreamSchema.Close();
 			}
 			

@@ -123,7 +123,7 @@ namespace ZenbeFen.SDKModule.LabelModule
     /// <returns></returns>
     private string GetUpdateString()
     {
-      string strLegend = null;
+      string strEnumItem = null;
       string strDDString = "";
       if (_lLastIndex != null)
       {
@@ -142,12 +142,12 @@ namespace ZenbeFen.SDKModule.LabelModule
               }
             }
           }
-          strLegend = ParameterData.GetEnumItem (
+          strEnumItem = ParameterData.GetEnumItem (
                                 Convert.ToInt64 (_lLastIndex), strDDString, 
                                 _bUseLegends);
         } catch {}
       }
-      return strLegend;
+      return strEnumItem;
     }
     #endregion
   }

@@ -35,8 +35,8 @@ namespace ZenbeFen.SDKModule.LabelModule
     /// </summary>
     protected override void OnInitialized()
     {
-      _AnchorParamData = GetParamData (LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_ANCHORS");
-      _FRefParamData = GetParamData (LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF");
+      _AnchorParamData = GetParamData (LanguageId, DianavLocExposer._cstrInternalHelpFileParameters, DianavLocExposer._cstrInternalParamHelpFileAnchors);
+      _FRefParamData = GetParamData (LanguageId, DianavLocExposer._cstrInternalHelpFileParameters, DianavLocExposer._cstrInternalParamHelpFileFRef);
 
       UpdateData();
     }
@@ -48,8 +48,8 @@ namespace ZenbeFen.SDKModule.LabelModule
     {
       base.OnLanguageChange (strNewLangId);
 
-      _AnchorParamData = GetParamData (LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_ANCHORS");
-      _FRefParamData = GetParamData (LanguageId, "__LABEL_MODULE_PARAMETERS", "__LABEL_MODULE_PARAM_HELPFILE_FREF");
+      _AnchorParamData = GetParamData (LanguageId, DianavLocExposer._cstrInternalHelpFileParameters, DianavLocExposer._cstrInternalParamHelpFileAnchors);
+      _FRefParamData = GetParamData (LanguageId, DianavLocExposer._cstrInternalHelpFileParameters, DianavLocExposer._cstrInternalParamHelpFileFRef);
 
       UpdateData();
     }

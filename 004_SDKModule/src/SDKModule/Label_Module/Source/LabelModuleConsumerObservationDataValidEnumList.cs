@@ -117,7 +117,7 @@ namespace ZenbeFen.SDKModule.LabelModule
           // Convert indices to Dataflow format
           foreach (int iIndex in _arExtEnumItems)
           {
-            lIndex = (long)iIndex;
+            lIndex = iIndex;
             if (sValidList.Length > 0)
               sValidList += "|";
             sValidList += lIndex.ToString() + "=" + ParameterData.GetEnumItem (lIndex, "", _bUseLegends);

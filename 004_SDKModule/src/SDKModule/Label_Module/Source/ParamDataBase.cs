@@ -98,9 +98,9 @@ namespace ZenbeFen.SDKModule.LabelModule
     /// <summary>
     /// Method to add a tooltip
     /// </summary>
-    /// <param name="strLabel"></param>
+    /// <param name="strToolTip"></param>
     /// <param name="strDDString"></param>
-    public abstract void AddTooltip(string strLabel, string strDDString);
+    public abstract void AddTooltip(string strToolTip, string strDDString);
 
     /// <summary>
     /// Method to add a enum item
