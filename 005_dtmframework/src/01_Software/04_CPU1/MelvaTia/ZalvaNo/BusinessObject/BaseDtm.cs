@@ -15,10 +15,7 @@ namespace SELBERO.DTM.BusinessObject
 		ReadOnly=0,
 		ReadWrite=1,
 		ReadOnlyOffline=2,
-		ReadOnlyOnline=3,
-		rohTURNEDON=ReadOnly,
-		rohTURNEDOFF=ReadWrite,
-		rohTURNEDOFF_BUTWRITE=ReadOnlyOffline
+		ReadOnlyOnline=3
 	}
 
 }
