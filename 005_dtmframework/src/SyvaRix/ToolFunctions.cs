@@ -764,7 +764,7 @@ namespace SELBERO.DTM.General
 		/// <returns>对应位的值0或1</returns>
 		public static byte GetBit(byte data, byte bitpos)
 		{
-			return (byte) ((data >> bitpos) & (byte) 0x01);
+			return (byte) ((data >> bitpos) & 0x01);
 		}
 
 		/// <summary>

@@ -390,11 +390,7 @@ namespace SELBERO.DTM.BusinessObject
 
         public void ErrorMessage(string resname, string filltext)
         {
-            string val;
-
-            val = this.GetLangStringMsg(resname, filltext);
-
-            this.DTMModule.Events.OnErrorMessage(val);
+            this.DTMModule.Events.OnErrorMessage(this.GetLangStringMsg(resname, filltext));
         }
 
         public string GetLangStringMsg(string resname, string filltext)

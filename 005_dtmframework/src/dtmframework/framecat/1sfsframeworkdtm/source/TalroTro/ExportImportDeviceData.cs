@@ -125,7 +125,7 @@ namespace SELBERO.DTM.BusinessObject
 				if (erg)
 				{
 					string text;
-					string dummy, val;
+					string value, name;
 					int i;
 					ArrayList list = null;
 					CWGenericDataType obj = null;
@@ -137,17 +137,17 @@ namespace SELBERO.DTM.BusinessObject
 					{
 						while ((text = sr.ReadLine()) != null)
 						{
-							dummy = text;
-							val = ToolFunctions.NextString(ref dummy, "=");
-							if (val != CTIME && val != CDEVICE)
+							value = text;
+							name = ToolFunctions.NextString(ref value, "=");
+							if (name != CTIME && name != CDEVICE)
 							{
 								for (i = 0; i < list.Count; i++)
 								{
 									varname = (string)list[i];
-									if (varname == val)
+									if (varname == name)
 									{
 										obj = this.m_Bo.GetObject(CWBaseDefinitions.DATASET.GUI, this.m_Bo.GetIdByName(CWBaseDefinitions.DATASET.GUI, varname));
-										this.m_Bo.FillBoValue(obj, true, dummy);
+										this.m_Bo.FillBoValue(obj, true, value);
 										break;
 									}
 								}
@@ -180,7 +180,7 @@ namespace SELBERO.DTM.BusinessObject
                 if (erg)
                 {
                     string text;
-                    string dummy, val;
+                    string value, name;
                     int i;
                     ArrayList list = null;
                     string varname = "";
@@ -191,16 +191,16 @@ namespace SELBERO.DTM.BusinessObject
                     {
                         while ((text = sr.ReadLine()) != null)
                         {
-                            dummy = text;
-                            val = ToolFunctions.NextString(ref dummy, "=");
-                            if (val != CTIME && val != CDEVICE)
+                            value = text;
+                            name = ToolFunctions.NextString(ref value, "=");
+                            if (name != CTIME && name != CDEVICE)
                             {
                                 for (i = 0; i < list.Count; i++)
                                 {
                                     varname = (string)list[i];
-                                    if (varname == val)
+                                    if (varname == name)
                                     {
-                                        defvaluelist.Add(varname, dummy);
+                                        defvaluelist.Add(varname, value);
                                         break;
                                     }
                                 }
