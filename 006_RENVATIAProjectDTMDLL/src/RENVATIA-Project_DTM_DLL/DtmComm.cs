@@ -88,7 +88,7 @@ namespace SELBERO.DTM.UDC
         /// <param name="parameterPath">path of the parameters to download</param>
         protected override void HandleIDtmOnlineParameter_UploadRequestFailed( string invokeId, string parameterPath )
         {
-            ToolFunctions.ShowErrorMessage( DTMModule, "MsgUploadError", "Upload failed" );
+            ToolFunctions.ShowErrorMessage( DTMModule, GeneralConsts.CMSG_UPLOADERROR, "Upload failed" );
 
             base.HandleIDtmOnlineParameter_UploadRequestFailed( invokeId, parameterPath );
         }
@@ -106,7 +106,7 @@ namespace SELBERO.DTM.UDC
             success = base.HandleIDtmOnlineParameter_UploadRequest( invokeId, parameterPath );
             if ( !success )
             {
-                ToolFunctions.ShowErrorMessage( DTMModule, "MsgUploadError", "Upload failed" );
+                ToolFunctions.ShowErrorMessage( DTMModule, GeneralConsts.CMSG_UPLOADERROR, "Upload failed" );
             }
 
             return success;
@@ -119,7 +119,7 @@ namespace SELBERO.DTM.UDC
         /// <param name="parameterPath">path of the parameters to download</param>
         protected override void HandleIDtmOnlineParameter_DownloadRequestFailed( string invokeId, string parameterPath )
         {
-            ToolFunctions.ShowErrorMessage( DTMModule, "MsgDownloadError", "Download failed" );
+            ToolFunctions.ShowErrorMessage( DTMModule, GeneralConsts.CMSG_DOWNLOADERROR, "Download failed" );
 
             base.HandleIDtmOnlineParameter_DownloadRequestFailed( invokeId, parameterPath );
         }
@@ -142,7 +142,7 @@ namespace SELBERO.DTM.UDC
                 success = base.HandleIDtmOnlineParameter_DownloadRequest( invokeId, parameterPath );
                 if ( !success )
                 {
-                    ToolFunctions.ShowErrorMessage( DTMModule, "MsgDownloadError", "Download failed" );
+                    ToolFunctions.ShowErrorMessage( DTMModule, GeneralConsts.CMSG_DOWNLOADERROR, "Download failed" );
                 }
             }
 
@@ -288,7 +288,7 @@ namespace SELBERO.DTM.UDC
         /// <param name="reason"></param>
         private void OnConnectRequestFailed( string reason )
         {
-            ToolFunctions.ShowErrorMessage( DTMModule, "MsgConnectError", reason );
+            ToolFunctions.ShowErrorMessage( DTMModule, GeneralConsts.CMSG_CONNECTERROR, reason );
         }
 
         #endregion

@@ -132,8 +132,8 @@ namespace SELBERO.DTM.UDC
                                                     CDEVDTM_VERSION,
                                                     CDEV_DATE
                                                   );
-            di.AddBusCategory( "A12EA18C-3799-40B6-80F9-36A9E4CE51C3",
-                               "UC-PROG1",
+            di.AddBusCategory( General.GeneralConsts.CPROTID_UCPROG1,
+                               General.GeneralConsts.CPROTNAME_UCPROG1,
                                COMMTYPE.RS232 );
             di.AddLanguage( LANGUAGE_ID.ENGLISH );
             di.AddLanguage( LANGUAGE_ID.DEUTSCH_DEUTSCHLAND );

@@ -144,7 +144,7 @@ namespace SELBERO.DTM.UDC
             if ( send )
             {
                 // switch off command active, when tranaction could not be requested
-                CWBaseDTM dtm = m_Dtm as CWBaseDTM;
+                CWBaseDTM dtm = m_Dtm;
                 if ( dtm != null )
                 {
                     CWBaseComm comm = dtm.CommModule;

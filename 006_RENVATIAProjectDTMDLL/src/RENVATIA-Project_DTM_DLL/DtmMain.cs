@@ -103,10 +103,10 @@ namespace SELBERO.DTM.UDC
             ParameterInfo.Description = ( BOModule as BaseBo ).GetLangString( VAR.LabelDeviceDescription.ToString(), "" );
             ParameterInfo.AddLanguage( LANGUAGE_ID.ENGLISH );
             ParameterInfo.AddLanguage( LANGUAGE_ID.DEUTSCH_DEUTSCHLAND );
-            ParameterInfo.AddBusCategory( "A12EA18C-3799-40B6-80F9-36A9E4CE51C3",
-                                          "UC-PROG1",
+            ParameterInfo.AddBusCategory( GeneralConsts.CPROTID_UCPROG1,
+                                          GeneralConsts.CPROTNAME_UCPROG1,
                                           COMMTYPE.RS232 );
-            ParameterInfo.Tag = BOModule.GetObject( DATASET.COMPLETE, 24 ).String; 
+            ParameterInfo.Tag = BOModule.GetObject( DATASET.COMPLETE, (int) VAR.VarTag ).String; 
             ret = true;
             Tracer.TraceOut();
 
@@ -427,7 +427,7 @@ namespace SELBERO.DTM.UDC
             node = xml.SelectSingleNode( "//x:FDT/x:DtmDevice/@fdt:tag" );
             if ( node != null )
             {
-                CWGenericDataType tag = ( BOModule as DtmBo ).GetObject( DATASET.COMPLETE, 24 );
+                CWGenericDataType tag = BOModule.GetObject( DATASET.COMPLETE, (int) VAR.VarTag );
                 tag.Value = node.InnerText;
                 tag.Status = OBJECT_STATUS.SPOOL_UPLOADED;
             }

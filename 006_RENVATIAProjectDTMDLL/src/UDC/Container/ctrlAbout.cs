@@ -20,9 +20,9 @@ namespace SELBERO.DTM.UI.Container
 	/// <remarks>
 	/// see also: <b>OnInitialized()</b> <see cref="LanmeVik.GuiControlContainer"/>
 	/// </remarks>
-	[Guid("ECDAA8C9-7A5F-46E6-8D55-785925EDB806")]
+	[Guid(DTM.UDC.DtmConsts.CGUI_CLASSID_ABOUT)]
 	[ComVisible( true )]
-	[ProgId("RenvaTia.AboutControl")]
+	[ProgId(DTM.UDC.DtmConsts.CGUI_PROGID_ABOUT)]
 	public class ctrlAbout : CWFDTGuiControlContainer
 	{
 		#region COM Registration and Unregistration (that's odd, but needed!)

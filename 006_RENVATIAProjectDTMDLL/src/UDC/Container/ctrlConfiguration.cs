@@ -22,9 +22,9 @@ namespace SELBERO.DTM.UI.Container
 	/// <remarks>
 	/// see also: <b>OnInitialized()</b> <see cref="LanmeVik.GuiControlContainer"/>
 	/// </remarks>
-	[Guid("D0679BA9-7FE7-47E0-A20E-C3F065950DA8")]
+	[Guid(DTM.UDC.DtmConsts.CGUI_CLASSID_CONFIGURATION)]
 	[ComVisible(true)]
-	[ProgId("RenvaTia.ConfigurationControl")]
+	[ProgId(DTM.UDC.DtmConsts.CGUI_PROGID_CONFIGURATION)]
 	public class ctrlConfiguration : SELBERO.DTM.UI.Controls.ctrlBaseContainerWithTree
 	{
 		#region COM Registration and Unregistration (that's odd, but needed!)

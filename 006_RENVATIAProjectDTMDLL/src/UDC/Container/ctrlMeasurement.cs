@@ -20,9 +20,9 @@ namespace SELBERO.DTM.UI.Container
 	/// <remarks>
 	/// see also: <b>OnInitialized()</b> <see cref="LanmeVik.GuiControlContainer"/>
 	/// </remarks>
-	[Guid("D2EFCDBA-FDFE-4FAD-AEE5-BB774BFDF4DC")]
+	[Guid(DTM.UDC.DtmConsts.CGUI_CLASSID_MEASUREMENT)]
 	[ComVisible( true )]
-	[ProgId("RenvaTia.MeasurementControl")]
+	[ProgId(DTM.UDC.DtmConsts.CGUI_PROGID_MEASUREMENT)]
 	public class ctrlMeasurement : CWFDTGuiControlContainer
 	{
 		#region COM Registration and Unregistration (that's odd, but needed!)
