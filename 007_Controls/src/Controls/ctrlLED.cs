@@ -136,7 +136,7 @@ namespace SELBERO.DTM.UI.Controls
 		void IBaseVariableManager.InitializeControl(IXPComponentManager componentmanager, IBaseDisplayManager displaymanager, IBaseVariableWriter variablewriter)
 		{
 			m_ComponentManager = componentmanager;
-			if (m_SDKAccessType == (enumSDKAccessType)(-1))
+			if (m_SDKAccessType == enumSDKAccessType.AT_UNKNOWN)
 				m_SDKAccessType = CToolFunctions.GetContainerAccessType(this.Parent);
 			if (m_SDKVariable != "")
 			{

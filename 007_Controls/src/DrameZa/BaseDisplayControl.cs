@@ -200,7 +200,7 @@ namespace SELBERO.DTM.UI.Display
     {
       if (!IsHandleCreated) return;
       // update the layout
-      SetWindowPos(Handle, (IntPtr)0, 0, 0, 0, 0,
+      SetWindowPos(Handle, IntPtr.Zero, 0, 0, 0, 0,
         WinAPI_SWP.SWP_NOACTIVATE | WinAPI_SWP.SWP_NOMOVE |
         WinAPI_SWP.SWP_NOSIZE | WinAPI_SWP.SWP_NOZORDER |
         WinAPI_SWP.SWP_FRAMECHANGED);
