@@ -217,7 +217,7 @@ namespace SELBERO.DTM.UCPROG1
                 UCPROG1TransactionInfo info = TInfo as UCPROG1TransactionInfo;
                 string str = "";
                 str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-                str = (str + "<DataExchangeRequest communicationReference=\"" + info.CommRef + "\" timeout=\"" + info.Timeout.ToString() + "\" " + "cmd=\"") + UCPROG1CMDName.Get(info.Cmd) + "\" ";
+                str = (str + "<DataExchangeRequest communicationReference=\"" + info.CommRef + "\" timeout=\"" + info.Timeout.ToString() + "\" " + "cmd=\"") + info.Cmd.ToString() + "\" ";
                 if (info.CmdRequestData != null)
                 {
                     str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\"";
@@ -303,7 +303,7 @@ namespace SELBERO.DTM.UCPROG1
                 UCPROG1TransactionInfo info = TInfo as UCPROG1TransactionInfo;
                 string str = "";
                 str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-                str = (str + "<DataExchangeResponse communicationReference=\"" + info.CommRef + "\"" + " cmd=\"") + UCPROG1CMDName.Get(info.Cmd) + "\" ";
+                str = (str + "<DataExchangeResponse communicationReference=\"" + info.CommRef + "\"" + " cmd=\"") + info.Cmd.ToString() + "\" ";
                 if (info.CmdRequestData != null)
                 {
                     str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\" ";

@@ -216,31 +216,31 @@ namespace SELBERO.DTM.UDC
 			cmdmampl = null;
 			cmdqf = null;
 //(READ_COMMAND_RESET_FACTORY_SETTINGS_CMD:60,write)
-			AddActionCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_RESET_FACTORY_SETTINGS_CMD, GeneralConsts.CMSG_RESETTODEFAULTSSUCCESS, GeneralConsts.CMSG_RESETTODEFAULTSFAIL);
+			AddActionCmd(UCPROG1.UCPROG1CMD.XPR, GeneralConsts.CMSG_RESETTODEFAULTSSUCCESS, GeneralConsts.CMSG_RESETTODEFAULTSFAIL);
 //(READ_COMMAND_SOFTWARE_VERSION_CMD:59,read)
-			AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_SOFTWARE_VERSION_CMD, VAR.VarDeviceSoftwareVersion, false);
+			AddStringCmd(UCPROG1.UCPROG1CMD.DA, VAR.VarDeviceSoftwareVersion, false);
 //(READ_COMMAND_PART_NUMBER_CMD:4,read)
-			AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_PART_NUMBER_CMD, VAR.VarDevicePartNumber, false);
+			AddStringCmd(UCPROG1.UCPROG1CMD.IDP, VAR.VarDevicePartNumber, false);
 //(READ_COMMAND_TEACH_ON_POINT_CMD:63,read/write)
-			AddIntCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_TEACH_ON_POINT_CMD, VAR.VarThresholdOn, false);
+			AddIntCmd(UCPROG1.UCPROG1CMD.PD0, VAR.VarThresholdOn, false);
 //(READ_COMMAND_TEACH_HYSTERESIS_POINT_CMD:64,read/write)
-			AddIntCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_TEACH_HYSTERESIS_POINT_CMD, VAR.VarThresholdHys, false);
+			AddIntCmd(UCPROG1.UCPROG1CMD.PDH, VAR.VarThresholdHys, false);
 //(READ_COMMAND_OUTPUT_FUNCTION_CMD:65,read/write)
-			AddEnumItemCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_OUTPUT_FUNCTION_CMD, VAR.VarProgram, true, "1", new string[] { "2", "3", "4" });
+			AddEnumItemCmd(UCPROG1.UCPROG1CMD.PT, VAR.VarProgram, true, "1", new string[] { "2", "3", "4" });
 //(READ_COMMAND_OPERATING_MODE_CMD:66,read)
-			AddIntCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_OPERATING_MODE_CMD, VAR.VarOutputFunction, true);
+			AddIntCmd(UCPROG1.UCPROG1CMD.PS, VAR.VarOutputFunction, true);
 //(COMMAND_PROZESS_DATA_OPENING_CMD:61,write),error->reset
-			cmd = AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_PROZESS_DATA_OPENING_CMD, VAR.VarProcessData, false, 0, -1);
+			cmd = AddStringCmd(UCPROG1.UCPROG1CMD.SCA, VAR.VarProcessData, false, 0, -1);
 			((UCPROG1StringCmd) cmd).ResetOnError = true;
 //(COMMAND_PROZESS_DATA_CLOSING_CMD:62,write),error->reset
-			cmd = AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_PROZESS_DATA_CLOSING_CMD, VAR.VarProcessData, false, 0, -1);
+			cmd = AddStringCmd(UCPROG1.UCPROG1CMD.SCX, VAR.VarProcessData, false, 0, -1);
 			((UCPROG1StringCmd) cmd).ResetOnError = true;
 //(COMMAND_MEASURE_RESULT_CMD:68,read)
-			cmdmresult = AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_MEASURE_RESULT_CMD, VAR.VarMeasurementResult, false);
+			cmdmresult = AddStringCmd(UCPROG1.UCPROG1CMD.QR, VAR.VarMeasurementResult, false);
 //(COMMAND_MEASURE_AMPLITUDE_CMD:67,read)
-			cmdmampl = AddStringCmd(UCPROG1.UCPROG1CMD.READ_COMMAND_MEASURE_AMPLITUDE_CMD, VAR.VarMeasurementAmplitude, false);
+			cmdmampl = AddStringCmd(UCPROG1.UCPROG1CMD.QA, VAR.VarMeasurementAmplitude, false);
 //(READ_COMMAND_DEVICE_FUNCTION_CMD:69,read)
-			cmdqf = new UCPROG1QFCmd(this, UCPROG1.UCPROG1CMD.READ_COMMAND_DEVICE_FUNCTION_CMD, (int) VAR.VarDeviceFunctionAccepted, (int) VAR.VarDeviceFunctionSingle, (int) VAR.VarDeviceFunctionDouble);
+			cmdqf = new UCPROG1QFCmd(this, UCPROG1.UCPROG1CMD.QF, (int) VAR.VarDeviceFunctionAccepted, (int) VAR.VarDeviceFunctionSingle, (int) VAR.VarDeviceFunctionDouble);
 			AddCmd(cmdqf, false);
 
 //ENDLESSCYCLIC COMMANDS
@@ -278,15 +278,15 @@ namespace SELBERO.DTM.UDC
 						strMsg = GetLangStringMsg(GeneralConsts.CMSG_RESETTODEFAULTS,"");
 						if (DTMModule.Dialog.FdtMessageBox(strMsg, MSGBOXTYPE.FDTMsg_Question, MSGBOXBTNGROUP.FDTMsgBtnGroup_NoYes, MSGBOXBTN.FDTMsgBtn_No) != MSGBOXBTN.FDTMsgBtn_Yes)
 							break;
-						retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.READ_COMMAND_RESET_FACTORY_SETTINGS_CMD).GetReadTransaction(CommModule.CommunicationReference), this);
+						retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.XPR).GetReadTransaction(CommModule.CommunicationReference), this);
 						break;
 						//(VarOutputFunctionUI)
 					case (int) VAR.VarOutputFunctionUI:
 						GetObject(CWBaseDefinitions.DATASET.DATASET_RTC, (int) VAR.VarProcessData).Value = "-";
 						if (GetObject(CWBaseDefinitions.DATASET.DATASET_RTC, (int) VAR.VarOnOffProcData).Int == 0)
-							retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.READ_COMMAND_PROZESS_DATA_OPENING_CMD).GetReadTransaction(CommModule.CommunicationReference), this);
+							retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.SCA).GetReadTransaction(CommModule.CommunicationReference), this);
 						else 
-							retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.READ_COMMAND_PROZESS_DATA_CLOSING_CMD).GetReadTransaction(CommModule.CommunicationReference), this);
+							retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.SCX).GetReadTransaction(CommModule.CommunicationReference), this);
 						break;
 						//VarResetFactoryDtm 
 					case (int) VAR.VarResetDtmToDefaults:
@@ -340,15 +340,15 @@ namespace SELBERO.DTM.UDC
 			if (cmd == null)
 				return;
 			bool res = cmd.OnTransactionResponse(ts);
-			if (res && cmd.Cmd == UCPROG1CMD.READ_COMMAND_RESET_FACTORY_SETTINGS_CMD && m_UploadAfterResetFactorySettings)
+			if (res && cmd.Cmd == UCPROG1CMD.XPR && m_UploadAfterResetFactorySettings)
 			{
 				TransactionQueue tranqueue = new TransactionQueue();
 				for (int i = 0; i < m_UpDownloadCmdList.Count; i++)
 				{
 					tranqueue.Enqueue((m_UpDownloadCmdList[i] as UCPROG1BaseCmd).GetReadTransaction(CommModule.CommunicationReference));
 				}
-				tranqueue.Enqueue(GetCmd(UCPROG1CMD.READ_COMMAND_TEACH_ON_POINT_CMD).GetReadTransaction(CommModule.CommunicationReference));
-				tranqueue.Enqueue(GetCmd(UCPROG1CMD.READ_COMMAND_TEACH_HYSTERESIS_POINT_CMD).GetReadTransaction(CommModule.CommunicationReference));
+				tranqueue.Enqueue(GetCmd(UCPROG1CMD.PD0).GetReadTransaction(CommModule.CommunicationReference));
+				tranqueue.Enqueue(GetCmd(UCPROG1CMD.PDH).GetReadTransaction(CommModule.CommunicationReference));
 				CommModule.TransactionRequest(new TransactionBlock(tranqueue, this, TRANSACTION_TYPE.TRANSACTIONTYPE_SERVICE, TRANSACTION_PRIORITY.TRANSPRIO_ACYCLIC, TBLOCK_ATTRIBUTES.TBA_DEFAULT, System.Guid.NewGuid().ToString(), "Upload"));
 			}
 		}

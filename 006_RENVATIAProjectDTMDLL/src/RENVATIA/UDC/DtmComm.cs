@@ -168,11 +168,11 @@ namespace SELBERO.DTM.UDC
 
             // read UC-PROG1 Command "Remote Programming" to set
             // "Programming Mode On" bit
-            TUpload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.REMOTE_PROGRAMMING ).GetReadTransaction( commType ) );
+            TUpload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PD0 ).GetReadTransaction( commType ) );
             // read UC-PROG1 Command "Programing Mode" to set
             // "Programming Mode Permission" bit and
             // to be able to check UC-PROG1 management state
-            TUpload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PROGRAMMING_MODE ).GetReadTransaction( commType ) );
+            TUpload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PDH ).GetReadTransaction( commType ) );
 
             TCallback = dtmBo;
 
@@ -197,11 +197,11 @@ namespace SELBERO.DTM.UDC
 
             // read UC-PROG1 Command "Remote Programming" to set
             // "Programming Mode On" bit
-            TDownload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.REMOTE_PROGRAMMING ).GetReadTransaction( commType ) );
+            TDownload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PD0 ).GetReadTransaction( commType ) );
             // read UC-PROG1 Command "Programming Mode" to set
             // "Programming Mode Permission" bit and
             // to be able to check UC-PROG1 management state
-            TDownload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PROGRAMMING_MODE ).GetReadTransaction( commType ) );
+            TDownload.Enqueue( dtmBo.GetCmd( UCPROG1CMD.PDH ).GetReadTransaction( commType ) );
 
             TCallback = dtmBo;
 
@@ -243,10 +243,10 @@ namespace SELBERO.DTM.UDC
 
                 // now that we know it is an UC-PROG1 device read UC-PROG1 Command "Programming Mode"
                 // to be able to check UC-PROG1 management state
-                this.TransactionRequest( dtmBo.GetCmd( UCPROG1CMD.PROGRAMMING_MODE_STATUS ).GetReadTransaction( CommunicationReference ), dtmBo );
+                this.TransactionRequest( dtmBo.GetCmd( UCPROG1CMD.IDP ).GetReadTransaction( CommunicationReference ), dtmBo );
 
                 // read UC-PROG1 command "Mode Indicator" to get "Change of Mode to Monitoring Active" bit
-                this.TransactionRequest( dtmBo.GetCmd( UCPROG1CMD.MODE_INDICATOR ).GetReadTransaction( CommunicationReference ), dtmBo );
+                this.TransactionRequest( dtmBo.GetCmd( UCPROG1CMD.DA ).GetReadTransaction( CommunicationReference ), dtmBo );
             }
         }
 
