@@ -47,7 +47,7 @@ namespace SELBERO.DTM.UCPROG1
 
         public override string ConnectRequest()
         {
-            string str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
+            string str = CXML_START;
             if (this.m_DeviceType != "")
             {
                 str = str + "<ConnectRequest deviceType=\"" + this.m_DeviceType + "\"></ConnectRequest></FDT>";
@@ -66,9 +66,8 @@ namespace SELBERO.DTM.UCPROG1
 
         public override string ConvertConnectResponse(bool bResult, BaseConnectInfo CInfo)
         {
-            string str = "";
-            str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-            if ((CInfo != null) && (bResult != false))
+            string str = CXML_START;
+            if ((CInfo != null) && bResult)
             {
                 str = str + "<ConnectResponse communicationReference=\"" + CInfo.CommRef + "\"/>";
             }
@@ -76,15 +75,14 @@ namespace SELBERO.DTM.UCPROG1
             {
                 str = str + "<fdt:CommunicationError communicationError=\"noConnection\"/>";
             }
-            str = str + "</FDT>";
+            str = str + CXML_END;
             return str;
         }
 
         public override string ConvertDisconnectResponse(bool bResult, BaseConnectInfo CInfo)
         {
-            string str = "";
-            str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-            if ((CInfo != null) && (bResult != false))
+            string str = CXML_START;
+            if ((CInfo != null) && bResult)
             {
                 str = str + "<DisconnectResponse communicationReference=\"" + CInfo.CommRef + "\"/>";
             }
@@ -92,16 +90,16 @@ namespace SELBERO.DTM.UCPROG1
             {
                 str = str + "<fdt:CommunicationError communicationError=\"noConnection\"/>";
             }
-            str = str + "</FDT>";
+            str = str + CXML_END;
             return str;
         }
 
         public override bool ConvertFailedTransactionResponse(BaseTransactionInfo TInfo, CWBaseDefinitions.COMMUNICATION_ERROR error)
         {
-            bool flag = false;
+            bool bRet = false;
             if (TInfo != null)
             {
-                TInfo.FieldbusFrameResponse = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n<fdt:CommunicationError communicationError=\"";
+                TInfo.FieldbusFrameResponse = CXML_START + "<fdt:CommunicationError communicationError=\"";
                 switch (error)
                 {
                     case CWBaseDefinitions.COMMUNICATION_ERROR.ABORT:
@@ -145,39 +143,38 @@ namespace SELBERO.DTM.UCPROG1
                         break;
                 }
                 TInfo.FieldbusFrameResponse = TInfo.FieldbusFrameResponse + "\"/></FDT>";
-                flag = true;
+                bRet = true;
             }
-            return flag;
+            return bRet;
         }
 
         public override bool ConvertIFdtCommunicationEvent_OnConnectResponse(string response, ref string CommRef)
         {
-            bool flag = false;
-            flag = base.ConvertIFdtCommunicationEvent_OnConnectResponse(response, ref CommRef);
-            if ((!flag && (this.m_OnConnectRequestFailed != null)) && (this.m_OnConnectRequestFailed != null))
+            bool bRet = base.ConvertIFdtCommunicationEvent_OnConnectResponse(response, ref CommRef);
+            if (!bRet && (this.m_OnConnectRequestFailed != null))
             {
-                string str = "Unknown error";
+                string reason = "Unknown error";
                 try
                 {
                     XmlSeeker seeker = new XmlSeeker(response);
                     XmlNode node = seeker.SelectSingleNode("//x:FDT/fdt:CommunicationError/@communicationError");
                     if (node != null)
                     {
-                        str = node.Value;
+                        reason = node.Value;
                     }
                 }
                 catch (Exception exception)
                 {
-                    str = exception.Message;
+                    reason = exception.Message;
                 }
-                this.m_OnConnectRequestFailed(str);
+                this.m_OnConnectRequestFailed(reason);
             }
-            return flag;
+            return bRet;
         }
 
         public override bool ConvertIFdtCommunicationEvent_OnTransactionResponse(BaseTransactionInfo TInfo)
         {
-            bool flag = false;
+            bool bRet = false;
             UCPROG1TransactionInfo info = null;
             if (TInfo is UCPROG1TransactionInfo)
             {
@@ -194,39 +191,38 @@ namespace SELBERO.DTM.UCPROG1
                     XmlElement element = null;
                     string cmdResponseData = "";
                     info = (UCPROG1TransactionInfo) TInfo;
-                    element = seeker.SelectSingleNode("//x:FDT/x:DataExchangeResponse") as XmlElement;
+                    element = seeker.SelectSingleNode("//x:FDT/x:" + CELEMENT_EXCHANGERESPONSE) as XmlElement;
                     if (element != null)
                     {
-                        if (element.HasAttribute("cmdresponsedata"))
+                        if (element.HasAttribute(CATTR_RESPONSE))
                         {
-                            cmdResponseData = element.Attributes["cmdresponsedata"].Value;
+                            cmdResponseData = element.Attributes[CATTR_RESPONSE].Value;
                         }
                         info.SetCmdResponseData(cmdResponseData);
-                        flag = true;
+                        bRet = true;
                     }
                 }
             }
-            return flag;
+            return bRet;
         }
 
         public override bool ConvertTransactionRequest(BaseTransactionInfo TInfo)
         {
-            bool flag = false;
+            bool bRet = false;
             if (TInfo is UCPROG1TransactionInfo)
             {
                 UCPROG1TransactionInfo info = TInfo as UCPROG1TransactionInfo;
-                string str = "";
-                str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-                str = (str + "<DataExchangeRequest communicationReference=\"" + info.CommRef + "\" timeout=\"" + info.Timeout.ToString() + "\" " + "cmd=\"") + info.Cmd.ToString() + "\" ";
+                string str = CXML_START;
+                str = str + "<DataExchangeRequest communicationReference=\"" + info.CommRef + "\" timeout=\"" + info.Timeout.ToString() + "\" cmd=\"" + info.Cmd.ToString() + "\" ";
                 if (info.CmdRequestData != null)
                 {
                     str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\"";
                 }
                 str = str + "/>\n</FDT>";
                 info.FieldbusFrameRequest = str;
-                flag = true;
+                bRet = true;
             }
-            return flag;
+            return bRet;
         }
 
         public override BaseTransactionInfo ConvertTransactionRequest(CWChannel channel, string invokeId, string strXMLDoc)
@@ -243,51 +239,51 @@ namespace SELBERO.DTM.UCPROG1
             if (seeker != null)
             {
                 XmlElement element = null;
-                string str = "";
-                string str2 = "";
+                string commRef = "";
+                string value = "";
                 string commandData = null;
-                UCPROG1CMD nop = UCPROG1CMD.NOP;
+                UCPROG1CMD cmd = UCPROG1CMD.NOP;
                 int timeOut = 0;
-                element = seeker.SelectSingleNode("//x:FDT/x:DataExchangeRequest") as XmlElement;
+                element = seeker.SelectSingleNode("//x:FDT/x:" + CELEMENT_EXCHANGEREQUEST) as XmlElement;
                 if (element != null)
                 {
-                    if (element.HasAttribute("communicationReference"))
+                    if (element.HasAttribute(CATTR_COMMREF))
                     {
-                        str = element.Attributes["communicationReference"].Value;
+                        commRef = element.Attributes[CATTR_COMMREF].Value;
                     }
-                    if (element.HasAttribute("cmd"))
+                    if (element.HasAttribute(CATTR_CMD))
                     {
-                        str2 = element.Attributes["cmd"].Value;
+                        value = element.Attributes[CATTR_CMD].Value;
                         try
                         {
-                            nop = (UCPROG1CMD) Enum.Parse(typeof(UCPROG1CMD), str2, true);
+                            cmd = (UCPROG1CMD) Enum.Parse(typeof(UCPROG1CMD), value, true);
                         }
                         catch (Exception)
                         {
                         }
                     }
-                    if (element.HasAttribute("timeout"))
+                    if (element.HasAttribute(CATTR_TIMEOUT))
                     {
-                        str2 = element.Attributes["timeout"].Value;
+                        value = element.Attributes[CATTR_TIMEOUT].Value;
                         try
                         {
-                            timeOut = Convert.ToInt32(str2, 10);
+                            timeOut = Convert.ToInt32(value, 10);
                         }
                         catch (Exception)
                         {
                         }
                     }
-                    if (element.HasAttribute("cmdrequestdata"))
+                    if (element.HasAttribute(CATTR_REQUEST))
                     {
-                        commandData = element.Attributes["cmdrequestdata"].Value;
+                        commandData = element.Attributes[CATTR_REQUEST].Value;
                     }
                     if (timeOut != 0)
                     {
-                        info = UCPROG1TransactionInfo.MakeTransaction(str, nop, commandData, timeOut);
+                        info = UCPROG1TransactionInfo.MakeTransaction(commRef, cmd, commandData, timeOut);
                     }
                     else
                     {
-                        info = UCPROG1TransactionInfo.MakeTransaction(str, nop, commandData);
+                        info = UCPROG1TransactionInfo.MakeTransaction(commRef, cmd, commandData);
                     }
                     info.InvokeID = invokeId;
                 }
@@ -297,49 +293,47 @@ namespace SELBERO.DTM.UCPROG1
 
         public override bool ConvertTransactionResponse(BaseTransactionInfo TInfo)
         {
-            bool flag = false;
+            bool bRet = false;
             if (TInfo is UCPROG1TransactionInfo)
             {
                 UCPROG1TransactionInfo info = TInfo as UCPROG1TransactionInfo;
-                string str = "";
-                str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
-                str = (str + "<DataExchangeResponse communicationReference=\"" + info.CommRef + "\"" + " cmd=\"") + info.Cmd.ToString() + "\" ";
+                string str = CXML_START;
+                str = str + "<DataExchangeResponse communicationReference=\"" + info.CommRef + "\" cmd=\"" + info.Cmd.ToString() + "\" ";
                 if (info.CmdRequestData != null)
                 {
                     str = str + "cmdrequestdata=\"" + SecurityElement.Escape(info.CmdRequestData) + "\" ";
                 }
                 str = str + "cmdresponsedata=\"" + SecurityElement.Escape(info.CmdResponseData) + "\"/>\n";
-                str = str + "</FDT>";
+                str = str + CXML_END;
                 info.FieldbusFrameResponse = str;
-                flag = true;
+                bRet = true;
             }
-            return flag;
+            return bRet;
         }
 
         public override string DisconnectRequest()
         {
-            string str = "";
-            str = "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<FDT xmlns=\"x-schema:FDTUCPROG1CommunicationSchema.xml\" xmlns:fdt=\"x-schema:FDTDataTypesSchema.xml\">\n";
+            string str = CXML_START;
             str = str + "<DisconnectRequest communicationReference=\"" + base.CommModule.CommunicationReference + "\"/>\n";
-            str = str + "</FDT>";
+            str = str + CXML_END;
             return str;
         }
 
         public override string GetCommRefInTransaction(string strXMLTransactionDoc)
         {
-            string innerXml = "";
+            string commRef = "";
             XmlSeeker seeker = new XmlSeeker(strXMLTransactionDoc);
             XmlNode node = seeker.SelectSingleNode("//x:FDT/x:DataExchangeRequest/@communicationReference");
             if (node != null)
             {
-                innerXml = node.InnerXml;
+                commRef = node.InnerXml;
             }
-            return innerXml;
+            return commRef;
         }
 
         public override string ProtocolId()
         {
-            return "A12EA18C-3799-40B6-80F9-36A9E4CE51C3";
+            return UCPROG1Consts.CPROTID_UCPROG1;
         }
 
         public delegate void DelegateOnConnectRequestFailed(string reason);
