@@ -35,7 +35,7 @@ namespace SELBERO.DTM.Cmds
     		public UCPROG1RDCmd(BaseBo bo, string analogsensor, UCPROG1CMD cmd, int var_dis, int var_tem, int var_sw1, int var_sw2, int var_echo, int var_result, int var_noechoerror, int var_hardwareerror, int var_signalerror, int var_localcontrol, int var_teachinput, int var_trenddata, int var_iout, int var_analoglow, int var_analoghigh) 
                 : base(bo, cmd, var_dis, new int[] { var_tem, var_sw1, var_sw2, var_echo, var_result, var_noechoerror, var_hardwareerror, var_signalerror, var_localcontrol, var_teachinput, var_trenddata, var_iout, var_analoglow, var_analoghigh })
 		{
-			m_TrendData = (CWGenericDataType)this.Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, var_trenddata);
+			m_TrendData = this.Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, var_trenddata);
 			m_AnalogSensorType = analogsensor;
 		}
 
@@ -122,7 +122,7 @@ namespace SELBERO.DTM.Cmds
 			}
 			SetTrendData(datestr, "ADR", tmpval);
 
-      			gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_DIS]);
+      			gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_DIS]);
 
       			if( data.Length >= (12 * 2) ) {
       				if( ToolFunctions.HexStringToInt(data.Substring(0, (1 * 2))) > 0 ) {
@@ -145,7 +145,7 @@ namespace SELBERO.DTM.Cmds
       			SetTrendData(datestr, "AD", tmpval);
 
 			//temperature
-			gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEM]);
+			gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEM]);
 			if( data.Length >= (16 * 2) ) {
 	      			ival = ToolFunctions.HexStringToInt(data.Substring((15 * 2), (1 * 2)) + data.Substring((14 * 2), (1 * 2)));
 				gdt.Value = ival / 100.0f;
@@ -161,46 +161,46 @@ namespace SELBERO.DTM.Cmds
 	      			
 	      			iTmp = (byte)ToolFunctions.HexStringToInt(sb.Substring((1 * 2), (1 * 2)));
 
-				ival = ToolFunctions.GetBit(iTmp, (byte)0) != 0 ? 0 : 1;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHO])).Value = ival;
-	      			((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_RESULT])).Value = (int)ToolFunctions.GetBit(iTmp, (byte)1);
+				ival = ToolFunctions.GetBit(iTmp, 0) != 0 ? 0 : 1;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHO]).Value = ival;
+	      			Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_RESULT]).Value = (int)ToolFunctions.GetBit(iTmp, 1);
 	
 	      			//	[errorstatus]
 	      			iTmp = (byte)ToolFunctions.HexStringToInt(sb.Substring((2 * 2), (1 * 2)));
 
-	      			ival = ToolFunctions.GetBit(iTmp, (byte)5);
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHOERROR])).Value = ival;
+	      			ival = ToolFunctions.GetBit(iTmp, 5);
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHOERROR]).Value = ival;
 	      			if( ival != 0 ) {
 	      			  	errval = true;
 	      			}
 
-	      			ival = ToolFunctions.GetBit(iTmp, (byte)7);
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_HARDWAREERROR])).Value = ival;
+	      			ival = ToolFunctions.GetBit(iTmp, 7);
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_HARDWAREERROR]).Value = ival;
 	      			if (ival != 0) {
 	      			  	errval = true;
 	      			}
 	      
-	      			ival = ToolFunctions.GetBit(iTmp, (byte)6);
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SIGNALERROR])).Value = ival;
+	      			ival = ToolFunctions.GetBit(iTmp, 6);
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SIGNALERROR]).Value = ival;
 	      			if( ival != 0 ) {
 	      			 	errval = true;
 	      			}
 	      
-                    		ival = ToolFunctions.GetBitRange(iTmp, (byte)3,(byte)4);
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEACHINPUT])).Value = ival + 1;
+                    		ival = ToolFunctions.GetBitRange(iTmp, 3,4);
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEACHINPUT]).Value = ival + 1;
 				
- 				ival = ToolFunctions.GetBit(iTmp, (byte)0) * 2; //	[LOCAL KEY]
+ 				ival = ToolFunctions.GetBit(iTmp, 0) * 2; //	[LOCAL KEY]
 	      			iTmp = (byte)ToolFunctions.HexStringToInt(sb.Substring((1 * 2), (1 * 2)));
-				ival += ToolFunctions.GetBit(iTmp, (byte)7);
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_LOCAL])).Value = ival + 1;
+				ival += ToolFunctions.GetBit(iTmp, 7);
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_LOCAL]).Value = ival + 1;
 			} else {
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHO])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_RESULT])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHOERROR])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_HARDWAREERROR])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SIGNALERROR])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_LOCAL])).Value = 0;
-				((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEACHINPUT])).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHO]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_RESULT]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ECHOERROR]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_HARDWAREERROR]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SIGNALERROR]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_LOCAL]).Value = 0;
+				Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_TEACHINPUT]).Value = 0;
 			}
 
 			SetTrendData(datestr, "ERR", errval ? "1" : "0");
@@ -211,9 +211,9 @@ namespace SELBERO.DTM.Cmds
 			}
       			if( m_AnalogSensorType == "I" ) {
       			  	if( data.Length >= (14 * 2) ) {
-      			    		gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
-      			    		analogmin = ((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGLOW])).Int;
-      			    		analogmax = ((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGHIGH])).Int;
+      			    		gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
+      			    		analogmin = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGLOW]).Int;
+      			    		analogmax = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGHIGH]).Int;
       			    		fTmpVal = 0;
       			    		if( analogmax - analogmin != 0 ) {
       			    		  	ival = ToolFunctions.HexStringToInt(data.Substring((13 * 2), (1 * 2)) + data.Substring((12 * 2), (1 * 2)));
@@ -224,17 +224,17 @@ namespace SELBERO.DTM.Cmds
       			    		
       			    		gdt.Value = fTmpVal;
       			  	} else {
-      			  		gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
+      			  		gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
       			  		gdt.Value = 0;
       			  	}
       			  	SetTrendData(datestr, "IOUT", UCPROG1ToolFunctions.FloatToUCPROG1String(gdt.Float));
       			} else if( m_AnalogSensorType == "U" ) {
       			  	// using voltage
-      			  	gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
+      			  	gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_IOUT]);
       			  	
       			  	if( data.Length >= (14 * 2) ) {
       			  		iAnalogMin = 0;
-      			  		iAnalogMax = ((CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGHIGH])).Int;
+      			  		iAnalogMax = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_ANALOGHIGH]).Int;
       			  		fTemp = 0;
       			  		if( iAnalogMax - iAnalogMin != 0 ) {
       			  		  	ival = ToolFunctions.HexStringToInt(data.Substring((13 * 2), (1 * 2)) + data.Substring((12 * 2), (1 * 2)));
@@ -249,7 +249,7 @@ namespace SELBERO.DTM.Cmds
       			  	}
       			  	SetTrendData(datestr, "UOUT", UCPROG1ToolFunctions.FloatToUCPROG1String(gdt.Float));
       			} else {
-      			  	gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SW1]);
+      			  	gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SW1]);
       			  	
       			  	if( data.Length >= ((12 + 1) * 2) ) {
       			  		gdt.Value = ToolFunctions.HexStringToInt(data.Substring((12 * 2), (1 * 2)));
@@ -258,7 +258,7 @@ namespace SELBERO.DTM.Cmds
       			  	}
 				SetTrendData(datestr, "SS1", gdt.String);
 
-      			  	gdt = (CWGenericBase.CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SW2]);
+      			  	gdt = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[CVARIND_SW2]);
       			  	
       			  	if( data.Length >= ((13 + 1) * 2) ) {
       			  		gdt.Value = ToolFunctions.HexStringToInt(data.Substring((13 * 2), (1 * 2)));
@@ -291,9 +291,9 @@ namespace SELBERO.DTM.Cmds
 			bool ret = false;
 
 			if( m_ResetOnError ) {
-				CWGenericDataType var = (CWGenericDataType)Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[0]);
-				if( var != null ) {
-					var.Value = "";
+				CWGenericDataType varData = Bo.GetObject(CWBaseDefinitions.DATASET.CW_DATASET_VOLATILE, (int)VarList[0]);
+				if( varData != null ) {
+					varData.Value = "";
 					ret = true;
 				}
 			}

@@ -100,8 +100,7 @@ namespace SELBERO.DTM.UCPROG1
           }
 
           if( errorstring != "" ) {
-            string tempMsgLabel = "";
-            tempMsgLabel = SELBERO.DTM.General.ToolFunctions.GetLabel(m_Dtm.Resource, "", m_MsgDeviceInvalidVariableName, "", m_Dtm.DtmDeviceName + "|" + errorstring, false);
+            string tempMsgLabel = SELBERO.DTM.General.ToolFunctions.GetLabel(m_Dtm.Resource, "", m_MsgDeviceInvalidVariableName, "", m_Dtm.DtmDeviceName + "|" + errorstring, false);
 
             m_Dtm.CommModule.DisconnectRequest();
 
@@ -122,14 +121,14 @@ namespace SELBERO.DTM.UCPROG1
     void CWGenericBase.ITransactionCallback.OnTransactionResponse(CWGenericBase.BaseTransactionInfo TInfo)
     {
       if( !IsDisposed && TInfo is UCPROG1TransactionInfo ) {
-        UCPROG1TransactionInfo TInfoTemperature = TInfo as UCPROG1TransactionInfo;
+        UCPROG1TransactionInfo info = TInfo as UCPROG1TransactionInfo;
 
-        UCPROG1CMD cmd = TInfoTemperature.Cmd;
+        UCPROG1CMD cmd = info.Cmd;
 
         switch( cmd ) {
           case UCPROG1CMD.ID:
             {
-              m_ReadDeviceId = TInfoTemperature.CmdResponseData;
+              m_ReadDeviceId = info.CmdResponseData;
               break;
             }
         }

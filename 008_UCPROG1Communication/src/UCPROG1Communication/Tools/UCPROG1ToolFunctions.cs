@@ -8,8 +8,8 @@ namespace SELBERO.DTM.General
     {
       float ret = 0;
 
-      int i1 = 0;
-      int i2 = 0;
+      int intval = 0;
+      int decimalval = 0;
       bool neg = false;
 
       data = data.Trim();
@@ -19,7 +19,7 @@ namespace SELBERO.DTM.General
             data = data.Substring(1);
             neg = true;
           }
-          i1 = ToolFunctions.ToInt(ToolFunctions.NextString(ref data, "."));
+          intval = ToolFunctions.ToInt(ToolFunctions.NextString(ref data, "."));
           if( data != "" ) {
             if( data.Length > 1 ) {
               data = data.Substring(0, 2);
@@ -27,9 +27,9 @@ namespace SELBERO.DTM.General
             else {
               data = data + "0";
             }
-            i2 = ToolFunctions.ToInt(data);
+            decimalval = ToolFunctions.ToInt(data);
           }
-      	  ret = i1 + (float)i2 / 100;
+      	  ret = intval + (float)decimalval / 100;
       	  if( neg ) {
       	  	ret = -ret;
       	  }
@@ -45,15 +45,15 @@ namespace SELBERO.DTM.General
     {
       string ret = "";
 
-      int tmp1 = 0;
-      int tmp2 = 0;
+      int intval = 0;
+      int decimalval = 0;
       
       try {
-        tmp2 = (int)Math.Round(Math.Abs(data) * 100);
-        tmp1 = tmp2 / 100;
-        tmp2 = tmp2 % 100;
+        decimalval = (int)Math.Round(Math.Abs(data) * 100);
+        intval = decimalval / 100;
+        decimalval = decimalval % 100;
 
-        ret = tmp2.ToString("00");
+        ret = decimalval.ToString("00");
         if( ret.Length > 1 ) {
           ret = ret.Substring(0, 2);
         }
@@ -63,7 +63,7 @@ namespace SELBERO.DTM.General
         else {
           ret = "." + ret;
         }
-        ret = ((data < 0 && (tmp1 != 0 || tmp2 != 0)) ? "-" : "") + tmp1.ToString() + ret;
+        ret = ((data < 0 && (intval != 0 || decimalval != 0)) ? "-" : "") + intval.ToString() + ret;
       } catch {
       	ret = "";
       }

@@ -231,8 +231,7 @@ namespace SELBERO.DTM.Cmds
 
 		protected override bool SetCmdData(string data)
 		{
-			bool ret = false;
-			ret = true;
+			bool ret = true;
 
 			for( int i=0; i < VarList.Count; i++ )
 			{
@@ -309,9 +308,8 @@ namespace SELBERO.DTM.Cmds
 
 		protected override bool SetCmdData(string data)
 		{
-			bool ret = false;
+			bool ret = true;
 			int emindex = 0;
-			ret = true;
 
 			// Example of Data PT1,0,1000,300   or MXN,2,3        or  NONE
 			string cmdType = ToolFunctions.NextString(ref data,",").ToUpper();		
@@ -472,8 +470,7 @@ namespace SELBERO.DTM.Cmds
 		
 		protected override string GetCmdData()
 		{
-			string ret = "";
-			ret = base.GetCmdData();
+			string ret = base.GetCmdData();
 			if( m_Template.Length > ret.Length )
 			{
 				if( m_LeftPad )
@@ -566,7 +563,7 @@ namespace SELBERO.DTM.Cmds
 			CWGenericDataType varData = Bo.GetObject(DATASET.BUFFER, (int)VarList[0] );
 			if( varData != null ) 
 			{
-				if( varData.Float == (float)(-9999) )
+				if( varData.Float == -9999 )
 				{
 					ret = "NE";
 				}
@@ -745,8 +742,7 @@ namespace SELBERO.DTM.Cmds
 
 		protected override bool SetCmdData(string data)
 		{
-			bool ret = false;
-			ret = true;
+			bool ret = true;
 
 			for( int i=0; i < VarList.Count; i++ )
 			{
