@@ -20,8 +20,7 @@ namespace CWBaseDefinitions
 	public enum PERSISTENT
 	{
 		PERSISTENT_NEVER = 0,
-		PERSISTENT_ALWAYS = 1,
-		NO = PERSISTENT_NEVER
+		PERSISTENT_ALWAYS = 1
 	}
 
 	public enum HANDLING
@@ -92,22 +91,18 @@ namespace CWBaseDefinitions
 
 	public enum MSGBOXTYPE
 	{
-		FDT_QUESTION = 0,
-		FDTMsg_Question = FDT_QUESTION
+		FDT_QUESTION = 0
 	}
 
 	public enum MSGBOXBTNGROUP
 	{
-		FDT_YESNO = 0,
-		FDTMsgBtnGroup_NoYes = FDT_YESNO
+		FDT_YESNO = 0
 	}
 
 	public enum MSGBOXBTN
 	{
 		YES = 0,
-		NO = 1,
-		FDTMsgBtn_Yes = YES,
-		FDTMsgBtn_No = NO
+		NO = 1
 	}
 
 	public static class BaseFunctions

@@ -341,7 +341,7 @@ namespace SELBERO.DTM.BusinessObject
             PERSISTENT persistent, bool validity, ObjectChanged changedcallback, bool savedefvalue)
         {
             return this.AddObjectInt(var, defvalue, unit, persistent, validity, changedcallback,
-                enumReadOnlyHandling.ReadWrite, savedefvalue, (persistent != PERSISTENT.NO), null);
+                enumReadOnlyHandling.ReadWrite, savedefvalue, (persistent != PERSISTENT.PERSISTENT_NEVER), null);
         }
 
         public CWGenericDataType AddObjectInt(int var, object defvalue, string unit,
@@ -349,7 +349,7 @@ namespace SELBERO.DTM.BusinessObject
             enumReadOnlyHandling readonlyhandling, bool savedefvalue)
         {
             return this.AddObjectInt(var, defvalue, unit, persistent, validity, changedcallback,
-                readonlyhandling, savedefvalue, (persistent != PERSISTENT.NO), null);
+                readonlyhandling, savedefvalue, (persistent != PERSISTENT.PERSISTENT_NEVER), null);
         }
 
         public CWGenericDataType AddObjectInt(int var, object defvalue, string unit,
@@ -372,7 +372,7 @@ namespace SELBERO.DTM.BusinessObject
                 this.m_ParameterList.Add(name);
                 this.m_DefValueList[name] = obj.Value;
             }
-            if (persistent != PERSISTENT.NO)
+            if (persistent != PERSISTENT.PERSISTENT_NEVER)
             {
                 if (devicevariableflag)
                 {

@@ -276,7 +276,7 @@ namespace SELBERO.DTM.UDC
 						if (frmFactorySettings.ShowDialog(out m_UploadAfterResetFactorySettings , (DtmMain) DTMModule) == false)
 							break;
 						strMsg = GetLangStringMsg(GeneralConsts.CMSG_RESETTODEFAULTS,"");
-						if (DTMModule.Dialog.FdtMessageBox(strMsg, MSGBOXTYPE.FDTMsg_Question, MSGBOXBTNGROUP.FDTMsgBtnGroup_NoYes, MSGBOXBTN.FDTMsgBtn_No) != MSGBOXBTN.FDTMsgBtn_Yes)
+						if (DTMModule.Dialog.FdtMessageBox(strMsg, MSGBOXTYPE.FDT_QUESTION, MSGBOXBTNGROUP.FDT_YESNO, MSGBOXBTN.NO) != MSGBOXBTN.YES)
 							break;
 						retVal = this.CommModule.TransactionRequest(GetCmd(UCPROG1CMD.XPR).GetReadTransaction(CommModule.CommunicationReference), this);
 						break;
